@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//禁用仇恨系统
+public class Action_HatredNo : MonoBehaviour
+{
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Action_PurgeDeBuff : MonoBehaviour
+{
+    //驱散减益
+	void Start()
+	{
+		State state = GetComponent<State>();
+		BuffInfo info;
+		int num = 0;
+		foreach(GameObject buff in state.buffList)
+		{
+			// Empty slots skip the increment, so num can fall behind buffList indices.
+			if(!buff) continue;
+			info = buff.GetComponent<BuffInfo>();
+			// Only purgeable debuffs are removed.
+			if(info.isDeBuff && info.isPurge)
+			{
+				state.DeleteSelectBuff(num);
+			}
+			++num;
+		}
+		Destroy(this);
+	}
+}

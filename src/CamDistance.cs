@@ -1,0 +1,142 @@
+using UnityEngine;
+using System.Timers;
+
+/// <summary>
+/// Orbits and pinch-zooms around the parent's "buffpoints/middle". Only finger ids 0 and 1 are
+/// tracked.
+/// </summary>
+public class CamDistance : MonoBehaviour
+{
+    public float minDistance = 2;
+    public float maxDistance = 6;
+    private int[] fingerId = new int[] { -1, -1 };
+    private Vector2[] loc = new Vector2[2];
+    private Transform target;
+    private float wantAngel;
+    private Vector3 newLoc;
+    private Vector3 oldLoc;
+    private Transform thisT;
+    private float limitDis;
+    private float formDis;
+    private float toDista;
+    private float staDis;
+    private float endDis;
+    private int fingerCount;
+    private bool init;
+
+    // Use this for initialization
+    void Start()
+    {
+        thisT = transform;
+        target = transform.parent.Find("buffpoints/middle");
+        thisT.LookAt(target);
+        // The start distance is always minDistance, whatever the current placement.
+        limitDis = Vector3.Distance(thisT.position, target.position);
+        limitDis = minDistance;
+        formDis = minDistance;
+        toDista = minDistance;
+    }
+
+    // Update is called once per frame
+    void FixedUpdate()
+    {
+        if (!target)
+        {
+            return;
+        }
+        float space = 0;
+        if (init)
+        {
+            fingerCount = 0;
+            init = false;
+        }
+        for (int vub = 0; vub < Input.touches.Length; vub++)
+        {
+            Touch fingerSwip = Input.GetTouch(vub);
+            if (fingerSwip.phase == TouchPhase.Began)
+            {
+                if (fingerSwip.fingerId == 0 && fingerId[0] == -1)
+                {
+                    fingerId[0] = 0;
+                    loc[0] = fingerSwip.position;
+                    newLoc = fingerSwip.position;
+                    oldLoc = fingerSwip.position;
+                    fingerCount++;
+                }
+                if (fingerSwip.fingerId == 1 && fingerId[1] == -1)
+                {
+                    fingerId[1] = 1;
+                    loc[1] = fingerSwip.position;
+                    fingerCount++;
+                }
+                if (fingerCount == 2)
+                {
+                    staDis = Vector2.Distance(loc[0], loc[1]);
+                }
+            }
+            if (fingerSwip.phase == TouchPhase.Ended)
+            {
+                if (fingerSwip.fingerId == 0 && fingerId[0] == 0)
+                {
+                    fingerCount--;
+                    fingerId[0] = -1;
+                    newLoc = fingerSwip.position;
+                    oldLoc = newLoc;
+                }
+                if (fingerSwip.fingerId == 1 && fingerId[1] == 1)
+                {
+                    fingerCount--;
+                    fingerId[1] = -1;
+                }
+            }
+            if (fingerSwip.phase == TouchPhase.Moved)
+            {
+                if (fingerSwip.fingerId == 0 && fingerId[0] == 0)
+                {
+                    loc[0] = fingerSwip.position;
+                    newLoc = fingerSwip.position;
+                }
+                if (fingerSwip.fingerId == 1 && fingerId[1] == 1)
+                {
+                    loc[1] = fingerSwip.position;
+                }
+            }
+        }
+        if (fingerCount == 1)
+        {
+            // With one finger, horizontal pixel movement is added to the yaw as degrees; 15 px
+            // right adds 15°.
+            wantAngel += newLoc.x - oldLoc.x;
+        }
+        else if (fingerCount == 2)
+        {
+            endDis = Vector2.Distance(loc[0], loc[1]);
+            // staDis is refreshed every step, so space is the pinch change since the last step.
+            space = staDis - endDis;
+            staDis = endDis;
+            toDista += space * 0.04f;
+        }
+        oldLoc = newLoc;
+        // space is also added here, so each pixel of pinch changes the distance by 1.04; fingers 1
+        // px closer add 1.04, then the result is clamped to minDistance..maxDistance.
+        toDista += space;
+        if (toDista > maxDistance)
+        {
+            toDista = maxDistance;
+        }
+        if (toDista < minDistance)
+        {
+            toDista = minDistance;
+        }
+        // Each step moves 2*deltaTime of the way to the goal; a 0.02 s step moves 4%.
+        limitDis = Mathf.Lerp(formDis, toDista, 2 * Time.deltaTime);
+        formDis = limitDis;
+        float wantAngelY = transform.eulerAngles.y;
+        wantAngelY = Mathf.LerpAngle(thisT.eulerAngles.y, wantAngel, 3f * Time.deltaTime);
+        Quaternion quaternion = Quaternion.Euler(0, wantAngelY, 0);
+        // The camera sits 2 units above the target and limitDis back along the current yaw.
+        thisT.position = target.position + new Vector3(0, 2, 0);
+        thisT.position -= quaternion * Vector3.forward * limitDis;
+        thisT.LookAt(target);
+    }
+}

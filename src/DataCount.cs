@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class DataCount : MonoBehaviour
+{
+    public static Vector2[] dorpPoints;
+    
+    /// <summary>
+    /// Here point2 is already a ground point: its y stands for world z.
+    /// </summary>
+    public static float DistanceAxisXZ(Vector3 point1, Vector2 point2)
+    {
+        Vector2 point22 = new Vector2(point1.x, point1.z);
+        return Vector2.Distance(point22, point2);
+    }
+    /// <summary>
+    /// Height is ignored: (0,5,0) to (3,9,4) gives 5.
+    /// </summary>
+    public static float DistanceAxisXZ(Vector3 point1, Vector3 point2)
+    {
+        Vector2 point11 = new Vector2(point1.x, point1.z);
+        Vector2 point22 = new Vector2(point2.x, point2.z);
+        return Vector2.Distance(point11, point22);
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnitSpace;
+
+/// <summary>
+/// Lives on the wall collider for delayTime seconds, then tags the effect parent for deletion.
+/// </summary>
+public class LawWallUnits : MonoBehaviour
+{
+    private GameObject curSource;
+    private float damage;
+    private float atkSpd;
+    private float movSpd;
+    private float poisonTime;
+
+    private float delayTime;
+
+    private ColliderBox colliderBox;
+
+    // Update is called once per frame
+    void Update()
+    {
+        delayTime -= Time.deltaTime;
+        if (delayTime < 0f)
+        {
+            // Deletes the parent effect, which also holds the collider.
+            transform.parent.gameObject.AddComponent<EffectDelete>();
+            Destroy(this);
+        }
+    }
+
+    private void LawWallTrigger()
+    {
+        State state = colliderBox.LastUnit.GetComponent<State>();
+        // Adds a new LawWallUnit on every crossing, even if one already exists.
+        LawWallUnit unit = state.stateGroup.AddComponent<LawWallUnit>();
+        unit.BaseData(curSource, damage, atkSpd, movSpd, poisonTime);
+    }
+
+    public void BaseData(GameObject source, float dataData, float atkSpdData, float movSpdData, float poison, float delay)
+    {
+        colliderBox = GetComponent<ColliderBox>();
+        curSource = source;
+        damage = dataData;
+        atkSpd = atkSpdData;
+        movSpd = movSpdData;
+        poisonTime = poison;
+        delayTime = delay;
+    }
+}

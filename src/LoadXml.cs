@@ -1,0 +1,58 @@
+using System.IO;
+using System.Xml;
+using UnityEngine;
+
+/// <summary>
+/// Reads XML text assets from Resources/xmlFile.
+/// </summary>
+public class LoadXml:MonoBehaviour
+{
+    /// <summary>
+    /// Returns the text of the first child element named node under the first entry whose id
+    /// attribute matches; "info miss" if none match.
+    /// </summary>
+    public string LoadXmlSingleIndex(string fileName, string id, string node)
+    {
+        string value = "info miss";
+        XmlDocument tempXD = new XmlDocument();
+        tempXD = LoadXmlTextAsset(fileName);
+        //nodeList对应着一个个独立的原型
+        XmlNodeList xnl = tempXD.DocumentElement.ChildNodes;
+        // The loop casts each child to XmlElement, so a comment or text node directly under the
+        // root throws.
+        foreach (XmlElement xe in xnl)
+        {
+            //获取节点名
+            string tmp1 = xe.GetAttribute("id");
+            if (tmp1 == id)
+            {
+                //获取单个表单的nodelist
+                XmlNodeList xnl1 = xe.ChildNodes;
+                foreach (XmlElement xe1 in xnl1)
+                {
+                    if (xe1.Name == node)
+                    {
+                        return xe1.InnerText;
+                    }
+                }
+            }
+        }
+        return value;
+    }
+    /// <summary>
+    /// If the asset is missing, an empty XmlDocument comes back, whose DocumentElement is null.
+    /// </summary>
+    public XmlDocument LoadXmlTextAsset(string fileName)
+    {
+        XmlDocument xmlDoc = new XmlDocument();
+        TextAsset res = Resources.Load("xmlFile/" + fileName) as TextAsset;
+        if (res)
+        {
+            //通过二进制文字加载xml读取流，再通过xmlreader加载
+            MemoryStream stream = new MemoryStream(res.bytes);
+            XmlReader reader = XmlReader.Create(stream);
+            xmlDoc.Load(reader);
+        }
+        return xmlDoc;
+    }
+}

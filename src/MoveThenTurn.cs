@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Added to a unit: blocks attacking until the unit stops and finishes turning, then removes
+/// itself.
+/// </summary>
+public class MoveThenTurn : MonoBehaviour
+{
+    State state;
+    bool boo;
+    void Start()
+    {
+        state = GetComponent<State>();
+        if (!state.IsNoAtk)
+        {
+            // Remembers whether attacking was blocked here, so an IsNoAtk set elsewhere is not
+            // cleared when this component is removed.
+            boo = true;
+            state.IsNoAtk = true;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (!state.IsAidoing)
+        {
+            return;
+        }
+        // The turn order is sent again on every frame while the unit is stopped, until IsTurn is
+        // set.
+        if (state.IsStop)
+        {
+            state.monoCtrl.TurnToAngle(state.turnAngle);
+        }
+        else if (state.IsTurn)
+        {
+            if (boo)
+            {
+                state.IsNoAtk = false;
+            }
+            Destroy(this);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnitSpace;
+
+public class PartPointXML : MonoBehaviour 
+{
+	void Start(){
+	}
+	void Update () {
+	}
+}
