@@ -1,10 +1,5 @@
 using UnityEngine;
-using UnitySpace;
-using GameSpace;
-using DataSpace;
-using ItemSpace;
 using UnitSpace;
-using SkillSpace;
 
 /// <summary>
 /// Walks the unit to state.targetLoc, then picks up state.target into the first free item slot or

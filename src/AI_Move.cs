@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnitySpace;
-using GameSpace;
-using DataSpace;
+using UnitSpace;
 
 /// <summary>
 /// Drives the NavMeshAgent toward a destination chosen by supportType and plays the walk animation,

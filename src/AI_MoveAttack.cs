@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnitySpace;
-using GameSpace;
-using DataSpace;		
+using UnitSpace;
 
 /// <summary>
 /// While the unit moves, scans for enemies within attack range every 0.3 to 0.5 seconds and

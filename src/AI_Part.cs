@@ -1,8 +1,5 @@
 using UnityEngine;
-using UnitySpace;
-using GameSpace;
-using DataSpace;
-using ItemSpace;
+using UnitSpace;
 
 /// <summary>
 /// Walks to a part on the ground and stores it in the first free parts slot, destroying the model

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnitySpace;
-using GameSpace;
-using DataSpace;
+using UnitSpace;
 
 /// <summary>
 /// Sends the unit back to returnLoc using AI_Move, which stops the order on arrival.

@@ -1,8 +1,5 @@
 using UnityEngine;
-using UnitySpace;
-using GameSpace;
-using DataSpace;
-using SkillSpace;
+using UnitSpace;
 
 /// <summary>
 /// Runs one skill cast as stages: approach into range, turn to face, front swing until the effect

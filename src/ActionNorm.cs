@@ -291,8 +291,8 @@ public class ActionNormMono : MonoBehaviour
             }
             if (unitsAction[index].effect)
             {
-                EffectTimer effectTimer = unitsAction[index].effect.AddComponent<EffectTimer>();
-                RotEffect rotEffect = unitsAction[index].effect.transform.Find("rotEffect").GetComponent<RotEffect>();
+                AutoDestroyTime effectTimer = unitsAction[index].effect.AddComponent<AutoDestroyTime>();
+                Rotate rotEffect = unitsAction[index].effect.transform.Find("rotEffect").GetComponent<Rotate>();
                 if (isPlus)
                 {
                     rotEffect.axis = rotEffect.axis * 1;
@@ -302,7 +302,7 @@ public class ActionNormMono : MonoBehaviour
                     rotEffect.axis = rotEffect.axis * -1;
                 }
                 // The marker lasts exactly one interval, until the next comparison.
-                effectTimer.LastTime = interval;
+                effectTimer.deleteTime = interval;
             }
         }
     }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnitSpace;
-using SkillSpace;
-using Linked;
 
 /// <summary>
 /// Splash stun arrow: with a SpellMissile the effect runs when the missile lands, otherwise it hits

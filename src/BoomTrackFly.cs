@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnitSpace;
-using MoveSpace;
 
 public class BoomTrackFly : MonoBehaviour
 {

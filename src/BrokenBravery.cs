@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnitSpace;
-using SkillSpace;
-using Linked;
 
 /// <summary>
 /// Damage and defence zone: a missile flies forward a fixed distance and units hit near it take

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnitSpace;
-using SkillSpace;
-using Linked;
 
 /// <summary>
 /// Self buff: each attack raises attack by a step for a fixed number of attacks while a

@@ -85,7 +85,7 @@ public class BuffHalo : MonoBehaviour
         }
     }
 
-    public void BaseData(GameObject unit, GameObject mono, float range, float[] data)
+    public void BaseData(GameObject unit, GameObject mono, float range, params float[] data)
     {
         BaseData(unit, mono, range, data, 0f, string.Empty);
     }

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnitSpace;
-using SkillSpace;
-using Linked;
 
 /// <summary>
 /// Summons a cannon building at the spell point that may stun the units it hits.

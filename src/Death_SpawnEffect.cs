@@ -25,7 +25,7 @@ public class Death_SpawnEffect : MonoBehaviour {
 			GameObject obj = Unit.CreateMagicEffect (target, effect.effect, effect.point);
 			// Assumes every effect prefab has a particle system.
 			obj.particleSystem.startSize = effect.size;
-			obj.AddComponent<EffectDuration>();
+			obj.AddComponent<AutoDestroyTime>().deleteTime = obj.particleSystem.duration;
 		}
 	}
 }

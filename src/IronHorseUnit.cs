@@ -24,14 +24,14 @@ public class IronHorseUnit : MonoBehaviour
         aiAttack = state.monoCtrl.AttackAI;
     }
 
-    private void IronHorseTrigger()
+    private void SphereHitEffect()
     {
         // Without an attack AI there is no damage formula, so the hit is skipped entirely.
         if (!aiAttack)
         {
             return;
         }
-        ColliderUnits col = GetComponent<ColliderUnits>();
+        ColliderSphereHit col = GetComponent<ColliderSphereHit>();
         // Acts on the collider's most recent unit only.
         State target = col.LastUnit.GetComponent<State>();
         float damage = aiAttack.AttackDamage(target);

@@ -15,8 +15,8 @@ public class LawWallBuff : MonoBehaviour
     {
         BuffInfo buffInfo = GetComponent<BuffInfo>();
         State state = buffInfo.target.GetComponent<State>();
-        // The matching LawWallUnit sits on the target's stateGroup.
-        LawWallUnit lawWall = state.stateGroup.GetComponent<LawWallUnit>();
+        // The matching poison sits on the target's triggerCtrl (UnitBuff.PoisonUnit).
+        UnitPoisonMono lawWall = state.triggerCtrl.GetComponent<UnitPoisonMono>();
         if (lawWall)
         {
             lawWall.RemovePoisonBuff();

@@ -31,9 +31,8 @@ public class LawWallUnits : MonoBehaviour
     private void LawWallTrigger()
     {
         State state = colliderBox.LastUnit.GetComponent<State>();
-        // Adds a new LawWallUnit on every crossing, even if one already exists.
-        LawWallUnit unit = state.stateGroup.AddComponent<LawWallUnit>();
-        unit.BaseData(curSource, damage, atkSpd, movSpd, poisonTime);
+        // Every crossing poisons and slows again, credited to the skill's owner.
+        UnitBuff.PoisonUnit(curSource.transform.parent.GetComponent<SkillInfo>().owner, state.gameObject, damage, atkSpd, movSpd, poisonTime);
     }
 
     public void BaseData(GameObject source, float dataData, float atkSpdData, float movSpdData, float poison, float delay)

@@ -32,7 +32,7 @@ public class MissileSearch:MonoBehaviour
     }
     private void OnTriggerEnter(Collider other)
     {
-        if (!other.gameObject.IsUnit())
+        if (!UnitBase.IsUnit(other.gameObject))
             return;
         if (!UnitBuff.AllowTarget(source, other.gameObject, skillInfo.unitType, skillInfo.relaType))
             return;

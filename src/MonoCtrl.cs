@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ItemSpace;
-using SkillSpace;
 using UnitSpace;
 using UnityEngine;
 

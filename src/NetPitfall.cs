@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSpace;
 using System.Xml.Serialization;
 
 /// <summary>

@@ -140,9 +140,9 @@ public class Skill : MonoBehaviour {
 		effect.transform.parent = point;
 		effect.transform.localPosition = Vector3.zero;
 		effect.transform.rotation = point.rotation;
-		// EffectTimer with LastTime limits how long the attached effect lasts.
-		EffectTimer timer = effect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		// AutoDestroyTime with deleteTime limits how long the attached effect lasts.
+		AutoDestroyTime timer = effect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		state.EffectListAdd (effect);
 		return effect;
 	}
@@ -155,8 +155,8 @@ public class Skill : MonoBehaviour {
 		effect.transform.parent = point;
 		effect.transform.localPosition = Vector3.zero;
 		effect.transform.rotation = point.rotation;
-		EffectTimer timer = effect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		AutoDestroyTime timer = effect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		state.EffectListAdd (effect);
 		return effect;
 	}
@@ -226,8 +226,8 @@ public class Skill : MonoBehaviour {
 		State state = target.GetComponent <State> ();		//播放动画的单位
 		Transform point = Unit.FindEffectPoint (state, body, false);		//找到其身体的某个部分作为发源地
 		effect.transform.position = point.position;
-		EffectTimer timer = effect.AddComponent <EffectTimer> ();
-		timer.LastTime = delay;
+		AutoDestroyTime timer = effect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = delay;
 		return effect;
 	}
 
@@ -278,8 +278,8 @@ public class Skill : MonoBehaviour {
 		GameObject effect = (GameObject)Instantiate (prefabs);
 		effect.transform.parent = Data.levelBase;		//移动到创建点
 		effect.name = type;
-		EffectTimer timer = effect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		AutoDestroyTime timer = effect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		effect.transform.position = point + new Vector3 (0, 0.1f, 0);
 		return effect;
 	}
@@ -288,8 +288,8 @@ public class Skill : MonoBehaviour {
 		GameObject effect = (GameObject)Instantiate (prefab);
 		effect.transform.parent = Data.levelBase;		//移动到创建点
 		effect.name = prefab.name;
-		EffectTimer timer = effect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		AutoDestroyTime timer = effect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		effect.transform.position = point + new Vector3 (0,0.1f,0);
 		return effect;
 	}
@@ -319,8 +319,8 @@ public class Skill : MonoBehaviour {
 		audioEffect.name = sound;
 		AudioClip clip = (AudioClip)Resources.Load ("sound/" + sound);
 		audioEffect.audio.clip = clip;
-		EffectTimer timer = audioEffect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		AutoDestroyTime timer = audioEffect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		audioEffect.transform.position = point + new Vector3 (0, 1, 0);
 		return audioEffect;
 	}
@@ -366,8 +366,8 @@ public class Skill : MonoBehaviour {
 		audioEffect.name = sound;
 		AudioClip clip = (AudioClip)Resources.Load ("sound/" + sound);
 		audioEffect.audio.clip = clip;
-		EffectTimer timer = audioEffect.AddComponent <EffectTimer> ();
-		timer.LastTime = lastTime;
+		AutoDestroyTime timer = audioEffect.AddComponent <AutoDestroyTime> ();
+		timer.deleteTime = lastTime;
 		audioEffect.transform.position = unit.transform.position + new Vector3 (0, 1, 0);
 		audioEffect.transform.parent = unit.transform;
 		return audioEffect;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSpace;
 
 /// <summary>
 /// Skill script that drops a rain cloud at the target. Each particle hit heals friendly players or

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSpace;
 
 /// <summary>
 /// Skill script for the storm cloud. It places a halo and a cloud at the spell point, and the cloud

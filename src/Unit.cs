@@ -99,7 +99,7 @@ public class Unit : UnitRange
         GameObject[] old = state.search.rangeUnits;
         foreach (GameObject one in old)
         {
-            if (one && one.IsCanLocking())
+            if (one && IsCanLocking(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -133,7 +133,7 @@ public class Unit : UnitRange
         GameObject[] old = state.search.rangeUnits;
         foreach (GameObject one in old)
         {
-            if (one && one.IsCanLocking())
+            if (one && IsCanLocking(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -164,7 +164,7 @@ public class Unit : UnitRange
         GameObject[] old = state.search.rangeUnits;
         foreach (GameObject one in old)
         {
-            if (one && one.IsCanLocking())
+            if (one && IsCanLocking(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -229,7 +229,7 @@ public class Unit : UnitRange
         {
             // AllowTarget is checked before the distance and again inside it. The result is the
             // same filter, so removing the inner check changes nothing but the cost.
-            if (one && UnitBuff.AllowTarget(source, one, unitType, relaType) && one.IsCanBeAttack())
+            if (one && UnitBuff.AllowTarget(source, one, unitType, relaType) && IsCanBeAttack(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -261,7 +261,7 @@ public class Unit : UnitRange
         GameObject[] old = state.search.rangeUnits;
         foreach (GameObject one in old)
         {
-            if (one && UnitBuff.AllowTarget(source, one, unitType, relaType) && one.IsCanBeAttack())
+            if (one && UnitBuff.AllowTarget(source, one, unitType, relaType) && IsCanBeAttack(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -293,7 +293,7 @@ public class Unit : UnitRange
         Vector3 point = target.transform.position;
         foreach (GameObject one in old)
         {
-            if (one && UnitBuff.AllowTarget(speller, one, unitType, relaType) && one.IsCanBeAttack())
+            if (one && UnitBuff.AllowTarget(speller, one, unitType, relaType) && IsCanBeAttack(one))
             {
                 float compare = Vector2.Distance(
                     new Vector2(one.transform.position.x, one.transform.position.z),
@@ -448,7 +448,7 @@ public class Unit : UnitRange
         List<GameObject> units_list = new List<GameObject>();
         foreach (GameObject one in units)
         {
-            if (one && one.IsCanBeAttack())
+            if (one && IsCanBeAttack(one))
             {
                 units_list.Add(one);
             }
@@ -555,7 +555,7 @@ public class Unit : UnitRange
             if (one)
             {
                 State temp = one.GetComponent<State>();
-                if (UnitBuff.RelationState(state.playerId, temp.playerId) == RelaType.enemy && temp.IsCanBeAttack())
+                if (UnitBuff.RelationState(state.playerId, temp.playerId) == RelaType.enemy && IsCanBeAttack(temp))
                 {
                     float compare = Vector2.Distance(
                         new Vector2(one.transform.position.x, one.transform.position.z),
@@ -591,7 +591,7 @@ public class Unit : UnitRange
             {
                 State temp = one.GetComponent<State>();
                 if (UnitBuff.RelationState(ID, temp.playerId) == RelaType.enemy
-                    && temp.IsCanBeAttack())
+                    && IsCanBeAttack(temp))
                 {
                     float compare = Vector2.Distance(
                         new Vector2(one.position.x, one.position.z), source) - temp.radius;
@@ -842,7 +842,7 @@ public class Unit : UnitRange
         }
     }    
     public static void SummonedAddition(GameObject unit,
-    int hpAdd, int atkAdd, int defAdd, int atkSpdAdd, int movSpdAdd)
+    int hpAdd, int atkAdd, int defAdd, int atkSpdAdd = 0, int movSpdAdd = 0)
     {
         State state = unit.GetComponent<State>();
         SummonedAddition(state, hpAdd, atkAdd, defAdd, atkSpdAdd, movSpdAdd);
@@ -874,7 +874,7 @@ public class Unit : UnitRange
         }
     }
     public static void SummonedAddFixed(GameObject unit,
-        int hpFix, int atkFix, int defFix, int atkSpdFix, int movSpdFix)
+        int hpFix, int atkFix, int defFix, int atkSpdFix = 0, int movSpdFix = 0)
     {
         State state = unit.GetComponent<State>();
         SummonedAddFixed(state, hpFix, atkFix, defFix, atkSpdFix, movSpdFix);

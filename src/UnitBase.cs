@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mono.Xml;
 using UnityEngine.UI;
 
 

@@ -98,7 +98,7 @@ public class UnitOrder : UnitBuff
 		}
 	}
 
-	public static void OrderAnimatorPlay(Animator animator,string clip,float speed)
+	public static void OrderAnimatorPlay(Animator animator,string clip,float speed = 1.0f)
 	{
 		OrderAnimatorPlay(animator, clip, speed, 0.0f);
 	}

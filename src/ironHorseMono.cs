@@ -21,9 +21,9 @@ public class IronHorseMono : MonoBehaviour {
             ironHorse = Instantiate(Resources.Load("BuffMagic/IronHorse")) as GameObject;
             ironHorse.transform.position = transform.position;
             ironHorse.transform.parent = transform;
-            ColliderUnits colliderUnits = ironHorse.GetComponent<ColliderUnits>();
-            // The aura follows the unit and checks units within a radius of 125.
-            colliderUnits.InitColliderUnits(state.gameObject, 125);
+            ColliderSphereHit colliderUnits = ironHorse.GetComponent<ColliderSphereHit>();
+            // The aura follows the unit and hits enemy units within a radius of 125.
+            colliderUnits.BaseData(state.gameObject, 125, new bool[] { true, false }, new bool[] { false, false, true, false, false });
 
             atkBuff = Instantiate(Resources.Load("BuffMagic/ironHorse_atk")) as GameObject;
             state.AddUnitBuff(atkBuff);

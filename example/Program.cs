@@ -1,0 +1,108 @@
+// The program's start: the host's part of the game, standing in for the Unity player. It creates the
+// boot scene's objects (Scenes.cs), answers each scene load with that scene's objects, runs the
+// stand-in's frame loop at 30 frames a second and feeds the player's input from a file at the frames
+// it names. The game's log goes to standard output; the save goes to PlayerPrefs.txt in the working
+// folder.
+//
+//   dotnet run --project example -- <level> <frames> [inputfile]
+//
+// The input file holds one event a line, "<frame> <what> <arguments>"; empty lines and lines starting
+// with # are skipped:
+//   30 key Space                  a key goes down (a KeyCode name)
+//   40 tap 640 360                a finger touches the screen point and lifts a frame later
+//   45 mouse 640 360              the left mouse button is let go at the screen point
+//   50 click heroCreate/choose/prefab(Clone)
+//                                 a click on a UI object: its path under the game UI, or the name
+//                                 of an active object
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length < 2)
+        {
+            Console.WriteLine("usage: dotnet run --project example -- <level> <frames> [inputfile]");
+            return 2;
+        }
+        int frames = int.Parse(args[1], CultureInfo.InvariantCulture);
+        List<string[]> input = new List<string[]>();
+        if (args.Length > 2)
+        {
+            foreach (string line in File.ReadAllLines(args[2]))
+            {
+                string text = line.Trim();
+                if (text.Length > 0 && !text.StartsWith("#"))
+                {
+                    input.Add(text.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries));
+                }
+            }
+        }
+
+        Scenes.Start(args[0]);
+        for (int frame = 1; frame <= frames && !Host.QuitRequested; frame++)
+        {
+            foreach (string[] e in input)
+            {
+                int at = int.Parse(e[0], CultureInfo.InvariantCulture);
+                if (at == frame)
+                {
+                    Feed(e);
+                }
+                else if (at == frame - 1 && e[1] == "tap")
+                {
+                    Input.AddTouch(0, Point(e[2]), TouchPhase.Ended);
+                }
+            }
+            Host.Step();
+        }
+
+        Console.WriteLine("== " + frames + " frames: scene " + Application.loadedLevelName
+            + ", local player " + (Data.localPlayer ? Data.localPlayer.name : "none")
+            + ", " + UnityEngine.Object.FindObjectsOfType<State>().Length + " units"
+            + ", " + Host.Exceptions.Count + " script exceptions");
+        return 0;
+    }
+
+    static void Feed(string[] e)
+    {
+        switch (e[1])
+        {
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), e[2]));
+                break;
+            case "tap":
+                Input.AddTouch(0, Point(e[2]), TouchPhase.Began);
+                break;
+            case "mouse":
+                Input.Click(Point(e[2]));
+                break;
+            case "click":
+                Transform target = Data.gameUI ? Data.gameUI.transform.Find(e[2]) : null;
+                GameObject found = target ? target.gameObject : GameObject.Find(e[2]);
+                if (found)
+                {
+                    EventSystem.Click(found);
+                }
+                else
+                {
+                    Console.WriteLine("input: no UI object " + e[2]);
+                }
+                break;
+            default:
+                Console.WriteLine("input: unknown event " + e[1]);
+                break;
+        }
+    }
+
+    static Vector2 Point(string text)
+    {
+        string[] xy = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+    }
+}

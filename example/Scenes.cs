@@ -1,0 +1,170 @@
+// The scenes' objects: what the boot scene, the "load" scene and a level scene hold for the game's
+// scripts to find and register themselves. Only the objects and components the scripts look up; the
+// values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
+// by the scripts' own bake methods from the data under Resources/.
+using UnityEngine;
+using UnityEngine.UI;
+using UnitSpace;
+
+public static class Scenes
+{
+    // The boot scene's name; "load" follows it, then the levels (Application.loadedLevel counts in
+    // this order, and the first game level, Data.levelStart, is scene 2).
+    public const string Boot = "begin";
+
+    // Readies the stand-in to start the game at level: the scene order, the scene loader, and the
+    // boot scene's objects.
+    public static void Start(string level)
+    {
+        Host.Levels.Clear();
+        Host.Levels.Add(Boot);
+        Host.Levels.Add("load");
+        Host.Levels.Add(Data.levelStart);
+        Host.LoadScene = Load;
+        Host.LoadLevel(Boot);
+        new GameObject("GameResource").AddComponent<GameResource>();
+        BeginGame begin = new GameObject("BeginGame").AddComponent<BeginGame>();
+        begin.level = level;
+    }
+
+    // Application.LoadLevel/LoadLevelAsync: the objects of the scene loaded.
+    public static void Load(string name)
+    {
+        if (name == Boot)
+        {
+            return;
+        }
+        if (name == "load")
+        {
+            GameObject load = new GameObject("UIMeshLoad");
+            load.SetActive(false);
+            GameObject loadbar = Child(load, "loadbar");
+            loadbar.AddComponent<Image>();
+            load.AddComponent<UIMeshLoad>();
+            load.SetActive(true);
+            return;
+        }
+        Level(name);
+    }
+
+    // A level: its root (Data.ScreenBase) with the registries as children. The root stays inactive
+    // while it is filled, so every Awake sees the scene complete.
+    static void Level(string name)
+    {
+        GameObject root = new GameObject("screen");
+        root.SetActive(false);
+        root.AddComponent<ScreenStart>();
+        ScreenInfo info = root.AddComponent<ScreenInfo>();
+        info.units = new GameObject[0];
+        info.delete = string.Empty;
+        root.AddComponent<ScreenHashtable>();
+        root.AddComponent<GameManage>();
+        root.AddComponent<TerrainPhoto>();
+        root.AddComponent<AudioSource>();
+
+        // The ground the units walk and the player taps on (active at once: the bake below finds it).
+        GameObject ground = new GameObject("ground");
+        ground.layer = LayerMask.NameToLayer("Path");
+        ground.transform.position = new Vector3(128, -0.5f, 128);
+        ground.AddComponent<BoxCollider>().size = new Vector3(256, 1, 256);
+
+        Child(root, "levelBase").AddComponent<LevelBase>();
+        GameObject script = Child(root, "levelScript");
+        script.AddComponent<LevelScript>();
+        Child(script, "birthLoc").transform.position = info.staLoc - Vector3.up * info.staLoc.y;
+        Child(root, "@GameStart").AddComponent<Start_CreateHero>();
+        Child(root, "playerCtrl").AddComponent<PlayerCtrl>();
+
+        GameObject cam = Child(root, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<AudioListener>();
+        Child(cam, "bloorCamera").AddComponent<BloorCamera>();
+        cam.AddComponent<CameraCtrl>();
+
+        GameObject search = Child(root, "searchShow");
+        ScreenSearchShow show = search.AddComponent<ScreenSearchShow>();
+        show.showCamera = Child(search, "showCamera");
+        show.showCamera.AddComponent<Camera>().enabled = false;
+        show.showCollider = Child(search, "showCollider");
+        show.showCollider.AddComponent<SphereCollider>().isTrigger = true;
+        show.showCollider.AddComponent<RaderCollider>();
+
+        // Player 0 is the local player, 1 a friend, 2 the enemy that the spawn groups field.
+        PlayerTeam team = Child(root, "playerTeam").AddComponent<PlayerTeam>();
+        team.playerNum = 3;
+        team.playerSet = new PlayerSet[]
+        {
+            Player(CtrlType.player, new int[] { 1 }, new int[] { 2 }),
+            Player(CtrlType.computer, new int[] { 0 }, new int[] { 2 }),
+            Player(CtrlType.computer, new int[0], new int[] { 0, 1 })
+        };
+
+        GameObject tables = Child(root, "tables");
+        tables.AddComponent<ScreenHeroUp>().HeroUpXp();
+        tables.AddComponent<ScreenHeroDevote>().HeroDevote();
+        tables.AddComponent<ScreenUnitAbility>().mono = new Action_AISkill[0];
+
+        // The unit templates, one a record of the unit data.
+        GameObject types = Child(root, "unitType");
+        ScreenUnitType unitType = types.AddComponent<ScreenUnitType>();
+        unitType.filePath = "xmlFile/UnitData";
+        unitType.UnitTypeCreate();
+
+        Groups(root, info, name);
+        root.SetActive(true);
+    }
+
+    // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn
+    // points, shown (and so started) when the camera sees it.
+    static void Groups(GameObject root, ScreenInfo info, string name)
+    {
+        GameObject groups = Child(root, "meshUnits");
+        groups.AddComponent<ScreenMeshUnitStart>();
+        ScreenMeshUnitXml xml = groups.AddComponent<ScreenMeshUnitXml>();
+        xml.fliePath = "levelData/" + name + "/MeshUnit";
+        xml.equip = Child(groups, "equip").transform;
+        Child(xml.equip.gameObject, "物品掉落_0").AddComponent<ScreenDorpItem>().dorpInfo = new DorpInfo[0];
+        Child(xml.equip.gameObject, "武器掉落_0").AddComponent<ScreenDorpWeapon>().dorpInfo = new DorpInfo[0];
+        xml.xmlData = Child(groups, "data").transform;
+        ScreenMeshUnitIndex index = groups.AddComponent<ScreenMeshUnitIndex>();
+        index.screenInfo = info;
+        index.mushUnits = new Transform[] { xml.xmlData };
+
+        GameObject group = Child(xml.xmlData.gameObject, "1_group");
+        group.transform.position = new Vector3(40, 0, 30);
+        Mesh mesh = new Mesh();
+        mesh.vertices = new Vector3[] { new Vector3(-2, 0, -2), new Vector3(2, 0, -2), new Vector3(-2, 0, 2), new Vector3(2, 0, 2), Vector3.zero };
+        group.AddComponent<MeshFilter>().sharedMesh = mesh;
+        group.AddComponent<MeshRenderer>();
+        ScreenMeshUnit meshUnit = group.AddComponent<ScreenMeshUnit>();
+        meshUnit.layer = LayerMask.NameToLayer("Path");
+        meshUnit.layers = new string[] { "Default" };
+        meshUnit.createEvent = string.Empty;
+        meshUnit.finishEvent = string.Empty;
+        meshUnit.saveEvent = string.Empty;
+        group.AddComponent<ScreenMeshUnitShow>();
+
+        meshUnit.MeshVertsToWorld();
+        xml.UnitFightFormXml(xml.xmlData);
+        index.SaveKey();
+    }
+
+    static PlayerSet Player(CtrlType ctrl, int[] friends, int[] enemys)
+    {
+        PlayerSet set = new PlayerSet();
+        set.ctrlType = ctrl;
+        set.friends = friends;
+        set.enemys = enemys;
+        set.neutrals = new int[0];
+        set.destruct = new int[0];
+        return set;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+}

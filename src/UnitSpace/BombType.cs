@@ -1,0 +1,8 @@
+namespace UnitSpace
+{
+	public enum BombType
+	{
+		partForce,
+		partGravity
+	}
+}

@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum ConsumeType
+	{
+		NULL,
+		HP,
+		MP,
+		AP
+	}
+}

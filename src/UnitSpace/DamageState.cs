@@ -1,0 +1,9 @@
+namespace UnitSpace
+{
+	public enum DamageState
+	{
+		normal,
+		miss,
+		knock
+	}
+}

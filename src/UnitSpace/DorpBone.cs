@@ -1,0 +1,9 @@
+namespace UnitSpace
+{
+	public enum DorpBone
+	{
+		ensure,
+		randomList,
+		allBones
+	}
+}

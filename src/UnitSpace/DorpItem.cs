@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum DorpItem
+	{
+		ensure,
+		randomList,
+		levelList,
+		formCareer
+	}
+}

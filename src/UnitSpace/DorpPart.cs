@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum DorpPart
+	{
+		ensure,
+		randomList,
+		formUnit,
+		allModels
+	}
+}

@@ -1,0 +1,9 @@
+namespace UnitSpace
+{
+	public enum DorpProp
+	{
+		ensure,
+		randomList,
+		allProps
+	}
+}

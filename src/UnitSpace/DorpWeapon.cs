@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum DorpWeapon
+	{
+		ensure,
+		randomList,
+		formLevel,
+		formCareer
+	}
+}

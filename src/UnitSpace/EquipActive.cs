@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	/// <summary>
+	/// The value is the index saved in an equip design; its name is the equipDesign prefab and the
+	/// oracle entry. The names come with that data.
+	/// </summary>
+	public enum EquipActive
+	{
+	}
+}

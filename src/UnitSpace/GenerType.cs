@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum GenerType
+	{
+		fix,
+		human,
+		puppet,
+		oldMan
+	}
+}

@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum HoldType
+	{
+		attack,
+		defense,
+		restore,
+		transmit
+	}
+}

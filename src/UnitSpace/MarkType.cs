@@ -1,0 +1,8 @@
+namespace UnitSpace
+{
+	public enum MarkType
+	{
+		unit,
+		hold
+	}
+}

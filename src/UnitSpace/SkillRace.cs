@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum SkillRace
+	{
+		none,
+		normal,
+		consume,
+		oracle
+	}
+}

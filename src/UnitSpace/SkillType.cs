@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum SkillType
+	{
+		soul,
+		item,
+		weapon,
+		pool
+	}
+}

@@ -1,0 +1,10 @@
+namespace UnitSpace
+{
+	public enum SpellMono
+	{
+		time,
+		once,
+		delay,
+		change
+	}
+}

@@ -1,0 +1,6 @@
+namespace UnitSpace
+{
+	public enum TaskType
+	{
+	}
+}

@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The unit's event hub, a skill's cooldown and the level's game start, run through the stand-in's
+/// frame loop.
+/// </summary>
+[Collection("Host")]
+public class CombatTests
+{
+    public CombatTests()
+    {
+        Host.Reset();
+    }
+
+    static State NewUnit(string name)
+    {
+        GameObject unit = new GameObject(name);
+        GameObject trigger = new GameObject("trigger");
+        trigger.transform.parent = unit.transform;
+        trigger.AddComponent<TriggerCtrl>();
+        return unit.AddComponent<State>();
+    }
+
+    [Fact]
+    public void EventReachesItsTriggerUntilRemoved()
+    {
+        State killer = NewUnit("killer");
+        State enemy = NewUnit("enemy");
+        // Action_AtkKiller registers "AtkKiller" on atkEndEvent in its Start.
+        killer.triggerCtrl.gameObject.AddComponent<Action_AtkKiller>();
+        Host.Step();
+
+        TriggerCtrl trigger = killer.triggerCtrl;
+        enemy.HP = 100;
+        trigger.attacked = enemy.gameObject;
+        trigger.TriggerMethod(trigger.atkEndEvent);
+        Assert.Equal(0f, enemy.HP);
+
+        enemy.HP = 100;
+        trigger.RemoveEventString(ref trigger.atkEndEvent, "AtkKiller");
+        trigger.TriggerMethod(trigger.atkEndEvent);
+        Assert.Equal(100f, enemy.HP);
+    }
+
+    [Fact]
+    public void CooldownBlocksUntilItsTimeHasRun()
+    {
+        State unit = NewUnit("unit");
+        CoolDelay cool = unit.AssignCoolDelay("Stune");
+        Assert.Same(cool, unit.AssignCoolDelay("Stune"));
+        Assert.False(cool.OnCoolDelay);
+
+        cool.StartCoolDelay(1f);
+        Host.Run(15);
+        Assert.True(cool.OnCoolDelay);
+        Assert.Equal("1", cool.CoolTimeUI);
+        Assert.InRange(cool.FillAmount, 0.4f, 0.6f);
+
+        Host.Run(20);
+        Assert.False(cool.OnCoolDelay);
+        Assert.Equal(0f, cool.FillAmount);
+    }
+
+    class GameStartCount : MonoBehaviour
+    {
+        public int count;
+
+        void Start()
+        {
+            Data.ScreenBase.GetComponent<GameManage>().AddGamesStart(gameObject);
+        }
+
+        void GameStart()
+        {
+            count++;
+        }
+    }
+
+    [Fact]
+    public void RegisteredObjectsGetGameStartOnce()
+    {
+        GameObject screen = new GameObject("screen");
+        screen.AddComponent<GameManage>();
+        Data.ScreenBase = screen;
+        // RenovateUnits registers itself and stays off until GameStart; the counter registers the
+        // same object again.
+        GameObject units = new GameObject("renovate");
+        RenovateUnits renovate = units.AddComponent<RenovateUnits>();
+        GameStartCount counter = units.AddComponent<GameStartCount>();
+
+        Host.Step();
+        Assert.False(renovate.enabled);
+
+        Host.Run(5);
+        Assert.True(renovate.enabled);
+        Assert.Equal(1, counter.count);
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The program's start through the example's own scenes: the boot scene loads "load" and then the
+/// level, whose scripts register, read the name tables, bake the unit templates and get GameStart;
+/// a second run starts at the level the first one saved.
+/// </summary>
+[Collection("Host")]
+public class StartTests : IDisposable
+{
+    public StartTests()
+    {
+        Host.Reset();
+        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N") + ".txt");
+    }
+
+    public void Dispose()
+    {
+        string path = Host.PrefsPath;
+        Host.Reset();
+        Host.LoadScene = null;
+        File.Delete(path);
+        Host.PrefsPath = null;
+    }
+
+    [Fact]
+    public void BootLoadsTheLevelAndASecondRunContinuesThere()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal("level2", Application.loadedLevelName);
+        Assert.Equal(Data.ScreenBase, Data.screenInfo.gameObject);
+        Assert.Equal("Rebel Soldier", Data.LevelUnitName("0"));
+        Assert.Equal("archer", Data.unitType[1].name);
+        // GameStart ran ScreenInfo's steps: the map is marked saved for this level.
+        Assert.Equal(1, SaveKey.MapSaveGet());
+        Assert.Equal("level2", PlayerPrefs.GetString(Data.levelSave));
+
+        // A new run asked for another level starts where the save says.
+        Host.Reset();
+        Scenes.Start("level3");
+        Host.Run(120);
+        Assert.Equal("level2", Application.loadedLevelName);
+    }
+}
