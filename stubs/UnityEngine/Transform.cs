@@ -38,8 +38,8 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return Rotations.ToEuler(localRot); }
-            set { localRot = Rotations.FromEuler(value); }
+            get { return localRot.eulerAngles; }
+            set { localRot = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -50,14 +50,14 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRot : Rotations.Mul(parentTransform.rotation, localRot); }
-            set { localRot = parentTransform == null ? value : Rotations.Mul(Rotations.Inverse(parentTransform.rotation), value); }
+            get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
+            set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public Vector3 eulerAngles
         {
-            get { return Rotations.ToEuler(rotation); }
-            set { rotation = Rotations.FromEuler(value); }
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -85,9 +85,9 @@ namespace UnityEngine
             get
             {
                 Vector3 o = TransformPoint(new Vector3(0, 0, 0));
-                Vector3 x = Sub(TransformPoint(new Vector3(1, 0, 0)), o);
-                Vector3 y = Sub(TransformPoint(new Vector3(0, 1, 0)), o);
-                Vector3 z = Sub(TransformPoint(new Vector3(0, 0, 1)), o);
+                Vector3 x = TransformPoint(new Vector3(1, 0, 0)) - o;
+                Vector3 y = TransformPoint(new Vector3(0, 1, 0)) - o;
+                Vector3 z = TransformPoint(new Vector3(0, 0, 1)) - o;
                 Matrix4x4 m = new Matrix4x4();
                 m.m00 = x.x; m.m01 = y.x; m.m02 = z.x; m.m03 = o.x;
                 m.m10 = x.y; m.m11 = y.y; m.m12 = z.y; m.m13 = o.y;
@@ -163,7 +163,7 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
-                p = Add(Rotations.Rotate(t.localRot, Scale(t.localScl, p)), t.localPos);
+                p = t.localRot * Scale(t.localScl, p) + t.localPos;
             return p;
         }
 
@@ -171,12 +171,12 @@ namespace UnityEngine
         {
             if (parentTransform != null)
                 p = parentTransform.InverseTransformPoint(p);
-            return Divide(Rotations.Rotate(Rotations.Inverse(localRot), Sub(p, localPos)), localScl);
+            return Divide(Quaternion.Inverse(localRot) * (p - localPos), localScl);
         }
 
         public Vector3 TransformDirection(Vector3 direction)
         {
-            return Rotations.Rotate(rotation, direction);
+            return rotation * direction;
         }
 
         public void LookAt(Transform target)
@@ -186,16 +186,16 @@ namespace UnityEngine
 
         public void LookAt(Vector3 worldPosition)
         {
-            Vector3 dir = Sub(worldPosition, position);
+            Vector3 dir = worldPosition - position;
             if (dir.x != 0 || dir.y != 0 || dir.z != 0)
-                rotation = Rotations.LookRotation(dir);
+                rotation = Quaternion.LookRotation(dir);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
-            Quaternion q = Rotations.AngleAxis(angle, axis);
-            position = Add(point, Rotations.Rotate(q, Sub(position, point)));
-            rotation = Rotations.Mul(q, rotation);
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
         }
 
         // Puts another transform (a RectTransform) in this one's place on the object and in the tree.
@@ -222,16 +222,6 @@ namespace UnityEngine
             localPos = from.localPos;
             localRot = from.localRot;
             localScl = from.localScl;
-        }
-
-        static Vector3 Add(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
-
-        static Vector3 Sub(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
         static Vector3 Scale(Vector3 a, Vector3 b)
