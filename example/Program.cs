@@ -14,6 +14,8 @@
 //   50 click heroCreate/choose/prefab(Clone)
 //                                 a click on a UI object: its path under the game UI, or the name
 //                                 of an active object
+//   60 click back 640 360         a click on a UI object at a screen point (the full-screen
+//                                 background "back" takes a tap on the ground)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,7 +68,26 @@ public static class Program
             + ", local player " + (Data.localPlayer ? Data.localPlayer.name : "none")
             + ", " + UnityEngine.Object.FindObjectsOfType<State>().Length + " units"
             + ", " + Host.Exceptions.Count + " script exceptions");
+        foreach (State unit in UnityEngine.Object.FindObjectsOfType<State>())
+        {
+            Console.WriteLine("   " + unit.name + " of player " + unit.playerId + " at " + unit.transform.position
+                + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : ""));
+        }
         return 0;
+    }
+
+    // What a unit's AI is doing.
+    static string Doing(State unit)
+    {
+        if (unit.IsDead)
+            return "dead";
+        if (unit.IsReturn)
+            return "returning";
+        if (unit.IsAttack)
+            return "attacking";
+        if (unit.IsMove)
+            return "moving";
+        return unit.IsStopSleep ? "asleep" : "standing";
     }
 
     static void Feed(string[] e)
@@ -83,15 +104,20 @@ public static class Program
                 Input.Click(Point(e[2]));
                 break;
             case "click":
-                Transform target = Data.gameUI ? Data.gameUI.transform.Find(e[2]) : null;
-                GameObject found = target ? target.gameObject : GameObject.Find(e[2]);
-                if (found)
+                string[] words = e[2].Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+                Transform target = Data.gameUI ? Data.gameUI.transform.Find(words[0]) : null;
+                GameObject found = target ? target.gameObject : GameObject.Find(words[0]);
+                if (!found)
                 {
-                    EventSystem.Click(found);
+                    Console.WriteLine("input: no UI object " + words[0]);
+                }
+                else if (words.Length > 1)
+                {
+                    EventSystem.Click(found, Point(words[1]));
                 }
                 else
                 {
-                    Console.WriteLine("input: no UI object " + e[2]);
+                    EventSystem.Click(found);
                 }
                 break;
             default:

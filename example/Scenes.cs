@@ -61,6 +61,9 @@ public static class Scenes
         root.AddComponent<GameManage>();
         root.AddComponent<TerrainPhoto>();
         root.AddComponent<AudioSource>();
+        root.AddComponent<AudioManage>();
+        // Builds the models of the units that come on screen (Data.modelManager).
+        root.AddComponent<ArmatureManager>();
 
         // The ground the units walk and the player taps on (active at once: the bake below finds it).
         GameObject ground = new GameObject("ground");
@@ -104,6 +107,12 @@ public static class Scenes
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
         tables.AddComponent<ScreenHeroDevote>().HeroDevote();
         tables.AddComponent<ScreenUnitAbility>().mono = new Action_AISkill[0];
+        tables.AddComponent<ScreenGoods>().SellItemsXml();
+        tables.AddComponent<ScreenHoldManage>();
+        // The cache of models that the humanoid bodies (the hero's) are cloned from.
+        Child(root, "modelManage").AddComponent<ModelManage>().XmlDataDone();
+        // Builds the body of a unit the camera first sees.
+        Child(root, "modelManager").AddComponent<ArmatureManager>();
 
         // The unit templates, one a record of the unit data.
         GameObject types = Child(root, "unitType");
@@ -112,6 +121,7 @@ public static class Scenes
         unitType.UnitTypeCreate();
 
         Groups(root, info, name);
+        BlackHoles(root, unitType, name);
         root.SetActive(true);
     }
 
@@ -124,30 +134,63 @@ public static class Scenes
         ScreenMeshUnitXml xml = groups.AddComponent<ScreenMeshUnitXml>();
         xml.fliePath = "levelData/" + name + "/MeshUnit";
         xml.equip = Child(groups, "equip").transform;
-        Child(xml.equip.gameObject, "物品掉落_0").AddComponent<ScreenDorpItem>().dorpInfo = new DorpInfo[0];
-        Child(xml.equip.gameObject, "武器掉落_0").AddComponent<ScreenDorpWeapon>().dorpInfo = new DorpInfo[0];
+        Child(xml.equip.gameObject, "物品掉落_0").AddComponent<ScreenDorpItem>().DorpList();
+        Child(xml.equip.gameObject, "武器掉落_0").AddComponent<ScreenDorpWeapon>().DorpList();
         xml.xmlData = Child(groups, "data").transform;
         ScreenMeshUnitIndex index = groups.AddComponent<ScreenMeshUnitIndex>();
         index.screenInfo = info;
         index.mushUnits = new Transform[] { xml.xmlData };
 
-        GameObject group = Child(xml.xmlData.gameObject, "1_group");
-        group.transform.position = new Vector3(40, 0, 30);
-        Mesh mesh = new Mesh();
-        mesh.vertices = new Vector3[] { new Vector3(-2, 0, -2), new Vector3(2, 0, -2), new Vector3(-2, 0, 2), new Vector3(2, 0, 2), Vector3.zero };
-        group.AddComponent<MeshFilter>().sharedMesh = mesh;
-        group.AddComponent<MeshRenderer>();
-        ScreenMeshUnit meshUnit = group.AddComponent<ScreenMeshUnit>();
-        meshUnit.layer = LayerMask.NameToLayer("Path");
-        meshUnit.layers = new string[] { "Default" };
-        meshUnit.createEvent = string.Empty;
-        meshUnit.finishEvent = string.Empty;
-        meshUnit.saveEvent = string.Empty;
-        group.AddComponent<ScreenMeshUnitShow>();
-
-        meshUnit.MeshVertsToWorld();
+        // Both in view of the camera once it follows a hero at the birth point, near enough to each
+        // other for the two sides to meet, out of the hero's reach.
+        Vector3[] places = { new Vector3(36, 0, 18), new Vector3(32, 0, 20) };
+        for (int i = 0; i < places.Length; i++)
+        {
+            GameObject group = Child(xml.xmlData.gameObject, (i + 1) + "_group");
+            group.transform.position = places[i];
+            Mesh mesh = new Mesh();
+            mesh.vertices = new Vector3[] { new Vector3(-2, 0, -2), new Vector3(2, 0, -2), new Vector3(-2, 0, 2), new Vector3(2, 0, 2), Vector3.zero };
+            group.AddComponent<MeshFilter>().sharedMesh = mesh;
+            group.AddComponent<MeshRenderer>();
+            ScreenMeshUnit meshUnit = group.AddComponent<ScreenMeshUnit>();
+            meshUnit.layer = LayerMask.NameToLayer("Path");
+            meshUnit.layers = new string[] { "Default" };
+            meshUnit.createEvent = string.Empty;
+            meshUnit.finishEvent = string.Empty;
+            meshUnit.saveEvent = string.Empty;
+            group.AddComponent<ScreenMeshUnitShow>();
+            meshUnit.MeshVertsToWorld();
+        }
         xml.UnitFightFormXml(xml.xmlData);
         index.SaveKey();
+    }
+
+    // The refilling zones of the level's BlackHole data: each a mesh whose vertices are its spawn
+    // points, refilled while the camera sees it; away from the birth point.
+    static void BlackHoles(GameObject root, ScreenUnitType unitType, string name)
+    {
+        GameObject holes = Child(root, "blackHoles");
+        ScreenBlackHoleXml xml = holes.AddComponent<ScreenBlackHoleXml>();
+        xml.fliePath = "levelData/" + name + "/BlackHole";
+        xml.xmlData = holes.transform;
+        GameObject hole = Child(holes, "1_hole");
+        hole.transform.position = new Vector3(60, 0, 40);
+        Mesh mesh = new Mesh();
+        mesh.vertices = new Vector3[] { new Vector3(-2, 0, -2), new Vector3(2, 0, -2), new Vector3(-2, 0, 2), new Vector3(2, 0, 2) };
+        hole.AddComponent<MeshFilter>().sharedMesh = mesh;
+        // Off until the game starts, as ScreenBlackHoleStart.BaseData leaves a zone in the editor.
+        hole.AddComponent<MeshRenderer>().enabled = false;
+        ScreenBlackHole zone = hole.AddComponent<ScreenBlackHole>();
+        zone.enabled = false;
+        zone.screenUnit = unitType;
+        zone.isActive = true;
+        zone.interval = 5;
+        zone.layer = LayerMask.NameToLayer("Path");
+        zone.layers = new string[] { "Default" };
+        hole.AddComponent<ScreenBlackHoleShow>();
+        zone.MeshVertsToWorld();
+        xml.UnitFightFormXml(xml.xmlData);
+        holes.AddComponent<ScreenBlackHoleStart>();
     }
 
     static PlayerSet Player(CtrlType ctrl, int[] friends, int[] enemys)

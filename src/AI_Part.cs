@@ -43,9 +43,9 @@ public class AI_Part : MonoBehaviour
 					SavePartOnGrid (state.target);
 				}
 			}
+			// The order ends after one pick-up attempt, as AI_Item's does.
+			state.monoCtrl.Stop ();
 		}
-		// Runs every tick, so the order always ends after one pick-up attempt or failed move.
-		state.monoCtrl.Stop ();
 	}
 	public void SavePartOnGrid (GameObject part)
 	{

@@ -239,8 +239,8 @@ public static class Data
     public static float pSkillDam = 0.5f;
     // Highest hero level; SoulCore keeps it at 1 or more.
     public static int maxlevel = 25;
-    // Part slots of a hero.
-    public static int partGrid = 6;
+    // Part slots of a hero, one a PropertyType (PartsOnGrid fills one a property name).
+    public static int partGrid = Enum.GetNames(typeof(PropertyType)).Length;
 
     // Camera distance limits of the pinch zoom around CameraCtrl's default of 13.
     public static float camMinHeight = 8f;

@@ -38,6 +38,8 @@ public class GameManage : MonoBehaviour
             screenInfo.ScreenLaunch();
         }
 
+        // The level is playing from here on (ScreenStart cleared the flag while it loaded).
+        Data.isLeveling = true;
         isGameStart = true;
         SendGamesStart();
     }

@@ -11,7 +11,7 @@ using UnitSpace;
 /// </summary>
 public static class SaveGame
 {
-    const int heroCount = 4;                               //英雄存档位数
+    public const int heroCount = 4;                        //英雄存档位数
 
     const int slotNull = 0;
     const int slotStandin = 1;
@@ -52,6 +52,14 @@ public static class SaveGame
     public static int HeroListNullIndex()
     {
         return Array.IndexOf(HeroListGet(), slotNull);
+    }
+
+    /// <summary>
+    /// True where the slot holds a hero, stood in or on.
+    /// </summary>
+    public static bool HeroListHasHero(int index)
+    {
+        return HeroListGet()[index] != slotNull;
     }
 
     public static int HeroListUseCount()

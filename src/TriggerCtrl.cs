@@ -103,6 +103,11 @@ public class TriggerCtrl : MonoBehaviour
         foreach (string event1 in events)
         {
             gameObject.SendMessage(event1 + "Trigger", SendMessageOptions.DontRequireReceiver);
+            // other listens too: the shop hears its goods' createSkill.
+            if (other)
+            {
+                other.SendMessage(event1 + "Trigger", SendMessageOptions.DontRequireReceiver);
+            }
         }
     }
 }

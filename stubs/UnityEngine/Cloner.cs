@@ -217,9 +217,11 @@ namespace UnityEngine
             return true;
         }
 
-        // What Unity gives a script's serialized field that was null: an empty array or list, a new [Serializable] object.
+        // What Unity gives a script's serialized field that was null: an empty string, array or list, a new [Serializable] object.
         internal static object Empty(Type type)
         {
+            if (type == typeof(string))
+                return "";
             if (type.IsArray)
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (IsList(type) || (type.IsClass && Serializable(type) && !typeof(Object).IsAssignableFrom(type) && type != typeof(string)))

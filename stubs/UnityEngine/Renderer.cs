@@ -8,6 +8,8 @@ namespace UnityEngine
         public Material[] sharedMaterials = new Material[0];
 
         bool ownMaterial;
+        // Not copied by Instantiate: a copy is seen anew.
+        [System.NonSerialized] bool seen;
 
         public Material sharedMaterial
         {
@@ -49,6 +51,18 @@ namespace UnityEngine
         }
 
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+
+        // Each frame: when it comes into or goes out of the main camera's view, its object's scripts
+        // get OnBecameVisible or OnBecameInvisible.
+        internal override void EngineUpdate()
+        {
+            bool visible = isVisible;
+            if (visible != seen)
+            {
+                seen = visible;
+                gameObject.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+            }
+        }
 
         // The world box around the mesh of the MeshFilter beside it (a point at the object without one).
         public Bounds bounds

@@ -2,6 +2,8 @@
 // holds its colour and material and draws nothing.
 namespace UnityEngine.UI
 {
+    // As in Unity, a UI part lives on a RectTransform.
+    [RequireComponent(typeof(RectTransform))]
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;

@@ -2,6 +2,7 @@
 // spacing; nothing is laid out.
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
         public float spacing;

@@ -1,0 +1,215 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// What a player meets in a level: the created hero's interface and the menu clicked through its
+/// own handlers, with the settings saved; an attack's sound at the set volume; an outpost taken and
+/// a boss fight's stages.
+/// </summary>
+[Collection("Host")]
+public class ScreensTests : IDisposable
+{
+    public ScreensTests()
+    {
+        Host.Reset();
+        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "ScreensTests-" + Guid.NewGuid().ToString("N") + ".txt");
+    }
+
+    public void Dispose()
+    {
+        string path = Host.PrefsPath;
+        Host.Reset();
+        Host.LoadScene = null;
+        File.Delete(path);
+        Host.PrefsPath = null;
+    }
+
+    static void Click(string path)
+    {
+        EventSystem.Click(Data.gameUI.transform.Find(path).gameObject);
+    }
+
+    // The first hero, created as example/input.txt does: the first career, then its first major.
+    static void CreateHero()
+    {
+        Scenes.Start("level2");
+        Host.Run(200);
+        Click("heroCreate/choose/prefab(Clone)");
+        Host.Run(60);
+        Click("heroCreate/choose/prefab(Clone)");
+        Host.Run(500);
+    }
+
+    [Fact]
+    public void TheHerosInterfaceOpensAndTheMenuScreensOpenCloseAndSave()
+    {
+        CreateHero();
+        UIMeshManage manage = Data.meshManage;
+        GameObject hero = Data.localPlayer;
+        State state = hero.GetComponent<State>();
+
+        // The creation's movie is over and the interface shows the hero: its panel, its head
+        // model in the level, and its pools, full at level 1.
+        Assert.False(manage.meshMovie.talk.gameObject.activeSelf);
+        Assert.Equal(state.unitName, manage.targetSlot.unitName.text);
+        Assert.True(Data.levelBase.Find("head"));
+        UIPoolData pool = manage.poolSlot.GetComponent<UIPoolData>();
+        Assert.Equal(2000, pool.poolHP);
+        Assert.Equal(2000, Data.screenInfo.GetInt(pool.HPKey));
+
+        // A click on the head opens the menu at the role screen; the soul and maps screens each
+        // close the one before.
+        UIMeshSeco seco = manage.meshSeco;
+        Click("target/head");
+        Assert.True(seco.IsOpen);
+        Assert.True(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
+        Click("seco/type/mainUI_soul");
+        Assert.False(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
+        Assert.True(Data.levelBase.Find("soulPref"));
+        Click("seco/type/mainUI_maps");
+        Host.Step();
+        Assert.False(Data.levelBase.Find("soulPref"));
+        Assert.Equal(Data.LoadLevelInfo("level2", "describe"), seco.meshMaps.info.GetComponent<Text>().text.Split('\n')[0]);
+
+        // The settings: a click on a switch turns it and saves it.
+        Click("seco/set");
+        Click("seco/setUI/ctrl/autoatk");
+        Assert.Equal(0, PlayerPrefs.GetInt("autoatk"));
+        Assert.False(state.IsActive);
+        Click("seco/setUI/ctrl/spellatk");
+        Assert.Equal(0, PlayerPrefs.GetInt("spellatk"));
+        Assert.False(Data.isSpellAtk);
+        Click("seco/setUI/ctrl/spellatk");
+        Assert.Equal(1, PlayerPrefs.GetInt("spellatk"));
+        Assert.True(Data.isSpellAtk);
+
+        Click("seco/exit");
+        Assert.False(seco.IsOpen);
+        Assert.False(seco.meshSet.ctrl.gameObject.activeSelf);
+
+        // A tip about the hero shows on the tip line for three seconds.
+        manage.UITextInfo(hero, "UIText", "info17");
+        Text tips = manage.tips.GetComponent<Text>();
+        Assert.Equal(Data.LoadUIText("UIText", "info17"), tips.text);
+        Host.Run(100);
+        Assert.Equal(string.Empty, tips.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // A unit of the type as a spawn group makes it, in a started level.
+    static State Spawn(int typeId, int playerId, Vector3 point)
+    {
+        GameObject unit = Unit.UnitCreate(typeId, playerId, 1, -1, 0, point);
+        unit.AddComponent<Action_LaunchAI>();
+        return unit.GetComponent<State>();
+    }
+
+    [Fact]
+    public void AnAttackSeenOnScreenSoundsAtTheSetVolumeOnceIn025Seconds()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        State attacker = Spawn(0, 0, new Vector3(100, 0, 100));
+        State victim = Spawn(0, 2, new Vector3(102, 0, 100));
+        victim.IsNoAtk = true;
+        Data.cameraCtrl.CameraToUnitAtOnce(attacker.gameObject);
+        Data.cameraCtrl.LaunchCamera(true);
+        // Nothing in the scripts starts a spawned unit's screen check; a relive starts it this way.
+        attacker.onScreen.ResetOnScreen();
+        // The attack volume as the settings' slider saves it.
+        UIMeshSet meshSet = Data.meshManage.meshSeco.meshSet;
+        meshSet.atkS.value = 0.3f;
+        meshSet.transform.Find("sound/atk").GetComponent<UIMeshSetOrder>().SliderValueChange();
+        Assert.Equal(0.3f, PlayerPrefs.GetFloat("atks"));
+        Host.Run(5);
+
+        attacker.monoCtrl.AttackUnit(victim.gameObject);
+        float hp = victim.HP;
+        for (int i = 0; i < 90 && victim.HP == hp; i++)
+        {
+            Host.Step();
+        }
+        Assert.True(attacker.IsOnScren);
+        AudioSource sound = attacker.damagePoint.Find("atkAudio(Clone)").GetComponent<AudioSource>();
+        Assert.Equal(0.3f, sound.volume);
+        Assert.True(sound.isPlaying);
+        // The same clip is refused until a quarter second has passed.
+        Assert.False(Data.audioManage.IsCanPlay(sound.clip.name));
+        Host.Run(10);
+        Assert.True(Data.audioManage.IsCanPlay(sound.clip.name));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AStationChangesSidesAtItsDeathAndABossFightRunsItsStages()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        State hero = Spawn(0, 0, new Vector3(100, 0, 100));
+        Data.localPlayer = Data.ctrlTarget = hero.gameObject;
+
+        // An outpost of the enemy, as a scene holds it: a unit with its StationState.
+        State station = Spawn(0, 2, new Vector3(120, 0, 100));
+        station.gameObject.AddComponent<StationState>();
+
+        // A boss: its zone, its effect, a defender, and a friend who walks to a point when the
+        // fight begins.
+        State defender = Spawn(1, 2, new Vector3(140, 0, 140));
+        State attacker = Spawn(0, 1, new Vector3(130, 0, 120));
+        GameObject boss = new GameObject("boss");
+        boss.SetActive(false);
+        boss.transform.position = new Vector3(140, 0, 130);
+        GameObject bossEffect = new GameObject("bossEffect");
+        bossEffect.transform.parent = boss.transform;
+        bossEffect.AddComponent<ParticleSystem>();
+        GameObject bossMesh = new GameObject("bossMesh");
+        bossMesh.transform.parent = boss.transform;
+        bossMesh.transform.localPosition = Vector3.zero;
+        bossMesh.AddComponent<MeshRenderer>();
+        bossMesh.AddComponent<SphereCollider>().isTrigger = true;
+        bossMesh.GetComponent<SphereCollider>().radius = 10;
+        ScreenBossRect rect = bossMesh.AddComponent<ScreenBossRect>();
+        rect.bossEffect = bossEffect;
+        rect.rectUI = new GameObject("rectUI");
+        rect.warn = rect.rectUI.AddComponent<Text>();
+        rect.time = new GameObject("time").AddComponent<Text>();
+        GameObject point = new GameObject("point");
+        point.transform.parent = boss.transform;
+        point.transform.position = new Vector3(134, 0, 126);
+        point.AddComponent<SphereCollider>().isTrigger = true;
+        point.GetComponent<SphereCollider>().enabled = false;
+        point.AddComponent<ScreenBossCollider>().target = attacker.gameObject;
+        ScreenBossMono mono = boss.AddComponent<ScreenBossMono>();
+        mono.eventTrigger = string.Empty;
+        mono.attackers = new GameObject[] { attacker.gameObject };
+        mono.points = new Transform[] { point.transform };
+        mono.defenders = new GameObject[] { defender.gameObject };
+        boss.SetActive(true);
+        Host.Run(10);
+
+        // The outpost's lethal hit gives it to the hero's side, whole again.
+        station.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
+        Host.Run(5);
+        Assert.Equal(0, station.playerId);
+        Assert.False(station.IsDead);
+        Assert.Equal(station.HPBase + station.HPMagic, station.HP);
+        Assert.Contains(station.gameObject, Data.holdManage.Stations);
+
+        // Stage 0: the defender cannot be hurt until the hero has stood in the zone for 10 s and
+        // the friend has reached its point; then stage 1 is saved, and stage 2 at the defender's death.
+        Assert.True(defender.IsUnrivaled);
+        hero.transform.position = boss.transform.position;
+        Host.Run(30 * 14);
+        Assert.Equal(1, Data.screenInfo.GetInt(mono.saveKey));
+        Assert.False(defender.IsUnrivaled);
+        Assert.False(Data.stopCtrl);
+        defender.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
+        Host.Run(5);
+        Assert.Equal(2, Data.screenInfo.GetInt(mono.saveKey));
+        Assert.Empty(Host.Exceptions);
+    }
+}
