@@ -317,6 +317,11 @@ public class State : MonoBehaviour
         {
             monoCtrl.BeginMonoCtrl();
         }
+        // A living unit is judged on screen from its first frame, as a revived one is again.
+        if (onScreen && !IsDead)
+        {
+            onScreen.ResetOnScreen();
+        }
     }
 
     void Update()

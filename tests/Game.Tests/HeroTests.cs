@@ -93,16 +93,20 @@ public class HeroTests : IDisposable
     {
         CreateHeroAndRunAgain();
         SoulCore soulCore = Data.localPlayer.GetComponent<State>().soulCore;
+        // Kills near the hero may already have given it some XP.
+        int xp = soulCore.XP;
         soulCore.RewardHeroXp(Data.heroUp.LevelXP(1) + 10);
         soulCore.AddSkillXp(1001, "0");
         Assert.Equal(2, soulCore.level);
 
+        // Read as soon as the hero is back, before the level's fights can give it more.
         Host.Reset();
         Scenes.Start("level2");
-        Host.Run(60);
+        for (int i = 0; i < 60 && !Data.localPlayer; i++)
+            Host.Step();
         soulCore = Data.localPlayer.GetComponent<State>().soulCore;
         Assert.Equal(2, soulCore.level);
-        Assert.Equal(10, soulCore.XP);
+        Assert.Equal(xp + 10, soulCore.XP);
         Assert.Equal(1, soulCore.skillXp);
         Assert.Equal(2, soulCore.skillCount);
     }
