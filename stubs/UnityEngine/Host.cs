@@ -89,7 +89,7 @@ namespace UnityEngine
                 LoadScene(name);
         }
 
-        // Clears every object, time and state (between tests); LoadScene, Levels, DataPath and PrefsPath stay.
+        // Clears every object, time and state and restarts Random's sequence (between tests); LoadScene, Levels, DataPath and PrefsPath stay.
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -107,6 +107,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.EndFrame();
+            Random.InitState(0);
             Application.loadedLevelName = "";
             Application.loadedLevel = -1;
             Application.targetFrameRate = -1;

@@ -78,9 +78,10 @@ public class SpawnTests : IDisposable
 
         // The intruder walks away; the guard follows it until it is too far from where the fight
         // began, then gives up and walks back.
-        intruderState.monoCtrl.MoveToLoc(post + new Vector3(0, 0, 30));
+        // The order is given again each frame, as a knock may have stunned the intruder when it came.
         for (int i = 0; i < 300 && !guardState.IsReturn; i++)
         {
+            intruderState.monoCtrl.MoveToLoc(post + new Vector3(0, 0, 30));
             Host.Step();
         }
         Assert.True(guardState.IsReturn);
