@@ -38,11 +38,6 @@ namespace UnityEngine
         }
 
         public float length { get { return 1f; } }
-
-        public bool IsName(string name)
-        {
-            return state == name;
-        }
     }
 
     public class RuntimeAnimatorController : Object
