@@ -159,6 +159,14 @@ public static class Scenes
             meshUnit.finishEvent = string.Empty;
             meshUnit.saveEvent = string.Empty;
             group.AddComponent<ScreenMeshUnitShow>();
+            if (i == 0)
+            {
+                // Group 1's skill set, one a kind of its data: in a fight each unit may cast a fire
+                // ball every 2 seconds, one time in two.
+                ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
+                skill.isUnitSkill = true;
+                skill.fightSkill = new FightSkill[] { FireBall(), FireBall() };
+            }
             meshUnit.MeshVertsToWorld();
         }
         xml.UnitFightFormXml(xml.xmlData);
@@ -191,6 +199,18 @@ public static class Scenes
         zone.MeshVertsToWorld();
         xml.UnitFightFormXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
+    }
+
+    static FightSkill FireBall()
+    {
+        FightSkill fight = new FightSkill();
+        fight.chance = 50;
+        fight.interval = 2;
+        FightAssign assign = new FightAssign();
+        assign.skill = "FireBall";
+        assign.chance = 100;
+        fight.assign = new FightAssign[] { assign };
+        return fight;
     }
 
     static PlayerSet Player(CtrlType ctrl, int[] friends, int[] enemys)

@@ -10,8 +10,8 @@ public class Action_PurgeDeBuff : MonoBehaviour
 		int num = 0;
 		foreach(GameObject buff in state.buffList)
 		{
-			// Empty slots skip the increment, so num can fall behind buffList indices.
-			if(!buff) continue;
+			// Empty slots still advance num so it stays aligned with buffList indices.
+			if(!buff){ ++num; continue; }
 			info = buff.GetComponent<BuffInfo>();
 			// Only purgeable debuffs are removed.
 			if(info.isDeBuff && info.isPurge)

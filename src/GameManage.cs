@@ -42,6 +42,14 @@ public class GameManage : MonoBehaviour
         Data.isLeveling = true;
         isGameStart = true;
         SendGamesStart();
+
+        // The outposts as the map state left them: the hold buffs' levels summed and their zone
+        // opened, then each station's saved occupier, defenders and doors. After GameStart, as the
+        // doors open by their side against the controlled unit, which a saved hero becomes then.
+        if (Data.holdHit)
+            Data.holdHit.Begin();
+        if (Data.holdManage)
+            Data.meshManage.meshHold.StationsEffect();
     }
 
     void Update()

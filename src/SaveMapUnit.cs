@@ -31,12 +31,26 @@ public static class SaveMapUnit
         return Application.loadedLevel.ToString() + "unit" + prefabId.ToString() + data;
     }
 
+    /// <summary>
+    /// A hero is no unit of the level's lists (they count from 0 up), so its values go under a
+    /// prefabId below 0 of its own: -1 for save slot 0, -2 for slot 1...
+    /// </summary>
+    public static int HeroPrefabId(int saveListId)
+    {
+        return -1 - saveListId;
+    }
+
     #region unit values
     public static void SaveUnitPoint(int prefabId, Vector3 point)
     {
         PlayerPrefs.SetFloat(UnitKey(prefabId, pointx), point.x);
         PlayerPrefs.SetFloat(UnitKey(prefabId, pointy), point.y);
         PlayerPrefs.SetFloat(UnitKey(prefabId, pointz), point.z);
+    }
+
+    public static bool HasUnitPoint(int prefabId)
+    {
+        return PlayerPrefs.HasKey(UnitKey(prefabId, pointx));
     }
 
     public static Vector3 LoadUnitPoint(int prefabId)

@@ -46,26 +46,38 @@ public class Start_CreateHero : MonoBehaviour
         Data.screenInfo.LaunchUnitAI();
         Data.cameraCtrl.LaunchCamera(true);
         Data.OpenUIMesh(player);
+        // The create button for the next hero, as the end of a creation shows it.
+        Data.meshManage.heroCreate.OpenCreateButton(true);
     }
 
     /// <summary>
-    /// A saved hero from its slot (the unit/本地玩家 prefab that the creation uses): the last one
-    /// played stands at the level's birth point, the others at their hero points.
+    /// A saved hero from its slot (the unit/本地玩家 prefab that the creation uses): it stands where
+    /// it was saved on this map, or else the last one played at the level's birth point and the
+    /// others at their hero points; its HP, MP and AP come back as Action_LaunchAI starts it.
     /// </summary>
     GameObject HeroLoad(int saveListId, bool isLast)
     {
+        int prefabId = SaveMapUnit.HeroPrefabId(saveListId);
         Vector3 point = isLast ? Data.levelScript.Find("birthLoc").position : HeroPoints[saveListId];
+        if (SaveMapUnit.HasUnitPoint(prefabId))
+        {
+            point = SaveMapUnit.LoadUnitPoint(prefabId);
+        }
         GameObject hero = (GameObject)Instantiate(Resources.Load("unit/本地玩家"), point, Quaternion.identity);
         hero.name = "本地玩家(" + saveListId + ")";
         hero.transform.parent = Data.ScreenBase.transform;
         State state = hero.GetComponent<State>();
         state.saveListId = saveListId;
+        state.prefabId = prefabId;
         state.unitData = UnitData.save;
         state.ctrlType = isLast ? CtrlType.player : CtrlType.computer;
         state.birthLoc = point;
         state.returnLoc = point;
         Unit.ScreenPlayerBase(hero);
+        // Again after the hero's data, which gives every hero the player's control.
+        state.ctrlType = isLast ? CtrlType.player : CtrlType.computer;
         Unit.ResetHumanoidModelAtOnce(state);
+        hero.AddComponent<Action_StateLoad>();
         hero.AddComponent<Action_LaunchAI>();
         return hero;
     }

@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnitSpace;
 
 /// <summary>
 /// The look of an item or weapon lying on the ground (SkillInfo.modelFit), loaded from SkillInfo's
-/// "model/manage/" prefab: the model "model/&lt;kind&gt;/&lt;name&gt;" under this object. Picking the thing
-/// up puts the look away.
+/// "model/manage/" prefab: the model "model/&lt;kind&gt;/&lt;name&gt;" under this object. A tap on it
+/// sends the controlled unit to pick the thing up; picking it up puts the look away.
 /// </summary>
-public class UIMeshRightCollider : MonoBehaviour
+public class UIMeshRightCollider : MonoBehaviour, IEventSystemHandler, IPointerClickHandler
 {
     /// <summary>
     /// action is the animation the look plays, path the kind ("item" or "weapon") and model the
@@ -26,6 +28,28 @@ public class UIMeshRightCollider : MonoBehaviour
         if (anim)
         {
             anim.CrossFade(action, 0f);
+        }
+    }
+
+    /// <summary>
+    /// The thing is this look's parent, with its SkillInfo; the unit under the player's control
+    /// walks to it (AI_Item or AI_Weapon) and takes it.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        MonoCtrl monoCtrl = Data.playerCtrl.GetMonoCtrl();
+        if (Data.stopCtrl || !monoCtrl)
+        {
+            return;
+        }
+        SkillInfo info = transform.parent.GetComponent<SkillInfo>();
+        if (info.skillType == SkillType.weapon)
+        {
+            monoCtrl.PickUpWeapon(info.gameObject);
+        }
+        else
+        {
+            monoCtrl.PickUpItem(info.gameObject);
         }
     }
 

@@ -15,15 +15,17 @@ public class UnitOccupied : MonoBehaviour {
 		State client = target.damager.GetComponent<State>();
 
 		StationState station = target.GetComponent<StationState>();
+		int oldPlayer = target.playerId;
+		// The owner changes before the station's doors are told, so they open to the new side.
+		UnitBuff.OwnerChange(target, client.playerId);
 		if(station){
-			station.StationOccupied(client.playerId, target.playerId);
+			station.StationOccupied(client.playerId, oldPlayer);
 		}
 
 		// Full HP and zero lastDamage keep the lethal hit from killing the unit after the change
 		// of owner.
 		target.HP = target.HPBase + target.HPMagic;
 		target.lastDamage = 0;
-		UnitBuff.OwnerChange(target, client.playerId);
 
 		if(target.triggerCtrl.occupiedEvent.Length != 0){
 			target.triggerCtrl.TriggerMethod(target.triggerCtrl.occupiedEvent);

@@ -5,9 +5,9 @@ using UnitSpace;
 using Xunit;
 
 /// <summary>
-/// Items and weapons: a killed unit drops what its drop table names, a unit walks to a thing on
-/// the ground and takes it into its grid, the shop sells and buys back for gold, and an item's uses
-/// run down and are saved.
+/// Items and weapons: a killed unit drops what its drop table names (and a part of its model), a
+/// unit walks to a thing on the ground (one the player taps) and takes it into its grid, the shop
+/// sells, buys back and merges for gold, and an item's uses run down and are saved.
 /// </summary>
 [Collection("Host")]
 public class ItemsTests : IDisposable
@@ -121,6 +121,24 @@ public class ItemsTests : IDisposable
     }
 
     [Fact]
+    public void ATapOnAGroundWeaponSendsTheControlledUnitToTakeIt()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        Host.Exceptions.Clear();
+        State hero = NewUnit("hero", new Vector3(50, 0, 50));
+        Data.playerCtrl.PlayerTargetAtOnce(hero.gameObject);
+        GameObject weapon = Skill.WEAPON_CREATE("0901", new Vector3(54, 0, 50));
+        Host.Run(6);
+
+        // The tap lands on the weapon's look on the ground.
+        UnityEngine.EventSystems.EventSystem.Click(weapon.GetComponent<SkillInfo>().modelFit);
+        Host.Run(60);
+        Assert.Same(weapon.GetComponent<SkillInfo>(), hero.weaponOnGrid.skillInfos[0]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void GoldPickedUpBuysAnItemAndSellingGivesHalfBack()
     {
         Scenes.Start("level2");
@@ -176,6 +194,52 @@ public class ItemsTests : IDisposable
     }
 
     [Fact]
+    public void TheShopMergesAnOracleIntoAnItemForGold()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        Host.Exceptions.Clear();
+        UIMeshManage manage = Data.meshManage;
+        State hero = NewUnit("hero", new Vector3(50, 0, 50));
+        hero.ctrlType = CtrlType.player;
+        Data.localPlayer = Data.ctrlTarget = hero.gameObject;
+        manage.meshTarget = hero.gameObject;
+        manage.meshState = hero;
+        manage.meshIndex = hero.playerId;
+        manage.itemSlot.OpenItemUI(true);
+        Unit.playerTeam.PlayerGoldData(hero.playerId, 500);
+        int gold = Unit.playerTeam.playerSet[hero.playerId].gold;
+
+        // An item (price 100) and an oracle of use level 1, as EquipCustom marks one, in slots 0
+        // and 1.
+        GameObject normal = Skill.ITEM_CREATE("0101", hero.transform.position);
+        GameObject oracle = Skill.ITEM_CREATE("0101", hero.transform.position);
+        Host.Run(6);
+        oracle.GetComponent<SkillInfo>().race = SkillRace.oracle;
+        oracle.GetComponent<SkillInfo>().useLevel = 1;
+        hero.monoCtrl.PickUpItem(normal);
+        Host.Run(2);
+        hero.monoCtrl.PickUpItem(oracle);
+        Host.Run(2);
+
+        // The merge tab, both pieces tapped, then "pick up": half the price plus 100 a level.
+        Transform shop = manage.meshShop.transform;
+        manage.meshShop.MeshShopOpen(true);
+        UnityEngine.EventSystems.EventSystem.Click(shop.Find("type/oraclemix").gameObject);
+        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/item/item0").gameObject);
+        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/item/item1").gameObject);
+        Host.Run(6);
+        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/pickup").gameObject);
+        Host.Run(6);
+        SkillInfo merged = hero.itemOnGrid.skillInfos[0];
+        Assert.Equal("0101", merged.name);
+        Assert.NotSame(normal.GetComponent<SkillInfo>(), merged);
+        Assert.Null(hero.itemOnGrid.skillInfos[1]);
+        Assert.Equal(gold - 150, Unit.playerTeam.playerSet[hero.playerId].gold);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void EachUseOfAnItemCountsDownAndIsSaved()
     {
         State hero = NewUnit("hero", Vector3.zero);
@@ -201,6 +265,34 @@ public class ItemsTests : IDisposable
         Assert.Null(hero.itemOnGrid.skillInfos[0]);
         Assert.True(potion == null);
         Assert.Equal("null", PlayerPrefsA.GetStringArray(SaveKey.itemList + "0")[0]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void KilledUnitDropsThePartOfItsModel()
+    {
+        Scenes.Start("level2");
+        Host.Run(120);
+        Host.Exceptions.Clear();
+        // Placed after it is built, so its trigger child (where the part drops) goes with it.
+        State enemy = NewUnit("enemy", Vector3.zero);
+        enemy.transform.position = new Vector3(10, 0, 10);
+        Action_DorpPart dorp = enemy.gameObject.AddComponent<Action_DorpPart>();
+        dorp.pro = 99;
+        dorp.dorpPart = DorpPart.ensure;
+        dorp.dorpBone = DorpBone.ensure;
+        dorp.sureBone = PartType.head;
+        // No bone buffs: SkillInfo would read their "prop/level/type" adds as equip designs.
+        dorp.minSize = dorp.maxSize = 0;
+        Host.Run(3);
+        enemy.DeathState();
+        Host.Run(3);
+
+        // Named after the level's humanoid model 0 ("hero"), lying loose where the unit fell.
+        GameObject part = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillInfo>(), s => s.name == "hero").gameObject;
+        Assert.Equal(new Vector3(10, 0, 10), part.transform.position);
+        Assert.Null(part.transform.parent);
+        Assert.Equal(PartType.head, part.GetComponent<SkillInfo>().partType);
         Assert.Empty(Host.Exceptions);
     }
 

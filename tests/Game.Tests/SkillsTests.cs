@@ -194,8 +194,9 @@ public class SkillsTests : IDisposable
 
         skill.spellTarget = target.gameObject;
         caster.monoCtrl.SpellEffect(skill);
-        // A quarter turn, half the cast, and the missile's flight.
-        Host.Run(45);
+        // A quarter turn, half the cast, and the missile's flight; the half stun around (0.5 s) is
+        // still on.
+        Host.Run(40);
         Assert.Empty(Host.Exceptions);
         Assert.True(skill.coolDelay.OnCoolDelay);
         // Level 0: 75 and a 1 s stun to the target, half of both around (less a little resisted,

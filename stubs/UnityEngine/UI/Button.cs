@@ -1,8 +1,21 @@
-// The stand-in for the Unity engine: Button. The scripts only find it and switch it on and off;
-// what a click does is in their own pointer handlers.
+// The stand-in for the Unity engine: Button. A click invokes onClick; the call wired in the editor
+// (a prefab's onClick="target=./path method=Name") goes to the target object as a message.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            onClick.Invoke();
+        }
     }
 }
