@@ -34,7 +34,7 @@ public class SkillsTests : IDisposable
     // A unit of the level's data as a spawn group makes it (type 0, the soldier), started by its AI,
     // with the skills of its FightSkill: ScreenUnitFrame hands them to Action_AISkill, which puts
     // each skillType prefab on the unit's grid at the given level.
-    static State NewUnit(int playerId, float x, int level, int chance, params string[] skills)
+    internal static State NewUnit(int playerId, float x, int level, int chance, params string[] skills)
     {
         GameObject unit = Unit.UnitCreate(0, playerId, 1, -1, 0, new Vector3(x, 0, 100));
         unit.AddComponent<Action_LaunchAI>();
@@ -58,7 +58,7 @@ public class SkillsTests : IDisposable
 
     // Two frames for ScreenUnitFrame, one for Action_AISkillFrame, five for SkillInfoStart and two
     // for SKILL_Done.
-    static void Settle()
+    internal static void Settle()
     {
         Host.Run(12);
     }
