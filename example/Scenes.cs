@@ -62,8 +62,6 @@ public static class Scenes
         root.AddComponent<TerrainPhoto>();
         root.AddComponent<AudioSource>();
         root.AddComponent<AudioManage>();
-        // Builds the models of the units that come on screen (Data.modelManager).
-        root.AddComponent<ArmatureManager>();
 
         // The ground the units walk and the player taps on (active at once: the bake below finds it).
         GameObject ground = new GameObject("ground");

@@ -52,7 +52,7 @@ public class DecisiveChoose : MonoBehaviour
 		State state;
 		SpellTarget spellTarget = GetComponent<SpellTarget>();	
 		// Targets are gathered around skillInfo.spellTarget, not around the caster.
-		GameObject[] targetUnits = Unit.GetRangeUnits(skillInfo.spellTarget, range, skillInfo.unitType, skillInfo.relaType);
+		GameObject[] targetUnits = Unit.GetRangeUnits(unit, skillInfo.spellTarget.transform, range, skillInfo.unitType, skillInfo.relaType);
 		foreach ( GameObject obj in targetUnits )
         {
 			state = obj.GetComponent<State>();

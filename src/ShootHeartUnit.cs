@@ -12,7 +12,7 @@ public class ShootHeartUnit : MonoBehaviour
     int count;
     GameObject source;
 
-    void StartMono()
+    void Start()
     {
         runTime = Time.time;
         // delayTime becomes an absolute end time from here on.

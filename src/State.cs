@@ -656,7 +656,7 @@ public class State : MonoBehaviour
 
     /// <summary>
     /// As DamageTarget without the damaged events, so a handler can pass damage on without
-    /// running the handlers again.
+    /// running the handlers again; the hit the handler runs in keeps its own lastDamage.
     /// </summary>
     public void DamageTargetUnEvent(GameObject source, float data, DamageType damType)
     {
@@ -664,9 +664,11 @@ public class State : MonoBehaviour
         {
             return;
         }
+        float pending = lastDamage;
         DamageBegin(source, data, damType);
         LoseHP();
         DamageEnd("damage");
+        lastDamage = pending;
     }
 
     /// <summary>

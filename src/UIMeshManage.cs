@@ -114,8 +114,14 @@ public class UIMeshManage : MonoBehaviour
 	/// </summary>
 	public void OpenInterface(GameObject unit)
 	{
+		// Only the unit on the panel sends its changes to it (State.targetSlot).
+		if (meshState)
+		{
+			meshState.targetSlot = null;
+		}
 		meshTarget = unit;
 		meshState = unit.GetComponent<State>();
+		meshState.targetSlot = targetSlot;
 		meshIndex = meshState.playerId;
 		relaType = UnitBuff.RelationState(Data.localPlayer.GetComponent<State>(), meshState.playerId);
 		if (relaType == RelaType.friend)
