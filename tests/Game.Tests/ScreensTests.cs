@@ -67,6 +67,8 @@ public class ScreensTests : IDisposable
         Click("target/head");
         Assert.True(seco.IsOpen);
         Assert.True(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
+        // The role's model stands, told with UnitOrder.OrderAnimatorPlay's default speed.
+        Assert.True(Data.levelBase.Find("role").GetComponentInChildren<Order_PlayAnimator>());
         Click("seco/type/mainUI_soul");
         Assert.False(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
         Assert.True(Data.levelBase.Find("soulPref"));
