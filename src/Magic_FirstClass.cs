@@ -987,8 +987,8 @@ public class SummonUnit : MonoBehaviour
 
     void FixedUpdate()
     {
-        // A negative summonLast turns the countdown off.
-        if(state.summonLast < 0f)
+        // A summonLast of 0 (a permanent summon) or less turns the countdown off.
+        if(state.summonLast <= 0f)
             return;
 
         if (!state.IsDead)

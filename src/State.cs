@@ -576,7 +576,8 @@ public class State : MonoBehaviour
     /// <summary>
     /// An attack that has already passed the miss and knock rolls of the attacker. This unit's
     /// attacked-damage handlers see the attacker, the attacker sucks blood from the damage taken,
-    /// and the attacker's attack-end handlers see this unit as attacked. Returns the damage taken.
+    /// and the attacker's attack-ready and attack-end handlers see this unit as attacked. Returns
+    /// the damage taken.
     /// </summary>
     public float AttackDamage(GameObject source, float data, DamageType damType)
     {
@@ -584,11 +585,17 @@ public class State : MonoBehaviour
         {
             return 0;
         }
+        State sourceState = source ? source.GetComponent<State>() : null;
+        // The attacker's ready events run before the hit, as a missile's ready events do.
+        if (sourceState && sourceState.triggerCtrl.atkReadyEvent.Length != 0)
+        {
+            sourceState.triggerCtrl.attacked = gameObject;
+            sourceState.triggerCtrl.TriggerMethod(sourceState.triggerCtrl.atkReadyEvent);
+        }
         DamageBegin(source, data, damType);
         AttackedEvent(source);
         DamagedEvent();
         float damage = LoseHP();
-        State sourceState = source ? source.GetComponent<State>() : null;
         if (sourceState)
         {
             SuckBlood(sourceState, damage);

@@ -43,8 +43,11 @@ namespace UnityEngine
         }
 
         // The angle in degrees (0..180) between two directions.
+        // 0 when either vector is zero, as Unity gives.
         public static float Angle(Vector3 from, Vector3 to)
         {
+            if (from.sqrMagnitude < kEpsilon * kEpsilon || to.sqrMagnitude < kEpsilon * kEpsilon)
+                return 0f;
             float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
             return (float)Math.Acos(d) * Mathf.Rad2Deg;
         }
