@@ -186,8 +186,8 @@ public static class SaveGame
 
     /// <summary>
     /// heroCore holds the child elements of the hero's HeroCore node. The level starts at minLevel;
-    /// the skill grid takes gridsIndex, and the main skill and one soul skill a soulsName start shut
-    /// and unlearned.
+    /// the skill grid takes gridsIndex, the item and weapon grids start empty, and the main skill and
+    /// one soul skill a soulsName start shut and unlearned.
     /// </summary>
     public static void HeroGridReset(XmlNodeList heroCore, string key)
     {
@@ -212,6 +212,9 @@ public static class SaveGame
         SaveKey.LevelSet(key, minLevel);
         SaveKey.GridsIndexSet(key, gridsIndex);
         PlayerPrefs.SetInt(SaveKey.skillGrid + key, gridsIndex.Length);
+        // Empty item and weapon grids, as many as the interface shows slots.
+        PlayerPrefs.SetInt(SaveKey.itemGrid + key, 6);
+        PlayerPrefs.SetInt(SaveKey.weaponGrid + key, 4);
 
         PlayerPrefs.SetInt(SaveKey.mainActive + key, 0);
         PlayerPrefs.SetInt(SaveKey.mainStudy + key, 0);

@@ -30,7 +30,7 @@ public class MajorsTests : IDisposable
 
     // The career and the major's row chosen in the hero's creation; the lists start with a slot
     // template.
-    static State CreateHero(int career, int major)
+    internal static State CreateHero(int career, int major)
     {
         Host.Reset();
         File.Delete(Host.PrefsPath);
@@ -45,7 +45,7 @@ public class MajorsTests : IDisposable
     }
 
     // A unit of the level's data beside the hero.
-    static State Beside(State hero, int playerId)
+    internal static State Beside(State hero, int playerId)
     {
         Vector3 near = hero.transform.position + new Vector3(1, 0, 0);
         GameObject unit = Unit.UnitCreate(0, playerId, 1, -1, 0, near);
@@ -158,6 +158,33 @@ public class MajorsTests : IDisposable
         Host.Run(95);
         Assert.Empty(Host.Exceptions);
         Assert.InRange(friend.HP, 10 + hero.soulCore.politicsSum * 0.3f * 2, 10 + hero.soulCore.politicsSum * 0.3f * 4);
+    }
+
+    [Fact]
+    public void AdvisersStrategySometimesRestoresHPAndMPOnACast()
+    {
+        // The adviser's third row; its first soul skill (OutwitWay) learned and cast from its slot.
+        State hero = CreateHero(3, 2);
+        Assert.Equal(Major.strategy, hero.soulCore.major);
+        SkillInfo skill = Data.gameUI.transform.Find("skillSlot/0").GetComponent<UISkillShow>().skillInfo;
+        Assert.Equal("OutwitWay", skill.name);
+        skill.SkillLevelUp();
+        Host.Run(5);
+        hero.IsHPRestore = hero.IsMPRestore = false;
+        hero.HPBase = hero.MPBase = 5000;
+        hero.HP = hero.MP = 10;
+        // One in four casts gives back twice strategySum of each.
+        for (int i = 0; i < 12; i++)
+        {
+            skill.coolDelay.gameObject.AddComponent<CoolDelayReset>();
+            Host.Run(2);
+            hero.monoCtrl.Spell(skill);
+            Host.Run(30);
+        }
+        Assert.Empty(Host.Exceptions);
+        float gain = hero.soulCore.strategySum * 2;
+        Assert.True(gain > 0 && hero.HP - 10 >= gain, "HP " + hero.HP + " of " + gain);
+        Assert.Equal(hero.HP, hero.MP);
     }
 
     // PuzzleAttack's mirror cannot cast or pick up; when its time is out its summon sends
