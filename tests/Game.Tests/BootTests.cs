@@ -1,6 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 // The stand-in engine's state is static: the tests run one at a time.
@@ -12,7 +16,52 @@ static class GameFolder
     [ModuleInitializer]
     internal static void Find()
     {
-        UnityEngine.Host.DataPath = typeof(GameFolder).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+        Host.DataPath = typeof(GameFolder).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
             .First(a => a.Key == "GameFolder").Value;
+    }
+}
+
+// A test's own run of the stand-in: a new start with its own PlayerPrefs file, dropped afterwards.
+public abstract class GameRun : IDisposable
+{
+    protected GameRun()
+    {
+        Host.Reset();
+        Host.PrefsPath = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N") + ".txt");
+    }
+
+    public void Dispose()
+    {
+        string path = Host.PrefsPath;
+        Host.Reset();
+        Host.LoadScene = null;
+        File.Delete(path);
+        Host.PrefsPath = null;
+    }
+
+    // A new run of level2 with no save, its hero created with the career and the major's row
+    // clicked in the creation; the lists start with a slot template.
+    protected static State CreateHero(int career, int major)
+    {
+        Host.Reset();
+        File.Delete(Host.PrefsPath);
+        Scenes.Start("level2");
+        Host.Run(200);
+        Transform choose = Data.gameUI.transform.Find("heroCreate/choose");
+        EventSystem.Click(choose.GetChild(career + 1).gameObject);
+        Host.Run(60);
+        EventSystem.Click(choose.GetChild(major + 1).gameObject);
+        Host.Run(500);
+        return Data.localPlayer.GetComponent<State>();
+    }
+
+    // A unit of the level's data beside the hero.
+    protected static State Beside(State hero, int playerId)
+    {
+        Vector3 near = hero.transform.position + new Vector3(1, 0, 0);
+        GameObject unit = Unit.UnitCreate(0, playerId, 1, -1, 0, near);
+        unit.AddComponent<Action_LaunchAI>();
+        Host.Run(30);
+        return unit.GetComponent<State>();
     }
 }

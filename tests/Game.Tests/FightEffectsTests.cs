@@ -10,25 +10,14 @@ using Xunit;
 /// a knock, and a missile with no model of its own.
 /// </summary>
 [Collection("Host")]
-public class FightEffectsTests : IDisposable
+public class FightEffectsTests : GameRun
 {
     public FightEffectsTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "FightEffectsTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
         // Faults of the start itself are the start's tests' business.
         Host.Exceptions.Clear();
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).

@@ -8,25 +8,14 @@ using Xunit;
 /// the spawn groups make them, an attack, a death with its rewards, a stun, an aura and a summon.
 /// </summary>
 [Collection("Host")]
-public class FightTests : IDisposable
+public class FightTests : GameRun
 {
     public FightTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "FightTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
         // Faults of the start itself are the start's tests' business; these check the fight.
         Host.Exceptions.Clear();
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).

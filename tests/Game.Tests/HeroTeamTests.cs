@@ -12,23 +12,8 @@ using Xunit;
 /// point learns a soul skill from the skill bar, and a drag on the spell panel casts it.
 /// </summary>
 [Collection("Host")]
-public class HeroTeamTests : IDisposable
+public class HeroTeamTests : GameRun
 {
-    public HeroTeamTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "HeroTeamTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     // Clicks slot index of the creation's list (a career or a major); the list's first child is the
     // slot template.
     static void Choose(int index)

@@ -12,33 +12,13 @@ using Xunit;
 /// progression is saved.
 /// </summary>
 [Collection("Host")]
-public class HeroTests : IDisposable
+public class HeroTests : GameRun
 {
-    public HeroTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "HeroTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     // A first run with no save, clicked through as example/input.txt does: the first career, then
     // its first major; then a new run of the level.
     static void CreateHeroAndRunAgain()
     {
-        Scenes.Start("level2");
-        Host.Run(200);
-        EventSystem.Click(Data.gameUI.transform.Find("heroCreate/choose/prefab(Clone)").gameObject);
-        Host.Run(60);
-        EventSystem.Click(Data.gameUI.transform.Find("heroCreate/choose/prefab(Clone)").gameObject);
-        Host.Run(500);
+        CreateHero(0, 0);
         Host.Reset();
         Scenes.Start("level2");
         Host.Run(60);

@@ -10,27 +10,12 @@ using Xunit;
 /// strikes.
 /// </summary>
 [Collection("Host")]
-public class ItemSkillTests : IDisposable
+public class ItemSkillTests : GameRun
 {
-    public ItemSkillTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "ItemSkillTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     [Fact]
     public void APotionsSkillHealsItsHolderAndSpendsAUse()
     {
-        State holder = MajorsTests.CreateHero(0, 0);
+        State holder = CreateHero(0, 0);
         GameObject potion = Skill.ITEM_CREATE("0103", holder.transform.position);
         Host.Run(6);
         holder.monoCtrl.PickUpItem(potion);
@@ -54,8 +39,8 @@ public class ItemSkillTests : IDisposable
     [Fact]
     public void AWeaponsSkillStrikesTheTarget()
     {
-        State holder = MajorsTests.CreateHero(0, 0);
-        State enemy = MajorsTests.Beside(holder, 2);
+        State holder = CreateHero(0, 0);
+        State enemy = Beside(holder, 2);
         GameObject weapon = Skill.WEAPON_CREATE("0902", holder.transform.position);
         Host.Run(6);
         holder.monoCtrl.PickUpWeapon(weapon);

@@ -10,22 +10,8 @@ using Xunit;
 /// sells, buys back and merges for gold, and an item's uses run down and are saved.
 /// </summary>
 [Collection("Host")]
-public class ItemsTests : IDisposable
+public class ItemsTests : GameRun
 {
-    public ItemsTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "ItemsTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);

@@ -11,49 +11,8 @@ using Xunit;
 /// intellect, the ideaMan's politics; and a mirror (MirrorImage, SummonUnit) that runs out of time.
 /// </summary>
 [Collection("Host")]
-public class MajorsTests : IDisposable
+public class MajorsTests : GameRun
 {
-    public MajorsTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "MajorsTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
-    // The career and the major's row chosen in the hero's creation; the lists start with a slot
-    // template.
-    internal static State CreateHero(int career, int major)
-    {
-        Host.Reset();
-        File.Delete(Host.PrefsPath);
-        Scenes.Start("level2");
-        Host.Run(200);
-        Transform choose = Data.gameUI.transform.Find("heroCreate/choose");
-        EventSystem.Click(choose.GetChild(career + 1).gameObject);
-        Host.Run(60);
-        EventSystem.Click(choose.GetChild(major + 1).gameObject);
-        Host.Run(500);
-        return Data.localPlayer.GetComponent<State>();
-    }
-
-    // A unit of the level's data beside the hero.
-    internal static State Beside(State hero, int playerId)
-    {
-        Vector3 near = hero.transform.position + new Vector3(1, 0, 0);
-        GameObject unit = Unit.UnitCreate(0, playerId, 1, -1, 0, near);
-        unit.AddComponent<Action_LaunchAI>();
-        Host.Run(30);
-        return unit.GetComponent<State>();
-    }
-
     [Fact]
     public void ValiantMajorsAnswerItsAttacks()
     {

@@ -10,23 +10,8 @@ using Xunit;
 /// controlled unit and zooms by a pinch; the world map and the outpost panel open and close.
 /// </summary>
 [Collection("Host")]
-public class MapsTests : IDisposable
+public class MapsTests : GameRun
 {
-    public MapsTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "MapsTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     static State Spawn(int typeId, int playerId, Vector3 point)
     {
         return Unit.UnitCreate(typeId, playerId, 1, -1, 0, point).GetComponent<State>();

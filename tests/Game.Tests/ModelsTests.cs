@@ -11,23 +11,12 @@ using Xunit;
 /// revives, the target panel fed by the unit it shows, and scenery shown only while seen.
 /// </summary>
 [Collection("Host")]
-public class ModelsTests : IDisposable
+public class ModelsTests : GameRun
 {
     public ModelsTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "ModelsTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     [Fact]

@@ -10,22 +10,8 @@ using Xunit;
 /// PlayerPrefs file again, as a new run does.
 /// </summary>
 [Collection("Host")]
-public class SaveTests : IDisposable
+public class SaveTests : GameRun
 {
-    public SaveTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SaveTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     // Host.Reset writes PlayerPrefs to its file and forgets them; the next use reads the file.
     static void NewRun()
     {

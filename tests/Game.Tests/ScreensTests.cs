@@ -11,43 +11,18 @@ using Xunit;
 /// a boss fight's stages.
 /// </summary>
 [Collection("Host")]
-public class ScreensTests : IDisposable
+public class ScreensTests : GameRun
 {
-    public ScreensTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "ScreensTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     static void Click(string path)
     {
         EventSystem.Click(Data.gameUI.transform.Find(path).gameObject);
     }
 
-    // The first hero, created as example/input.txt does: the first career, then its first major.
-    static void CreateHero()
-    {
-        Scenes.Start("level2");
-        Host.Run(200);
-        Click("heroCreate/choose/prefab(Clone)");
-        Host.Run(60);
-        Click("heroCreate/choose/prefab(Clone)");
-        Host.Run(500);
-    }
-
     [Fact]
     public void TheHerosInterfaceOpensAndTheMenuScreensOpenCloseAndSave()
     {
-        CreateHero();
+        // The first hero, created as example/input.txt does: the first career, then its first major.
+        CreateHero(0, 0);
         UIMeshManage manage = Data.meshManage;
         GameObject hero = Data.localPlayer;
         State state = hero.GetComponent<State>();

@@ -10,23 +10,12 @@ using Xunit;
 /// its mark on the units caught, which then suffer what the skill's own code promises.
 /// </summary>
 [Collection("Host")]
-public class SkillAreaTests : IDisposable
+public class SkillAreaTests : GameRun
 {
     public SkillAreaTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillAreaTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // What the targeting UI does once a unit or a point is picked.

@@ -10,23 +10,12 @@ using Xunit;
 /// stat of the caster or of the friend they are cast on.
 /// </summary>
 [Collection("Host")]
-public class SkillBuffTests : IDisposable
+public class SkillBuffTests : GameRun
 {
     public SkillBuffTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillBuffTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A tap on the slot for a skill with no target; the point or unit the targeting UI picks for

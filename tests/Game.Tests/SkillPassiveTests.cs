@@ -13,23 +13,12 @@ using Xunit;
 /// ideaMan and adviser careers give a created hero.
 /// </summary>
 [Collection("Host")]
-public class SkillPassiveTests : IDisposable
+public class SkillPassiveTests : GameRun
 {
     public SkillPassiveTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillPassiveTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     static float Stat(State state, string stat)
@@ -152,37 +141,11 @@ public class SkillPassiveTests : IDisposable
         Assert.True(owner.HP >= 150);
     }
 
-    // The career chosen in the hero's creation, with its first major; the careers' lists start
-    // with a slot template.
-    static State CreateHero(int career)
-    {
-        Host.Reset();
-        File.Delete(Host.PrefsPath);
-        Scenes.Start("level2");
-        Host.Run(200);
-        Transform choose = Data.gameUI.transform.Find("heroCreate/choose");
-        EventSystem.Click(choose.GetChild(career + 1).gameObject);
-        Host.Run(60);
-        EventSystem.Click(choose.GetChild(1).gameObject);
-        Host.Run(500);
-        return Data.localPlayer.GetComponent<State>();
-    }
-
-    // A unit of the level's data beside the hero.
-    static State Beside(State hero, int playerId)
-    {
-        Vector3 near = hero.transform.position + new Vector3(1, 0, 0);
-        GameObject unit = Unit.UnitCreate(0, playerId, 1, -1, 0, near);
-        unit.AddComponent<Action_LaunchAI>();
-        Host.Run(30);
-        return unit.GetComponent<State>();
-    }
-
     [Fact]
     public void IdeaManSoulSkillsBreakArmourAndAdviserSharesAFriendsLastBlows()
     {
         // The ideaMan's soul skill hits take 8 def and 15 magicDef off what they hit, for 5 s.
-        State ideaMan = CreateHero(2);
+        State ideaMan = CreateHero(2, 0);
         Assert.Equal(Career.ideaMan, ideaMan.soulCore.career);
         State enemy = Beside(ideaMan, 2);
         float def = enemy.def;
@@ -194,7 +157,7 @@ public class SkillPassiveTests : IDisposable
 
         // The adviser's halo: a friend in it under a third of its HP shares a blow with the
         // others in it.
-        State adviser = CreateHero(3);
+        State adviser = CreateHero(3, 0);
         Assert.Equal(Career.adviser, adviser.soulCore.career);
         State friend = Beside(adviser, 0);
         State other = Beside(adviser, 0);

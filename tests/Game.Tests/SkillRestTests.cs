@@ -13,23 +13,12 @@ using Xunit;
 /// is not here: nothing in the game asks its mono for the extra targets.
 /// </summary>
 [Collection("Host")]
-public class SkillRestTests : IDisposable
+public class SkillRestTests : GameRun
 {
     public SkillRestTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillRestTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A hero of the given career (its first major) created in a new run of the level, with the
@@ -37,16 +26,7 @@ public class SkillRestTests : IDisposable
     // skills, learned as a skill point on the skill bar learns them.
     static State CreateHero(int career, params string[] skills)
     {
-        Host.Reset();
-        File.Delete(Host.PrefsPath);
-        Scenes.Start("level2");
-        Host.Run(200);
-        Transform choose = Data.gameUI.transform.Find("heroCreate/choose");
-        EventSystem.Click(choose.GetChild(career + 1).gameObject);
-        Host.Run(60);
-        EventSystem.Click(choose.GetChild(1).gameObject);
-        Host.Run(500);
-        State hero = Data.localPlayer.GetComponent<State>();
+        State hero = CreateHero(career, 0);
         if (skills.Length > 0)
         {
             hero.skillOnGrid.SkillSkillInfos(skills, new int[skills.Length]);

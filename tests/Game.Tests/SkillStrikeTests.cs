@@ -10,23 +10,12 @@ using Xunit;
 /// struck and the cloak whose strike slows.
 /// </summary>
 [Collection("Host")]
-public class SkillStrikeTests : IDisposable
+public class SkillStrikeTests : GameRun
 {
     public SkillStrikeTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillStrikeTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // What the targeting UI does once a target or a point is picked.

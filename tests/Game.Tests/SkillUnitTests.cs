@@ -10,23 +10,12 @@ using Xunit;
 /// their owner's attacks.
 /// </summary>
 [Collection("Host")]
-public class SkillUnitTests : IDisposable
+public class SkillUnitTests : GameRun
 {
     public SkillUnitTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillUnitTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // Cast at an enemy beside the caster: it takes at least the level-0 damage the skill's own

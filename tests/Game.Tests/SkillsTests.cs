@@ -12,23 +12,12 @@ using Xunit;
 /// attack-end event (Stune), a summon (SummonNone) and a halo dropped at a point (WinFlag).
 /// </summary>
 [Collection("Host")]
-public class SkillsTests : IDisposable
+public class SkillsTests : GameRun
 {
     public SkillsTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SkillsTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A unit of the level's data as a spawn group makes it (type 0, the soldier), started by its AI,

@@ -9,23 +9,8 @@ using Xunit;
 /// range, chases it and goes back when it has followed too far.
 /// </summary>
 [Collection("Host")]
-public class SpawnTests : IDisposable
+public class SpawnTests : GameRun
 {
-    public SpawnTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "SpawnTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     [Fact]
     public void GroupSpawnsItsUnitsFromDataWhenTheCameraSeesIt()
     {

@@ -9,23 +9,8 @@ using Xunit;
 /// a second run starts at the level the first one saved.
 /// </summary>
 [Collection("Host")]
-public class StartTests : IDisposable
+public class StartTests : GameRun
 {
-    public StartTests()
-    {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
-    }
-
     [Fact]
     public void BootLoadsTheLevelAndASecondRunContinuesThere()
     {

@@ -12,24 +12,13 @@ using Xunit;
 /// group 1 casting its skill set, and the search show going with the unit the player takes.
 /// </summary>
 [Collection("Host")]
-public class UnitsTests : IDisposable
+public class UnitsTests : GameRun
 {
     public UnitsTests()
     {
-        Host.Reset();
-        Host.PrefsPath = Path.Combine(Path.GetTempPath(), "UnitsTests-" + Guid.NewGuid().ToString("N") + ".txt");
         Scenes.Start("level2");
         Host.Run(120);
         Host.Exceptions.Clear();
-    }
-
-    public void Dispose()
-    {
-        string path = Host.PrefsPath;
-        Host.Reset();
-        Host.LoadScene = null;
-        File.Delete(path);
-        Host.PrefsPath = null;
     }
 
     // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).
