@@ -55,6 +55,14 @@ public abstract class GameRun : IDisposable
         return Data.localPlayer.GetComponent<State>();
     }
 
+    // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).
+    protected static State Spawn(int typeId, int playerId, Vector3 point)
+    {
+        GameObject unit = Unit.UnitCreate(typeId, playerId, 1, -1, 0, point);
+        unit.AddComponent<Action_LaunchAI>();
+        return unit.GetComponent<State>();
+    }
+
     // A unit of the level's data beside the hero.
     protected static State Beside(State hero, int playerId)
     {

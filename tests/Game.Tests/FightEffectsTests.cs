@@ -20,14 +20,6 @@ public class FightEffectsTests : GameRun
         Host.Exceptions.Clear();
     }
 
-    // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).
-    static State Spawn(int typeId, int playerId, Vector3 point)
-    {
-        GameObject unit = Unit.UnitCreate(typeId, playerId, 1, -1, 0, point);
-        unit.AddComponent<Action_LaunchAI>();
-        return unit.GetComponent<State>();
-    }
-
     // A hero with a humanoid body, built as Start_CreateHero builds a saved one, from the hero's
     // unit data.
     static State Hero(Vector3 point)

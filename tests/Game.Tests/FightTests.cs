@@ -18,14 +18,6 @@ public class FightTests : GameRun
         Host.Exceptions.Clear();
     }
 
-    // A unit of the type as a spawn group makes it (ScreenMeshUnit.SpawnUnit and LaunchUnit).
-    static State Spawn(int typeId, int playerId, Vector3 point)
-    {
-        GameObject unit = Unit.UnitCreate(typeId, playerId, 1, -1, 0, point);
-        unit.AddComponent<Action_LaunchAI>();
-        return unit.GetComponent<State>();
-    }
-
     [Fact]
     public void MeleeAttackApproachesSwingsAndHurts()
     {
