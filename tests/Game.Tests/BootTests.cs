@@ -63,6 +63,16 @@ public abstract class GameRun : IDisposable
         return unit.GetComponent<State>();
     }
 
+    // What the targeting UI does once a unit or a point is picked: the caster's first skill is cast at it.
+    protected static SkillInfo Cast(State caster, State target)
+    {
+        SkillInfo skill = caster.skillOnGrid.skillInfos[0];
+        skill.spellTarget = target.gameObject;
+        skill.spellPoint = target.transform.position;
+        caster.monoCtrl.SpellEffect(skill);
+        return skill;
+    }
+
     // A unit of the level's data beside the hero.
     protected static State Beside(State hero, int playerId)
     {

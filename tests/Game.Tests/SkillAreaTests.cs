@@ -18,16 +18,6 @@ public class SkillAreaTests : GameRun
         Host.Run(120);
     }
 
-    // What the targeting UI does once a unit or a point is picked.
-    static SkillInfo Cast(State caster, State target)
-    {
-        SkillInfo skill = caster.skillOnGrid.skillInfos[0];
-        skill.spellTarget = target.gameObject;
-        skill.spellPoint = target.transform.position;
-        caster.monoCtrl.SpellEffect(skill);
-        return skill;
-    }
-
     // The unit caught (an enemy, or a wounded friend for the healing fog) stands out of reach of
     // the caster's and its own search, so nothing but the skill touches it.
     [Theory]

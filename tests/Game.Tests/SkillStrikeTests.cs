@@ -18,16 +18,6 @@ public class SkillStrikeTests : GameRun
         Host.Run(120);
     }
 
-    // What the targeting UI does once a target or a point is picked.
-    static SkillInfo Cast(State caster, State enemy)
-    {
-        SkillInfo skill = caster.skillOnGrid.skillInfos[0];
-        skill.spellTarget = enemy.gameObject;
-        skill.spellPoint = enemy.transform.position;
-        caster.monoCtrl.SpellEffect(skill);
-        return skill;
-    }
-
     [Theory]
     [InlineData("BombArrow")]
     [InlineData("ShootHeart")]
