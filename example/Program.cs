@@ -16,12 +16,16 @@
 //                                 of an active object
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
 //                                 background "back" takes a tap on the ground)
+//   70 print mark_global          prints the game UI's object at that path, or every active object
+//                                 of that name: where it is, and what its camera, text, line or agent
+//                                 holds
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -120,9 +124,60 @@ public static class Program
                     EventSystem.Click(found);
                 }
                 break;
+            case "print":
+                Print(e[0], e[2]);
+                break;
             default:
                 Console.WriteLine("input: unknown event " + e[1]);
                 break;
+        }
+    }
+
+    static void Print(string frame, string name)
+    {
+        List<GameObject> found = new List<GameObject>();
+        Transform ui = Data.gameUI ? Data.gameUI.transform.Find(name) : null;
+        if (ui)
+        {
+            found.Add(ui.gameObject);
+        }
+        else
+        {
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (t.name == name)
+                {
+                    found.Add(t.gameObject);
+                }
+            }
+        }
+        Console.WriteLine("frame " + frame + ", " + name + ": " + found.Count + " found");
+        foreach (GameObject go in found)
+        {
+            string text = "   " + (go.activeInHierarchy ? "active" : "inactive") + " under "
+                + (go.transform.parent ? go.transform.parent.name : "the scene") + " at " + go.transform.position;
+            Camera cam = go.GetComponent<Camera>();
+            if (cam)
+            {
+                Rect r = cam.pixelRect;
+                text += ", camera " + (cam.enabled ? "on" : "off") + " in the screen's rectangle (" + r.x + ", " + r.y + ", " + r.width + ", " + r.height + ")";
+            }
+            Text label = go.GetComponent<Text>();
+            if (label)
+            {
+                text += ", text \"" + label.text + "\"";
+            }
+            LineRenderer line = go.GetComponent<LineRenderer>();
+            if (line)
+            {
+                text += ", a line " + line.startWidth + " wide";
+            }
+            NavMeshAgent agent = go.GetComponent<NavMeshAgent>();
+            if (agent && agent.hasPath)
+            {
+                text += ", its path to " + agent.path.corners[agent.path.corners.Length - 1];
+            }
+            Console.WriteLine(text);
         }
     }
 

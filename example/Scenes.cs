@@ -120,7 +120,25 @@ public static class Scenes
 
         Groups(root, info, name);
         BlackHoles(root, unitType, name);
+        GlobalCamera(root, info);
         root.SetActive(true);
+    }
+
+    // The world map's camera (UIMeshGlobalBase makes it Data.globalCam): straight down over the
+    // level's bounds from above the map marks and the path line, seeing only the "global" layer; off
+    // until the map opens, which lays its view into the map's rectangle.
+    static void GlobalCamera(GameObject root, ScreenInfo info)
+    {
+        GameObject global = Child(root, "globalCam");
+        Vector2 centre = (info.minBound + info.maxBound) * 0.5f;
+        global.transform.position = new Vector3(centre.x, 100, centre.y);
+        global.transform.rotation = Quaternion.Euler(90, 0, 0);
+        Camera cam = global.AddComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = (info.maxBound.y - info.minBound.y) * 0.5f;
+        cam.cullingMask = 1 << LayerMask.NameToLayer("global");
+        cam.enabled = false;
+        global.AddComponent<UIMeshGlobalBase>();
     }
 
     // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn

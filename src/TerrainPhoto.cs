@@ -16,11 +16,16 @@ public class TerrainPhoto : MonoBehaviour
         }
         ScreenInfo info = GetComponent<ScreenInfo>();
         GameObject photo = new GameObject("terrainPhoto");
+        // On the map marks' layer, which the map cameras see and the main camera doesn't.
+        photo.layer = LayerMask.NameToLayer("global");
         photo.transform.parent = transform;
         Vector2 centre = (info.minBound + info.maxBound) * 0.5f;
         photo.transform.position = new Vector3(centre.x, Data.MAP_GLOBAL_HIGH - 1, centre.y);
         photo.transform.localScale = new Vector3(info.maxBound.x - info.minBound.x, 1, info.maxBound.y - info.minBound.y);
         photo.AddComponent<MeshFilter>();
-        photo.AddComponent<MeshRenderer>().material.mainTexture = map;
+        // A new renderer has no material: the photo gets its own.
+        Material look = new Material(Shader.Find("Unlit/Texture"));
+        look.mainTexture = map;
+        photo.AddComponent<MeshRenderer>().material = look;
     }
 }

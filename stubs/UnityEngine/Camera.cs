@@ -1,5 +1,5 @@
-// The stand-in for the Unity engine: Camera, a perspective camera that renders nothing but maps
-// between world and screen as Unity does.
+// The stand-in for the Unity engine: Camera, a perspective or orthographic camera that renders nothing
+// but maps between world and screen as Unity does.
 using System;
 
 namespace UnityEngine
@@ -13,6 +13,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        // An orthographic camera sees a box orthographicSize high on each side of its axis.
+        public bool orthographic;
+        public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
@@ -47,11 +50,11 @@ namespace UnityEngine
         {
         }
 
-        // Half the view's height and width at distance 1.
+        // Half the view's height and width at distance 1 (orthographic: at any distance).
         Vector2 HalfView()
         {
             Rect r = pixelRect;
-            float h = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector2(h * r.width / r.height, h);
         }
 
@@ -61,14 +64,18 @@ namespace UnityEngine
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             Vector2 half = HalfView();
             Rect r = pixelRect;
-            float x = local.x / (local.z * half.x), y = local.y / (local.z * half.y);
+            float depth = orthographic ? 1f : local.z;
+            float x = local.x / (depth * half.x), y = local.y / (depth * half.y);
             return new Vector3(r.x + (x + 1f) * 0.5f * r.width, r.y + (y + 1f) * 0.5f * r.height, local.z);
         }
 
         // position.z is the distance in front of the camera.
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return transform.position + transform.rotation * ViewDirection(position) * position.z;
+            Vector3 local = ViewDirection(position);
+            if (orthographic)
+                return transform.position + transform.rotation * new Vector3(local.x, local.y, position.z);
+            return transform.position + transform.rotation * local * position.z;
         }
 
         // From the near plane through the pixel.
