@@ -11,6 +11,9 @@ public static class Scenes
     // The boot scene's name; "load" follows it, then the levels (Application.loadedLevel counts in
     // this order, and the first game level, Data.levelStart, is scene 2).
     public const string Boot = "begin";
+    // The port of the mail server on this machine that MailManager sends to (stubs/MailServer
+    // listens there).
+    public const int MailPort = 2525;
 
     // Readies the stand-in to start the game at level: the scene order, the scene loader, and the
     // boot scene's objects.
@@ -25,6 +28,16 @@ public static class Scenes
         new GameObject("GameResource").AddComponent<GameResource>();
         BeginGame begin = new GameObject("BeginGame").AddComponent<BeginGame>();
         begin.level = level;
+        // The mail sender (Space sends a test mail) and the log viewer, kept across loads.
+        GameObject mail = new GameObject("MailManager");
+        MailManager mailManager = mail.AddComponent<MailManager>();
+        mailManager.server = "127.0.0.1";
+        mailManager.port = MailPort;
+        Object.DontDestroyOnLoad(mail);
+        GameObject reporter = new GameObject("Reporter");
+        reporter.AddComponent<Reporter>();
+        reporter.AddComponent<ReporterGUI>();
+        Object.DontDestroyOnLoad(reporter);
     }
 
     // Application.LoadLevel/LoadLevelAsync: the objects of the scene loaded.

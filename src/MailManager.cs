@@ -6,6 +6,10 @@ using System.Net;
 /// </summary>
 public class MailManager : MonoBehaviour 
 {
+    // The mail server (SMTP) and its port.
+    public string server = "smtp.gmail.com";
+    public int port = 587;
+
     MailMessage message;
 
     void Update()
@@ -27,7 +31,7 @@ public class MailManager : MonoBehaviour
         message.From = new MailAddress("player@mail.example", "Im the guy");
 
         //邮件服务器，可以替换成QQ邮箱或者火狐邮箱，但这里要选择用哪一家公司的邮件服务器
-        var smtpserver = new SmtpClient("smtp.gmail.com", 587);
+        var smtpserver = new SmtpClient(server, port);
         smtpserver.DeliveryMethod = SmtpDeliveryMethod.Network;//指定电子邮件发送方式
         smtpserver.EnableSsl = false; //SMTP服务器是否要求SSL连接
         smtpserver.UseDefaultCredentials = false; //是否与请求一起发送默认凭据

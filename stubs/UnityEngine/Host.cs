@@ -41,7 +41,7 @@ namespace UnityEngine
         internal static AsyncOperation pendingLoad;
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-        // One frame: Start, FixedUpdate, physics, Update, engine updates, coroutines, LateUpdate, end of frame.
+        // One frame: Start, FixedUpdate, physics, Update, engine updates, coroutines, LateUpdate, OnGUI, end of frame.
         public static void Step()
         {
             Time.Advance(Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 30);
@@ -64,6 +64,7 @@ namespace UnityEngine
                 }
             RunCoroutines(false);
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             RunCoroutines(true);
             EndOfFrame();
             Input.EndFrame();
