@@ -14,8 +14,17 @@
 //   50 click heroCreate/choose/prefab(Clone)
 //                                 a click on a UI object: its path under the game UI, or the name
 //                                 of an active object
+//   55 click heroCreate/choose/#3 a path's part #N names the child at index N among its siblings
+//                                 (from 0), for like-named objects: here the third row, after
+//                                 the hidden row template
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
-//                                 background "back" takes a tap on the ground)
+//                                 background "back" takes a tap on the ground, or on a world
+//                                 object that takes clicks there, such as a dropped item)
+//   70 drag spell/panel 640 300   a press on a UI object, a drag to the screen point and the
+//                                 release there, dropped on the background "back" (the ground)
+//   80 drag itemSlot/#0 640 300 45
+//                                 the same with the press held 45 frames first (a long press
+//                                 takes an item or weapon up to move it)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,6 +69,10 @@ public static class Program
                 {
                     Input.AddTouch(0, Point(e[2]), TouchPhase.Ended);
                 }
+                else if (e[1] == "drag" && at + Hold(e) == frame)
+                {
+                    Drop(e, true);
+                }
             }
             Host.Step();
         }
@@ -103,19 +116,25 @@ public static class Program
             case "mouse":
                 Input.Click(Point(e[2]));
                 break;
+            case "drag":
+                GameObject from = Hold(e) > 0 ? Find(e[2].Split(' ')[0]) : null;
+                if (Hold(e) == 0)
+                {
+                    Drop(e, false);
+                }
+                else if (from)
+                {
+                    EventSystem.Press(from);
+                }
+                break;
             case "click":
                 string[] words = e[2].Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
-                Transform target = Data.gameUI ? Data.gameUI.transform.Find(words[0]) : null;
-                GameObject found = target ? target.gameObject : GameObject.Find(words[0]);
-                if (!found)
-                {
-                    Console.WriteLine("input: no UI object " + words[0]);
-                }
-                else if (words.Length > 1)
+                GameObject found = Find(words[0]);
+                if (found && words.Length > 1)
                 {
                     EventSystem.Click(found, Point(words[1]));
                 }
-                else
+                else if (found)
                 {
                     EventSystem.Click(found);
                 }
@@ -123,6 +142,49 @@ public static class Program
             default:
                 Console.WriteLine("input: unknown event " + e[1]);
                 break;
+        }
+    }
+
+    // A UI object by its path under the game UI (a part #N is the child at index N), or the name of
+    // an active object.
+    static GameObject Find(string path)
+    {
+        Transform target = Data.gameUI ? Data.gameUI.transform : null;
+        foreach (string part in path.Split('/'))
+        {
+            int index;
+            if (target && part.StartsWith("#") && int.TryParse(part.Substring(1), out index))
+            {
+                target = index < target.childCount ? target.GetChild(index) : null;
+            }
+            else if (target)
+            {
+                target = target.Find(part);
+            }
+        }
+        GameObject found = target ? target.gameObject : GameObject.Find(path);
+        if (!found)
+        {
+            Console.WriteLine("input: no UI object " + path);
+        }
+        return found;
+    }
+
+    // A drag line: "<path> x y [hold]".
+    static int Hold(string[] e)
+    {
+        string[] words = e[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        return words.Length > 3 ? int.Parse(words[3], CultureInfo.InvariantCulture) : 0;
+    }
+
+    // The drag to the screen point and the release there over the background (its press held or not).
+    static void Drop(string[] e, bool held)
+    {
+        string[] words = e[2].Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+        GameObject from = Find(words[0]), back = Find("back");
+        if (from && back)
+        {
+            EventSystem.Drag(from, back, Point(words[1]), held);
         }
     }
 

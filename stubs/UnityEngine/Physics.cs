@@ -59,7 +59,7 @@ namespace UnityEngine
         }
 
         // The sphere and box colliders that take part now (a mesh collider has no shape here).
-        static List<Collider> Colliders()
+        internal static List<Collider> Colliders()
         {
             List<Collider> list = new List<Collider>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())

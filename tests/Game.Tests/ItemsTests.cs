@@ -117,8 +117,9 @@ public class ItemsTests : GameRun
         GameObject weapon = Skill.WEAPON_CREATE("0901", new Vector3(54, 0, 50));
         Host.Run(6);
 
-        // The tap lands on the weapon's look on the ground.
-        UnityEngine.EventSystems.EventSystem.Click(weapon.GetComponent<SkillInfo>().modelFit);
+        // The tap on the ground at the weapon's screen point lands on its look.
+        Vector3 point = Camera.main.WorldToScreenPoint(weapon.transform.position);
+        UnityEngine.EventSystems.EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, point);
         Host.Run(60);
         Assert.Same(weapon.GetComponent<SkillInfo>(), hero.weaponOnGrid.skillInfos[0]);
         Assert.Empty(Host.Exceptions);

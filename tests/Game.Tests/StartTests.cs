@@ -31,4 +31,15 @@ public class StartTests : GameRun
         Host.Run(120);
         Assert.Equal("level2", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void TheInputFileNamesLikeNamedRowsByTheirIndex()
+    {
+        string input = Path.GetTempFileName();
+        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#3", "260 click heroCreate/choose/#2" });
+        Program.Main(new[] { "level2", "760", input });
+        File.Delete(input);
+        Assert.Equal((int)UnitSpace.Career.ideaMan, PlayerPrefs.GetInt("heroCareer0"));
+        Assert.Equal(3, PlayerPrefs.GetInt(SaveKey.major + "0"));
+    }
 }

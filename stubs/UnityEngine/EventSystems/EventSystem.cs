@@ -13,9 +13,15 @@ namespace UnityEngine.EventSystems
         }
 
         // Press and release over target at position: pointer down, pointer up, then the click when
-        // the object that took the press also takes the click.
+        // the object that took the press also takes the click. Over a UI object that takes no click
+        // (the full-screen background), a world object under the point that takes one is hit first,
+        // as the main camera's PhysicsRaycaster finds it.
         public static void Click(GameObject target, Vector2 position)
         {
+            if (Handler<IPointerClickHandler>(target) == null)
+            {
+                target = WorldClick(position) ?? target;
+            }
             PointerEventData data = Data(target, position);
             GameObject press = Press(target, data);
             Send<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(d));
@@ -25,12 +31,19 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // Press on from, drag to position over to and let go there: pointer down, drag, pointer up
-        // (to the pressed object), then drop on to. A drag makes no click.
-        public static void Drag(GameObject from, GameObject to, Vector2 position)
+        // A press on target that is held: pointer down, the drag and release come later by Drag.
+        public static void Press(GameObject target)
+        {
+            Press(target, Data(target, target.transform.position));
+        }
+
+        // Press on from (unless it is held from Press), drag to position over to and let go there:
+        // pointer down, drag, pointer up (to the pressed object), then drop on to. A drag makes no
+        // click.
+        public static void Drag(GameObject from, GameObject to, Vector2 position, bool held = false)
         {
             PointerEventData data = Data(from, from.transform.position);
-            GameObject press = Press(from, data);
+            GameObject press = held ? Pressed(from) : Press(from, data);
             data.position = position;
             data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = position };
             Send<IDragHandler>(Handler<IDragHandler>(from), data, (h, d) => h.OnDrag(d));
@@ -62,8 +75,13 @@ namespace UnityEngine.EventSystems
         // takes the release (a full-screen background) be the pressed one.
         static GameObject Press(GameObject target, PointerEventData data)
         {
+            Send<IPointerDownHandler>(Handler<IPointerDownHandler>(target), data, (h, d) => h.OnPointerDown(d));
+            return Pressed(target);
+        }
+
+        static GameObject Pressed(GameObject target)
+        {
             GameObject press = Handler<IPointerDownHandler>(target);
-            Send<IPointerDownHandler>(press, data, (h, d) => h.OnPointerDown(d));
             if (press == null)
             {
                 press = Handler<IPointerClickHandler>(target);
@@ -73,6 +91,30 @@ namespace UnityEngine.EventSystems
                 press = Handler<IPointerUpHandler>(target);
             }
             return press;
+        }
+
+        // The nearest collider under the screen point whose object, or a parent, takes the click.
+        static GameObject WorldClick(Vector2 position)
+        {
+            Camera cam = Camera.main;
+            if (cam == null)
+            {
+                return null;
+            }
+            Ray ray = cam.ScreenPointToRay(position);
+            GameObject found = null;
+            float nearest = float.MaxValue;
+            foreach (Collider c in Physics.Colliders())
+            {
+                float distance;
+                Vector3 normal;
+                if (c.RayEnter(ray, out distance, out normal) && distance < nearest && Handler<IPointerClickHandler>(c.gameObject) != null)
+                {
+                    nearest = distance;
+                    found = c.gameObject;
+                }
+            }
+            return found;
         }
 
         static void Hover<T>(GameObject target, Action<T, PointerEventData> call) where T : class, IEventSystemHandler
