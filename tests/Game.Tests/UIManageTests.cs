@@ -25,6 +25,8 @@ public class UIManageTests
         UIMeshManage manage = Data.meshManage;
         Assert.Same(Data.gameUI.GetComponent<UIMeshManage>(), manage);
 
+        // The level's world map camera, which the world map turns off as it starts.
+        new GameObject("globalCam").AddComponent<Camera>().gameObject.AddComponent<UIMeshGlobalBase>();
         manage.UIAllMeshStart();
         Host.Step();
         Assert.Empty(Host.Exceptions);
