@@ -100,6 +100,7 @@ public static class Scenes
             Player(CtrlType.computer, new int[] { 0 }, new int[] { 2 }),
             Player(CtrlType.computer, new int[0], new int[] { 0, 1 })
         };
+        StartGold(team);
 
         GameObject tables = Child(root, "tables");
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
@@ -197,6 +198,12 @@ public static class Scenes
         zone.MeshVertsToWorld();
         xml.UnitFightFormXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
+    }
+
+    // The gold the local player starts the level with, to spend in the shop.
+    static void StartGold(PlayerTeam team)
+    {
+        team.playerSet[0].gold = 600;
     }
 
     static FightSkill FireBall()

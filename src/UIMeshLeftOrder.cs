@@ -10,8 +10,7 @@ public class UIMeshLeftOrder : MonoBehaviour, IPointerClickHandler, IPointerEnte
 
 		public void OnPointerClick (PointerEventData eventData)
 		{
-				// order names must match those from OrderUpdate; "shopping" is never produced
-				// there.
+				// order names must match those from UIMeshLeft.OrderUpdate.
 				switch (order) {
 				case "levelCount":
 						if (Data.meshManage.meshState.soulCore) {

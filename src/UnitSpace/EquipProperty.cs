@@ -6,5 +6,6 @@ namespace UnitSpace
 	/// </summary>
 	public enum EquipProperty
 	{
+		force
 	}
 }
