@@ -64,12 +64,17 @@ public class ItemsTests : GameRun
 
         State enemy = NewUnit("enemy", new Vector3(10, 0, 10));
         enemy.gameObject.AddComponent<ScreenUnitFrame>().DorpBaseData(items, weapons, 1, 1);
+        // Killed by a sword user: the weapon is a sword of the unit's level.
+        State killer = NewUnit("killer", Vector3.zero);
+        killer.weaponUse = new string[] { "sword" };
+        enemy.level = 1;
         Host.Run(3);
+        enemy.damager = killer.gameObject;
         enemy.DeathState();
         Host.Run(6);
 
         GameObject item = GameObject.Find("0101");
-        GameObject weapon = GameObject.Find("0901");
+        GameObject weapon = GameObject.Find("1301");
         Assert.NotNull(item);
         Assert.NotNull(weapon);
         Assert.Equal(new Vector3(10, 0, 10), item.transform.position);

@@ -1,0 +1,167 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnitSpace;
+using Xunit;
+
+/// <summary>
+/// Items, weapons and the shop from the start: a created hero opens the shop from the left column,
+/// buys an item and a weapon of its own type (named as the tables give them), uses the item, merges
+/// a stone into an item and sells one; drops an item and a weapon on the ground and takes them back
+/// by a tap.
+/// </summary>
+[Collection("Host")]
+public class ShopTests : GameRun
+{
+    // A click on the game UI's object at path, where "#n" names the n-th child.
+    static void Click(string path)
+    {
+        Transform at = Data.gameUI.transform;
+        foreach (string part in path.Split('/'))
+        {
+            at = part.StartsWith("#") ? at.GetChild(int.Parse(part.Substring(1))) : at.Find(part);
+        }
+        EventSystem.Click(at.gameObject);
+        Host.Run(6);
+    }
+
+    // Opens the shop from the left column and buys the n-th good of the tab.
+    static void Buy(string tab, int n)
+    {
+        Click("shop/type/" + tab);
+        Click("shop/scroll/view/goods(Clone)/#" + n);
+        Click("shop/buy");
+    }
+
+    static string Text(string path)
+    {
+        return Data.gameUI.transform.Find(path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void TheLeftColumnsShopSellsAnItemAndAWeaponOfTheHerosType()
+    {
+        State hero = CreateHero(0, 0);
+        int gold = Unit.playerTeam.playerSet[0].gold;
+        UIMeshLeftOrder order = Data.gameUI.transform.Find("left/prefab(Clone)").GetComponent<UIMeshLeftOrder>();
+        Assert.Equal("shopping", order.order);
+        EventSystem.Click(order.gameObject);
+        Assert.True(Data.meshManage.meshShop.IsOpne);
+
+        Click("shop/scroll/view/goods(Clone)/#3");
+        Assert.StartsWith("Healing Potion <color=#ffff00>50</color>", Text("shop/describe"));
+        Click("shop/buy");
+        // Only the valiant's swords are on offer.
+        Click("shop/type/weapon");
+        Assert.Equal(3, Data.gameUI.transform.Find("shop/scroll/view/goods(Clone)").childCount);
+        Click("shop/scroll/view/goods(Clone)/#1");
+        Assert.StartsWith("Iron Sword", Text("shop/describe"));
+        Click("shop/buy");
+        Host.Run(10);
+
+        Assert.Equal("0103", hero.itemOnGrid.skillInfos[0].name);
+        Assert.Equal("1301", hero.weaponOnGrid.skillInfos[0].name);
+        Assert.Equal(gold - 200, Unit.playerTeam.playerSet[0].gold);
+        // Held in the hand of the sword's animation set.
+        Assert.Equal("sword", hero.action);
+        Assert.Equal("@hand", Assert.Single(hero.partsBone.weapons).parent.name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheSlotsTapUsesTheItem()
+    {
+        State hero = CreateHero(0, 0);
+        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        Buy("item", 3);
+        Data.meshManage.meshShop.MeshShopOpen(false);
+        Host.Run(10);
+        hero.IsHPRestore = false;
+        hero.HP = 10;
+
+        Click("itemSlot/0/icon");
+        Host.Run(60);
+        Assert.Equal(510, hero.HP);
+        Assert.Equal(1, hero.itemOnGrid.skillInfos[0].useTime);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheShopMergesABoughtStoneIntoAnItemAndBuysBackHalf()
+    {
+        State hero = CreateHero(0, 0);
+        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        Buy("item", 1);
+        Buy("itemmix", 1);
+        Host.Run(10);
+        SkillInfo stone = hero.itemOnGrid.skillInfos[1];
+        Assert.Equal("Force Stone", stone.SkillTypeName());
+        Assert.Equal(SkillRace.oracle, stone.race);
+        float force = hero.soulCore.forceSum;
+        int gold = Unit.playerTeam.playerSet[0].gold;
+
+        // Ring and stone: half the ring's 100, 100 for the stone's level, no fee for parts.
+        Click("shop/type/oraclemix");
+        Click("shop/merge/item/item0");
+        Click("shop/merge/item/item1");
+        Click("shop/merge/pickup");
+        SkillInfo ring = hero.itemOnGrid.skillInfos[0];
+        Assert.Equal("1/0/0", ring.adds);
+        Assert.Null(hero.itemOnGrid.skillInfos[1]);
+        Assert.Equal(gold - 150, Unit.playerTeam.playerSet[0].gold);
+        // The stone's force goes with the ring now.
+        Assert.Equal(force, hero.soulCore.forceSum);
+        Assert.Equal("force", Assert.Single(ring.propertyPas).name);
+
+        Buy("item", 2);
+        Click("shop/sell/item/1");
+        Click("shop/sell");
+        Assert.Null(hero.itemOnGrid.skillInfos[1]);
+        // Bread: 20 gold for three uses, sold for half of 60.
+        Assert.Equal(gold - 150 - 20 + 30, Unit.playerTeam.playerSet[0].gold);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // A slot held until its thing is picked up, then dragged to the ground beside the hero.
+    static void DragToGround(string slot, State hero)
+    {
+        Transform show = Data.gameUI.transform.Find(slot);
+        show.GetComponent<UISkillShow>().OnPointerDown(new PointerEventData());
+        Host.Run(45);
+        Vector3 point = Camera.main.WorldToScreenPoint(hero.transform.position + new Vector3(3, 0, 0));
+        EventSystem.Drag(show.Find("icon").gameObject, Data.gameUI.transform.Find("back").gameObject, point);
+        Host.Run(60);
+    }
+
+    [Fact]
+    public void AnItemAndAWeaponDroppedOnTheGroundAreTappedBack()
+    {
+        State hero = CreateHero(0, 0);
+        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        Buy("item", 1);
+        Buy("weapon", 1);
+        Data.meshManage.meshShop.MeshShopOpen(false);
+        Host.Run(10);
+        SkillInfo ring = hero.itemOnGrid.skillInfos[0];
+        SkillInfo sword = hero.weaponOnGrid.skillInfos[0];
+
+        DragToGround("itemSlot/0", hero);
+        Assert.Null(hero.itemOnGrid.skillInfos[0]);
+        Assert.Null(ring.transform.parent);
+        Assert.True(ring.modelFit.activeSelf);
+        DragToGround("weaponSlot/0", hero);
+        Assert.Null(hero.weaponOnGrid.skillInfos[0]);
+        // Bare-handed without it.
+        Assert.Equal("boxing", hero.action);
+
+        EventSystem.Click(ring.modelFit);
+        Host.Run(60);
+        Assert.Same(ring, hero.itemOnGrid.skillInfos[0]);
+        EventSystem.Click(sword.modelFit);
+        Host.Run(60);
+        Assert.Same(sword, hero.weaponOnGrid.skillInfos[0]);
+        Assert.Equal("sword", hero.action);
+        Assert.Empty(Host.Exceptions);
+    }
+}
