@@ -126,11 +126,19 @@ public class ShopTests : GameRun
     // A slot held until its thing is picked up, then dragged to the ground beside the hero.
     static void DragToGround(string slot, State hero)
     {
-        Transform show = Data.gameUI.transform.Find(slot);
-        show.GetComponent<UISkillShow>().OnPointerDown(new PointerEventData());
+        GameObject show = Data.gameUI.transform.Find(slot).gameObject;
+        EventSystem.Press(show);
         Host.Run(45);
         Vector3 point = Camera.main.WorldToScreenPoint(hero.transform.position + new Vector3(3, 0, 0));
-        EventSystem.Drag(show.Find("icon").gameObject, Data.gameUI.transform.Find("back").gameObject, point);
+        EventSystem.Drag(show, Data.gameUI.transform.Find("back").gameObject, point, true);
+        Host.Run(60);
+    }
+
+    // A tap on the ground at the thing's screen point.
+    static void Tap(SkillInfo thing)
+    {
+        Vector3 point = Camera.main.WorldToScreenPoint(thing.transform.position);
+        EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, point);
         Host.Run(60);
     }
 
@@ -155,11 +163,9 @@ public class ShopTests : GameRun
         // Bare-handed without it.
         Assert.Equal("boxing", hero.action);
 
-        EventSystem.Click(ring.modelFit);
-        Host.Run(60);
+        Tap(ring);
         Assert.Same(ring, hero.itemOnGrid.skillInfos[0]);
-        EventSystem.Click(sword.modelFit);
-        Host.Run(60);
+        Tap(sword);
         Assert.Same(sword, hero.weaponOnGrid.skillInfos[0]);
         Assert.Equal("sword", hero.action);
         Assert.Empty(Host.Exceptions);
