@@ -86,7 +86,41 @@ public static class Program
             Console.WriteLine("   " + unit.name + " of player " + unit.playerId + " at " + unit.transform.position
                 + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : ""));
         }
+        Carries();
         return 0;
+    }
+
+    // What the local player has: gold, the hero's items and weapons (by the names the tables give
+    // them, with an item's uses), and the things lying on the ground (with their screen points, for
+    // a tap).
+    static void Carries()
+    {
+        if (!Data.localPlayer)
+            return;
+        State hero = Data.localPlayer.GetComponent<State>();
+        string line = "   hero on screen at " + (Vector2)Camera.main.WorldToScreenPoint(hero.transform.position)
+            + ", gold " + Unit.playerTeam.playerSet[hero.playerId].gold + ", action " + hero.action + "; items:";
+        foreach (SkillInfo info in hero.itemOnGrid ? hero.itemOnGrid.skillInfos : new SkillInfo[0])
+            line += info ? " " + info.SkillTypeName() + (info.useTime > 0 ? " x" + info.useTime : "") + Merged(info) + ";" : " -;";
+        line += " weapons:";
+        foreach (SkillInfo info in hero.weaponOnGrid ? hero.weaponOnGrid.skillInfos : new SkillInfo[0])
+            line += info ? " " + info.SkillTypeName() + ";" : " -;";
+        Console.WriteLine(line);
+        foreach (SkillInfo info in UnityEngine.Object.FindObjectsOfType<SkillInfo>())
+        {
+            if (!info.transform.parent && info.modelFit && info.modelFit.activeSelf)
+                Console.WriteLine("   on the ground: " + info.SkillTypeName() + " at " + info.transform.position
+                    + ", on screen at " + (Vector2)Camera.main.WorldToScreenPoint(info.transform.position));
+        }
+    }
+
+    // The parts merged into a thing: " +force".
+    static string Merged(SkillInfo info)
+    {
+        string parts = "";
+        foreach (SkillOracle part in info.GetComponentsInChildren<SkillOracle>())
+            parts += " +" + part.name;
+        return parts;
     }
 
     // What a unit's AI is doing.
