@@ -9,6 +9,11 @@ public class PlayerTeam : MonoBehaviour {
 	void Awake () {
 		Unit.playerTeam = this;
 	}
+
+	// The players' gold and devote as the level's save left them.
+	void Start () {
+		PlayersGoldData();
+	}
 	
 	/// <summary>
 	/// Changes for players not under player control are ignored. Gold is added, so a negative

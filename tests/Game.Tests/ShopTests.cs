@@ -70,6 +70,21 @@ public class ShopTests : GameRun
     }
 
     [Fact]
+    public void GoldSpentInTheShopStaysSpentInTheNextRun()
+    {
+        CreateHero(0, 0);
+        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        Buy("item", 1);
+        int gold = Unit.playerTeam.playerSet[0].gold;
+        Assert.Equal(500, gold);
+
+        Host.Reset();
+        Scenes.Start("level2");
+        Host.Run(120);
+        Assert.Equal(gold, Unit.playerTeam.playerSet[0].gold);
+    }
+
+    [Fact]
     public void TheSlotsTapUsesTheItem()
     {
         State hero = CreateHero(0, 0);
