@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -26,7 +25,13 @@ public class ShopTests : GameRun
         Host.Run(6);
     }
 
-    // Opens the shop from the left column and buys the n-th good of the tab.
+    // The left column's shop order (the only order of a new hero).
+    static void OpenShop()
+    {
+        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+    }
+
+    // Buys the n-th good of the shop's tab (good 0 is the row's hidden template).
     static void Buy(string tab, int n)
     {
         Click("shop/type/" + tab);
@@ -73,7 +78,7 @@ public class ShopTests : GameRun
     public void GoldSpentInTheShopStaysSpentInTheNextRun()
     {
         CreateHero(0, 0);
-        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        OpenShop();
         Buy("item", 1);
         int gold = Unit.playerTeam.playerSet[0].gold;
         Assert.Equal(500, gold);
@@ -88,7 +93,7 @@ public class ShopTests : GameRun
     public void TheSlotsTapUsesTheItem()
     {
         State hero = CreateHero(0, 0);
-        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        OpenShop();
         Buy("item", 3);
         Data.meshManage.meshShop.MeshShopOpen(false);
         Host.Run(10);
@@ -106,7 +111,7 @@ public class ShopTests : GameRun
     public void TheShopMergesABoughtStoneIntoAnItemAndBuysBackHalf()
     {
         State hero = CreateHero(0, 0);
-        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        OpenShop();
         Buy("item", 1);
         Buy("itemmix", 1);
         Host.Run(10);
@@ -161,7 +166,7 @@ public class ShopTests : GameRun
     public void AnItemAndAWeaponDroppedOnTheGroundAreTappedBack()
     {
         State hero = CreateHero(0, 0);
-        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        OpenShop();
         Buy("item", 1);
         Buy("weapon", 1);
         Data.meshManage.meshShop.MeshShopOpen(false);
