@@ -16,6 +16,9 @@
 //                                 of an active object
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
 //                                 background "back" takes a tap on the ground)
+//   90 show                       prints the units (what each does, its own behaviours, its radar
+//                                 mark, its arrows' effects), what lies on the ground, the
+//                                 controlled unit's grids, gold and XP, and the target panel's buffs
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,6 +103,9 @@ public static class Program
             case "tap":
                 Input.AddTouch(0, Point(e[2]), TouchPhase.Began);
                 break;
+            case "show":
+                Show(e[0]);
+                break;
             case "mouse":
                 Input.Click(Point(e[2]));
                 break;
@@ -124,6 +130,68 @@ public static class Program
                 Console.WriteLine("input: unknown event " + e[1]);
                 break;
         }
+    }
+
+    static void Show(string frame)
+    {
+        Console.WriteLine("-- frame " + frame + ":");
+        foreach (State unit in UnityEngine.Object.FindObjectsOfType<State>())
+        {
+            string own = string.Empty;
+            foreach (MonoBehaviour mono in unit.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                string type = mono.GetType().Name;
+                if (type.StartsWith("Action_") && type != "Action_LaunchAI" && type != "Action_StateSave" || type.StartsWith("Order_")
+                    || type == "AI_GroupAtk" || type == "AI_Hatred" || type == "MoveThenTurn" || type == "AI_Turn" && mono.enabled)
+                {
+                    own += " " + type;
+                }
+            }
+            string mark = unit.raderMark ? ", mark " + unit.raderMark.transform.Find("mark_miniMap").GetComponent<MeshRenderer>().sharedMaterial.name : string.Empty;
+            string arrows = unit.missileEffect.Length > 0 ? ", arrows carry " + string.Join(" ", unit.missileEffect) : string.Empty;
+            Console.WriteLine("   " + unit.name + " (" + unit.modelType + " " + (unit.armature ? unit.armature.name : "no model") + ") of player " + unit.playerId
+                + " at " + unit.transform.position + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : string.Empty)
+                + mark + arrows + (own.Length > 0 ? ", has" + own : string.Empty));
+        }
+        foreach (SkillInfo info in UnityEngine.Object.FindObjectsOfType<SkillInfo>())
+        {
+            if (!info.transform.parent)
+            {
+                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " : info.skillType + " ") + info.name + " at " + info.transform.position);
+            }
+        }
+        foreach (SkillHitUse hit in UnityEngine.Object.FindObjectsOfType<SkillHitUse>())
+        {
+            Console.WriteLine("   on the ground: pick-up " + hit.name + " at " + hit.transform.position);
+        }
+        State hero = Data.ctrlTarget ? Data.ctrlTarget.GetComponent<State>() : null;
+        if (hero)
+        {
+            Console.WriteLine("   " + hero.name + ": items " + Names(hero.itemOnGrid ? Array.ConvertAll(hero.itemOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
+                + ", weapons " + Names(hero.weaponOnGrid ? Array.ConvertAll(hero.weaponOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
+                + ", parts " + Names(hero.partsOnGrid ? hero.partsOnGrid.partsList : null)
+                + ", gold " + Unit.playerTeam.playerSet[hero.playerId].gold + (hero.soulCore ? ", XP " + hero.soulCore.XP : string.Empty));
+        }
+        if (Data.meshManage && Data.meshManage.meshTarget)
+        {
+            string buffs = string.Empty;
+            foreach (UIBuffShow show in Data.meshManage.targetSlot.transform.Find("buff").GetComponentsInChildren<UIBuffShow>())
+            {
+                buffs += " " + show.GetComponent<UnityEngine.UI.Image>().sprite.name + " " + show.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00");
+            }
+            Console.WriteLine("   target panel: " + Data.meshManage.meshTarget.name + ", buff icons:" + (buffs.Length > 0 ? buffs : " none"));
+        }
+    }
+
+    static string Names(GameObject[] list)
+    {
+        if (list == null)
+            return "(no grid)";
+        List<string> names = new List<string>();
+        foreach (GameObject one in list)
+            if (one)
+                names.Add(one.name);
+        return names.Count > 0 ? string.Join(" ", names) : "none";
     }
 
     static Vector2 Point(string text)

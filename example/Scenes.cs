@@ -2,6 +2,7 @@
 // scripts to find and register themselves. Only the objects and components the scripts look up; the
 // values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
 // by the scripts' own bake methods from the data under Resources/.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnitSpace;
@@ -90,6 +91,7 @@ public static class Scenes
         show.showCollider = Child(search, "showCollider");
         show.showCollider.AddComponent<SphereCollider>().isTrigger = true;
         show.showCollider.AddComponent<RaderCollider>();
+        Radar(show);
 
         // Player 0 is the local player, 1 a friend, 2 the enemy that the spawn groups field.
         PlayerTeam team = Child(root, "playerTeam").AddComponent<PlayerTeam>();
@@ -118,9 +120,82 @@ public static class Scenes
         unitType.filePath = "xmlFile/UnitData";
         unitType.UnitTypeCreate();
 
+        Placed(root, info, unitType);
         Groups(root, info, name);
         BlackHoles(root, unitType, name);
         root.SetActive(true);
+    }
+
+    // The radar's reach: a unit within it gets its mark, shown on the radar within Data.raderShow and
+    // as an arrow on its edge beyond.
+    static void Radar(ScreenSearchShow show)
+    {
+        show.showCollider.GetComponent<SphereCollider>().radius = 2 * Data.raderShow;
+    }
+
+    // Units placed in the level (ScreenInfo.units, numbered by prefabId before the spawn groups),
+    // each with a behaviour of its own as a scene holds them; they wake with the hero's creation.
+    static void Placed(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject placed = Child(root, "placed");
+        List<GameObject> units = new List<GameObject>(info.units);
+        // An enemy soldier patrols north and south, east of the spawn groups.
+        Action_Patrol patrol = Place(placed, unitType, units, 0, 2, new Vector3(46, 0, 14)).AddComponent<Action_Patrol>();
+        patrol.waypoints = new Vector3[] { new Vector3(46, 0, 14), new Vector3(46, 0, 2) };
+        patrol.standTime = 1;
+        // Two friendly soldiers led as heroes' units beside its way: when the nearer one locks it,
+        // the other joins.
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject group = Place(placed, unitType, units, 0, 1, new Vector3(47 + i, 0, 8));
+            group.GetComponent<State>().ctrlType = CtrlType.hero_ctrl;
+            group.transform.Find("trigger").gameObject.AddComponent<AI_GroupAtk>();
+        }
+        // A friendly archer walks its loop west of the groups, a soldier follows it, another wanders.
+        GameObject loop = Place(placed, unitType, units, 1, 1, new Vector3(18, 0, 30));
+        Action_MoveLoop moveLoop = loop.AddComponent<Action_MoveLoop>();
+        moveLoop.waypoints = new Vector3[] { new Vector3(18, 0, 30), new Vector3(24, 0, 36), new Vector3(12, 0, 36) };
+        moveLoop.standTime = 1;
+        GameObject follow = Place(placed, unitType, units, 0, 1, new Vector3(14, 0, 28));
+        follow.AddComponent<Action_Gadabout>();
+        follow.AddComponent<Action_Follow>().target = loop.transform;
+        Place(placed, unitType, units, 0, 1, new Vector3(10, 0, 18)).AddComponent<Action_Gadabout>();
+        // North of the groups a friendly knight, beside two enemy soldiers, draws onto itself those
+        // near it when it strikes; the one with Action_HatredNo is not drawn.
+        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(34, 0, 27));
+        knight.AddComponent<Action_Hatred>().hateLevel = 2;
+        knight.transform.Find("trigger").gameObject.AddComponent<AI_Hatred>();
+        Place(placed, unitType, units, 0, 2, new Vector3(35, 0, 27.5f));
+        Place(placed, unitType, units, 0, 2, new Vector3(33, 0, 27.5f)).AddComponent<Action_HatredNo>();
+        // A friendly archer in reach of the enemy group, whose every hit kills, its arrows too.
+        Place(placed, unitType, units, 1, 1, new Vector3(38, 0, 23)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();
+        // A friendly guard turns to face east (AI_Turn).
+        GameObject guard = Place(placed, unitType, units, 0, 1, new Vector3(22, 0, 8));
+        guard.GetComponent<State>().turnAngle = 90;
+        guard.AddComponent<MoveThenTurn>();
+        info.units = units.ToArray();
+    }
+
+    // A copy of the unit template of type for player at a point, as a scene holds it.
+    static GameObject Place(GameObject parent, ScreenUnitType unitType, List<GameObject> units, int type, int player, Vector3 at)
+    {
+        GameObject template = unitType.unitType[type];
+        template.SetActive(false);
+        GameObject unit = (GameObject)Object.Instantiate(template, at, Quaternion.identity);
+        template.SetActive(true);
+        unit.name = template.name;
+        unit.transform.parent = parent.transform;
+        unit.SetActive(true);
+        Rigidbody body = unit.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.isKinematic = true;
+        State state = unit.GetComponent<State>();
+        state.typeId = type;
+        state.playerId = player;
+        state.birthLoc = state.returnLoc = at;
+        state.prefabId = units.Count;
+        units.Add(unit);
+        return unit;
     }
 
     // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn

@@ -54,9 +54,8 @@ public class AI_Part : MonoBehaviour
 		for (int i = 0; i < state.partsOnGrid.partsList.Length; i++) {
 			if (state.partsOnGrid.partsList [i] == null) {
 				state.partsOnGrid.partsList [i] = part;
-				// The part's grandparent is taken as its ground model and must be captured before
-				// reparenting; it is destroyed after saving.
-				GameObject equipModel = part.transform.parent.parent.gameObject;
+				// The part's look on the ground (SkillInfo.modelFit) is destroyed after saving.
+				GameObject equipModel = part.GetComponent<SkillInfo> ().modelFit;
 				part.transform.parent = state.partsOnGrid.transform;
 				part.transform.localPosition = Vector3.zero;
 				if (state.ctrlType == CtrlType.player)

@@ -42,6 +42,8 @@ public class Action_MoveLoop : MonoBehaviour
 
 	void FixedUpdate()
 	{
+		// As Action_Patrol: the unit walks once its AI runs.
+		if (!state.IsAidoing) return;
 		// 在还未进行巡逻范围内时先回巡逻范围内
 		if(!isBegin)
 		{

@@ -366,15 +366,16 @@ public static class Data
         return new Vector3(point.x, y, point.z);
     }
     /// <summary>
-    /// Up to count free ground points around centre, nearest first, from the drop points.
+    /// count free ground points around centre, nearest first, from the drop points.
     /// </summary>
     public static Vector3[] ApplyForPoints(Vector3 centre, float radius, int count)
     {
         return ApplyForPoints(centre, radius, count, DataCount.dorpPoints);
     }
     /// <summary>
-    /// Up to count points of the pattern (yard offsets) around centre that have ground and no unit
-    /// within radius (world units); fewer come back when the place is crowded.
+    /// count points of the pattern (yard offsets) around centre that have ground and no unit within
+    /// radius (world units); when the place is crowded, centre stands for the points missing (the
+    /// callers take count points).
     /// </summary>
     public static Vector3[] ApplyForPoints(Vector3 centre, float radius, int count, Vector2[] points)
     {
@@ -394,6 +395,10 @@ public static class Data
                 continue;
             }
             list.Add(point);
+        }
+        while (list.Count < count)
+        {
+            list.Add(centre);
         }
         return list.ToArray();
     }

@@ -2,8 +2,9 @@ using UnityEngine;
 using UnitSpace;
 
 /// <summary>
-/// A unit's mark on the radar (State.raderMark), under the unit. Its colour says who the unit is to
-/// the local player: the target colour for the unit the player controls.
+/// A unit's mark on the radar (State.raderMark), under the unit; its child mark_miniMap is what the
+/// radar shows. Its colour says who the unit is to the local player: the target colour for the unit
+/// the player controls.
 /// </summary>
 public class RaderMark : MonoBehaviour
 {
@@ -31,12 +32,17 @@ public class RaderMark : MonoBehaviour
                     break;
             }
         }
-        GetComponent<MeshRenderer>().sharedMaterial = (Material)Resources.Load("map/mark_miniMap_" + look);
+        MiniMap().sharedMaterial = (Material)Resources.Load("map/mark_miniMap_" + look);
     }
 
     public void OpenUnitMark()
     {
         gameObject.SetActive(true);
-        GetComponent<MeshRenderer>().enabled = true;
+        MiniMap().enabled = true;
+    }
+
+    MeshRenderer MiniMap()
+    {
+        return transform.Find("mark_miniMap").GetComponent<MeshRenderer>();
     }
 }

@@ -264,6 +264,12 @@ public class SkillInfo : MonoBehaviour
                 break;
         }
 
+        // A part dropped on the ground (isAdds) has its look there too, which a tap picks up.
+        if (isAdds && !isNoModel)
+        {
+            modelFit = ModelType("part");
+        }
+
         // Falls back to the shared default icon when none is assigned, so the UI never gets a null
         // sprite.
         if (!sprite)

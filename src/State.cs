@@ -1083,6 +1083,7 @@ public class State : MonoBehaviour
         {
             return;
         }
+        BuffShowUpdate();
         if (buff)
         {
             UITargetFightUpdate(buff.GetComponent<BuffInfo>().propertyType);
@@ -1094,6 +1095,28 @@ public class State : MonoBehaviour
             {
                 UITargetFightUpdate(one.GetComponent<BuffInfo>().propertyType);
             }
+        }
+    }
+
+    /// <summary>
+    /// The target panel's buff icons (the UIBuffShow under its "buff" child, in order) show the
+    /// buffs of the unit on the panel; the icons left over are hidden.
+    /// </summary>
+    public void BuffShowUpdate()
+    {
+        UIBuffShow[] shows = targetSlot.transform.Find("buff").GetComponentsInChildren<UIBuffShow>(true);
+        int count = 0;
+        foreach (GameObject one in buffList)
+        {
+            if (one && count < shows.Length)
+            {
+                shows[count].BuffShowOpen(one.GetComponent<BuffInfo>());
+                count++;
+            }
+        }
+        for (int i = count; i < shows.Length; i++)
+        {
+            shows[i].gameObject.SetActive(false);
         }
     }
     #endregion

@@ -81,6 +81,7 @@ public class TriggerCtrl : MonoBehaviour
         List<string> list = events.ToList();
         list.Add(addEvent);
         events = list.ToArray();
+        MissileEffect(addEvent, true);
     }
 
     public void RemoveEventString(ref string[] events, string removeEvent)
@@ -91,6 +92,24 @@ public class TriggerCtrl : MonoBehaviour
         List<string> list = events.ToList();
         list.Remove(removeEvent);
         events = list.ToArray();
+        MissileEffect(removeEvent, false);
+    }
+
+    /// <summary>
+    /// A unit's arrows carry what its hits carry: an event with a missile form (the component
+    /// name + "Missile") keeps that form in the unit's State.missileEffect while it is registered.
+    /// </summary>
+    void MissileEffect(string name, bool add)
+    {
+        State state = GetComponentInParent<State>();
+        if (!state || System.Type.GetType(name + "Missile") == null)
+            return;
+
+        List<string> list = state.missileEffect.ToList();
+        list.Remove(name + "Missile");
+        if (add)
+            list.Add(name + "Missile");
+        state.missileEffect = list.ToArray();
     }
 
     /// <summary>

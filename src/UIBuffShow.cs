@@ -14,4 +14,16 @@ public class UIBuffShow : MonoBehaviour
     {
         GetComponent<Image>().fillAmount = rate;
     }
+
+    /// <summary>
+    /// The icon shows info's buff (or debuff) from now on, full until its time counts it down.
+    /// </summary>
+    public void BuffShowOpen(BuffInfo info)
+    {
+        info.buffShow = this;
+        Image image = GetComponent<Image>();
+        image.sprite = info.isDeBuff ? Data.debuff : Data.buff;
+        image.fillAmount = 1;
+        gameObject.SetActive(true);
+    }
 }

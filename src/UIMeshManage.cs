@@ -135,6 +135,7 @@ public class UIMeshManage : MonoBehaviour
 		poolSlot.OpenPoolAPUI(true);
 		poolSlot.OpenPoolMPUI(true);
 		targetSlot.OpenTargetUI(true);
+		meshState.BuffShowUpdate();
 		meshLeft.OpenMeshLeft(relaType == RelaType.friend);
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnitSpace;
 
 /// <summary>
-/// The look of an item or weapon lying on the ground (SkillInfo.modelFit), loaded from SkillInfo's
+/// The look of an item, weapon or part lying on the ground (SkillInfo.modelFit), loaded from SkillInfo's
 /// "model/manage/" prefab: the model "model/&lt;kind&gt;/&lt;name&gt;" under this object. A tap on it
 /// sends the controlled unit to pick the thing up; picking it up puts the look away.
 /// </summary>
@@ -33,7 +33,7 @@ public class UIMeshRightCollider : MonoBehaviour, IEventSystemHandler, IPointerC
 
     /// <summary>
     /// The thing is this look's parent, with its SkillInfo; the unit under the player's control
-    /// walks to it (AI_Item or AI_Weapon) and takes it.
+    /// walks to it (AI_Part for a dropped part, else AI_Item or AI_Weapon) and takes it.
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
@@ -43,7 +43,11 @@ public class UIMeshRightCollider : MonoBehaviour, IEventSystemHandler, IPointerC
             return;
         }
         SkillInfo info = transform.parent.GetComponent<SkillInfo>();
-        if (info.skillType == SkillType.weapon)
+        if (info.isAdds)
+        {
+            monoCtrl.PickUpPart(info.gameObject);
+        }
+        else if (info.skillType == SkillType.weapon)
         {
             monoCtrl.PickUpWeapon(info.gameObject);
         }

@@ -62,7 +62,8 @@ public class HeroTests : GameRun
         CreateHeroAndRunAgain();
         GameObject hero = Data.localPlayer;
         Vector3 start = hero.transform.position;
-        EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, new Vector2(Screen.width / 2, Screen.height - 10));
+        // Below the hero, where no unit stands.
+        EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, new Vector2(Screen.width / 2, 10));
         Host.Run(30);
         Assert.True(Vector3.Distance(Data.movePoint, start) > 1);
         Assert.True(Vector3.Distance(hero.transform.position, Data.movePoint) < Vector3.Distance(start, Data.movePoint));

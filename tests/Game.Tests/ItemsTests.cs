@@ -286,18 +286,17 @@ public class ItemsTests : GameRun
     public void UnitWalksToAFarPartBeforeTakingIt()
     {
         State hero = NewUnit("hero", Vector3.zero);
-        // A part on its ground model, two levels down as AI_Part takes it.
-        GameObject model = new GameObject("partModel");
-        model.transform.position = new Vector3(4, 0, 0);
-        GameObject holder = Child(model, "holder");
-        GameObject part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("part/partItem"), model.transform.position, Quaternion.identity);
-        part.transform.parent = holder.transform;
+        // A part as Death_DorpPart drops it: with its look on the ground.
+        GameObject part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("part/partItem"), new Vector3(4, 0, 0), Quaternion.identity);
+        part.GetComponent<SkillInfo>().isAdds = true;
         Host.Run(6);
+        GameObject look = part.GetComponent<SkillInfo>().modelFit;
+        Assert.NotNull(look);
 
         hero.monoCtrl.PickUpPart(part);
         Host.Run(60);
         Assert.Same(part, hero.partsOnGrid.partsList[0]);
-        Assert.True(model == null);
+        Assert.True(look == null);
         Assert.Empty(Host.Exceptions);
     }
 }

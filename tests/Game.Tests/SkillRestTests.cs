@@ -189,6 +189,8 @@ public class SkillRestTests : GameRun
     {
         State owner = SkillsTests.NewUnit(0, 100, 0, 0, "BreakDefend");
         State enemy = SkillsTests.NewUnit(2, 101, 0, 0);
+        // It stands, so the two don't walk through each other on the stand-in's straight paths.
+        enemy.IsNoMove = true;
         SkillsTests.Settle();
         float def = enemy.def;
         // Each blow, as it is about to land, takes 5 def off what it strikes for 3 s at level 0.
