@@ -14,8 +14,17 @@
 //   50 click heroCreate/choose/prefab(Clone)
 //                                 a click on a UI object: its path under the game UI, or the name
 //                                 of an active object
+//   55 click heroCreate/choose/#3 a path's part #N names the child at index N among its siblings
+//                                 (from 0), for like-named objects: here the third row, after
+//                                 the hidden row template
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
-//                                 background "back" takes a tap on the ground)
+//                                 background "back" takes a tap on the ground, or on a world
+//                                 object that takes clicks there, such as a dropped item)
+//   70 drag spell/panel 640 300   a press on a UI object, a drag to the screen point and the
+//                                 release there, dropped on the background "back" (the ground)
+//   80 drag itemSlot/#0 640 300 45
+//                                 the same with the press held 45 frames first (a long press
+//                                 takes an item or weapon up to move it)
 //   90 show                       prints the units (what each does, its own behaviours, its radar
 //                                 mark, its arrows' effects), what lies on the ground, the
 //                                 controlled unit's grids, gold and XP, and the target panel's buffs
@@ -63,6 +72,10 @@ public static class Program
                 {
                     Input.AddTouch(0, Point(e[2]), TouchPhase.Ended);
                 }
+                else if (e[1] == "drag" && at + Hold(e) == frame)
+                {
+                    Drop(e, true);
+                }
             }
             Host.Step();
         }
@@ -109,19 +122,25 @@ public static class Program
             case "mouse":
                 Input.Click(Point(e[2]));
                 break;
+            case "drag":
+                GameObject from = Hold(e) > 0 ? Find(e[2].Split(' ')[0]) : null;
+                if (Hold(e) == 0)
+                {
+                    Drop(e, false);
+                }
+                else if (from)
+                {
+                    EventSystem.Press(from);
+                }
+                break;
             case "click":
                 string[] words = e[2].Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
-                Transform target = Data.gameUI ? Data.gameUI.transform.Find(words[0]) : null;
-                GameObject found = target ? target.gameObject : GameObject.Find(words[0]);
-                if (!found)
-                {
-                    Console.WriteLine("input: no UI object " + words[0]);
-                }
-                else if (words.Length > 1)
+                GameObject found = Find(words[0]);
+                if (found && words.Length > 1)
                 {
                     EventSystem.Click(found, Point(words[1]));
                 }
-                else
+                else if (found)
                 {
                     EventSystem.Click(found);
                 }
@@ -129,6 +148,49 @@ public static class Program
             default:
                 Console.WriteLine("input: unknown event " + e[1]);
                 break;
+        }
+    }
+
+    // A UI object by its path under the game UI (a part #N is the child at index N), or the name of
+    // an active object.
+    static GameObject Find(string path)
+    {
+        Transform target = Data.gameUI ? Data.gameUI.transform : null;
+        foreach (string part in path.Split('/'))
+        {
+            int index;
+            if (target && part.StartsWith("#") && int.TryParse(part.Substring(1), out index))
+            {
+                target = index < target.childCount ? target.GetChild(index) : null;
+            }
+            else if (target)
+            {
+                target = target.Find(part);
+            }
+        }
+        GameObject found = target ? target.gameObject : GameObject.Find(path);
+        if (!found)
+        {
+            Console.WriteLine("input: no UI object " + path);
+        }
+        return found;
+    }
+
+    // A drag line: "<path> x y [hold]".
+    static int Hold(string[] e)
+    {
+        string[] words = e[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        return words.Length > 3 ? int.Parse(words[3], CultureInfo.InvariantCulture) : 0;
+    }
+
+    // The drag to the screen point and the release there over the background (its press held or not).
+    static void Drop(string[] e, bool held)
+    {
+        string[] words = e[2].Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+        GameObject from = Find(words[0]), back = Find("back");
+        if (from && back)
+        {
+            EventSystem.Drag(from, back, Point(words[1]), held);
         }
     }
 
@@ -150,19 +212,19 @@ public static class Program
             string mark = unit.raderMark ? ", mark " + unit.raderMark.transform.Find("mark_miniMap").GetComponent<MeshRenderer>().sharedMaterial.name : string.Empty;
             string arrows = unit.missileEffect.Length > 0 ? ", arrows carry " + string.Join(" ", unit.missileEffect) : string.Empty;
             Console.WriteLine("   " + unit.name + " (" + unit.modelType + " " + (unit.armature ? unit.armature.name : "no model") + ") of player " + unit.playerId
-                + " at " + unit.transform.position + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : string.Empty)
+                + " at " + unit.transform.position + ScreenAt(unit.transform.position) + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : string.Empty)
                 + mark + arrows + (own.Length > 0 ? ", has" + own : string.Empty));
         }
         foreach (SkillInfo info in UnityEngine.Object.FindObjectsOfType<SkillInfo>())
         {
             if (!info.transform.parent)
             {
-                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " : info.skillType + " ") + info.name + " at " + info.transform.position);
+                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " : info.skillType + " ") + info.name + " at " + info.transform.position + ScreenAt(info.transform.position));
             }
         }
         foreach (SkillHitUse hit in UnityEngine.Object.FindObjectsOfType<SkillHitUse>())
         {
-            Console.WriteLine("   on the ground: pick-up " + hit.name + " at " + hit.transform.position);
+            Console.WriteLine("   on the ground: pick-up " + hit.name + " at " + hit.transform.position + ScreenAt(hit.transform.position));
         }
         State hero = Data.ctrlTarget ? Data.ctrlTarget.GetComponent<State>() : null;
         if (hero)
@@ -181,6 +243,13 @@ public static class Program
             }
             Console.WriteLine("   target panel: " + Data.meshManage.meshTarget.name + ", buff icons:" + (buffs.Length > 0 ? buffs : " none"));
         }
+    }
+
+    // Where a point shows on the screen, for a tap on it.
+    static string ScreenAt(Vector3 point)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(point);
+        return " screen " + Mathf.Round(at.x) + " " + Mathf.Round(at.y);
     }
 
     static string Names(GameObject[] list)
