@@ -58,6 +58,8 @@ public static class Program
             }
         }
 
+        // One sequence of random numbers every run, so that an input file's taps meet the same game.
+        UnityEngine.Random.InitState(0);
         Scenes.Start(args[0]);
         for (int frame = 1; frame <= frames && !Host.QuitRequested; frame++)
         {

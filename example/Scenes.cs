@@ -173,13 +173,13 @@ public static class Scenes
         follow.AddComponent<Action_Gadabout>();
         follow.AddComponent<Action_Follow>().target = loop.transform;
         Place(placed, unitType, units, 0, 1, new Vector3(10, 0, 18)).AddComponent<Action_Gadabout>();
-        // North of the groups a friendly knight, beside two enemy soldiers, draws onto itself those
+        // East of the groups a friendly knight, beside two enemy soldiers, draws onto itself those
         // near it when it strikes; the one with Action_HatredNo is not drawn.
-        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(34, 0, 27));
+        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(42, 0, 20));
         knight.AddComponent<Action_Hatred>().hateLevel = 2;
         knight.transform.Find("trigger").gameObject.AddComponent<AI_Hatred>();
-        Place(placed, unitType, units, 0, 2, new Vector3(35, 0, 27.5f));
-        Place(placed, unitType, units, 0, 2, new Vector3(33, 0, 27.5f)).AddComponent<Action_HatredNo>();
+        Place(placed, unitType, units, 0, 2, new Vector3(43, 0, 20.5f));
+        Place(placed, unitType, units, 0, 2, new Vector3(41, 0, 20.5f)).AddComponent<Action_HatredNo>();
         // A friendly archer in reach of the enemy group, whose every hit kills, its arrows too.
         Place(placed, unitType, units, 1, 1, new Vector3(38, 0, 23)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();
         // A friendly guard turns to face east (AI_Turn).
@@ -222,6 +222,7 @@ public static class Scenes
         xml.equip = Child(groups, "equip").transform;
         Child(xml.equip.gameObject, "物品掉落_0").AddComponent<ScreenDorpItem>().DorpList();
         Child(xml.equip.gameObject, "武器掉落_0").AddComponent<ScreenDorpWeapon>().DorpList();
+        Drops(xml.equip);
         xml.xmlData = Child(groups, "data").transform;
         ScreenMeshUnitIndex index = groups.AddComponent<ScreenMeshUnitIndex>();
         index.screenInfo = info;
@@ -257,6 +258,14 @@ public static class Scenes
         }
         xml.UnitFightFormXml(xml.xmlData);
         index.SaveKey();
+    }
+
+    // The level's drop odds (out of 99) for the item and the weapon of each killed unit of the
+    // spawn groups.
+    static void Drops(Transform equip)
+    {
+        equip.Find("物品掉落_0").GetComponent<ScreenDorpItem>().odds = 66;
+        equip.Find("武器掉落_0").GetComponent<ScreenDorpWeapon>().odds = 66;
     }
 
     // The refilling zones of the level's BlackHole data: each a mesh whose vertices are its spawn
