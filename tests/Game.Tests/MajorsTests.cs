@@ -65,6 +65,11 @@ public class MajorsTests : GameRun
         Assert.Equal(Major.anger, hero.soulCore.major);
         enemy = Beside(hero, 2);
         enemy.IsNoAtk = true;
+        // It stands the blows until one of them angers the hero.
+        enemy.HPBase = enemy.HP = 5000;
+        // An anger buff from the hero's fights in the level so far runs out first.
+        for (int i = 0; i < 150 && Array.Exists(hero.buffList, b => b && b.name == "majorAnger"); i++)
+            Host.Step();
         float atk = hero.atk;
         hero.monoCtrl.AttackUnit(enemy.gameObject);
         BuffInfo anger = null;
