@@ -35,14 +35,15 @@ public class LevelUnitsTests : GameRun
         unit.GetComponent<Action_DorpPart>().pro = 99;
         trigger.GetComponent<Death_SpawnItems>().odds = 99;
         unit.transform.position = new Vector3(100, 0, 100);
-        unit.DeathState();
+        // Killed by the hero: the weapon is of the hero's kind.
+        unit.AttackDamage(hero.gameObject, 100000, DamageType.real);
         Host.Run(10);
 
         Assert.Empty(Host.Exceptions);
         SkillInfo[] lying = Array.FindAll(UnityEngine.Object.FindObjectsOfType<SkillInfo>(),
             s => !s.transform.parent && Vector3.Distance(s.transform.position, unit.transform.position) < 1);
         Assert.Contains(lying, s => s.name == "0101" && s.skillType == SkillType.item);
-        Assert.Contains(lying, s => s.name == "0901" && s.skillType == SkillType.weapon);
+        Assert.Contains(lying, s => s.skillType == SkillType.weapon);
         Assert.Contains(lying, s => s.isAdds && s.modelFit);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<SkillHitUse>(), h => Vector3.Distance(h.transform.position, unit.transform.position) < 3);
     }
