@@ -92,11 +92,16 @@ public class LevelUnitsTests : GameRun
         Assert.True(follow.GetComponent<State>().returnLoc != new Vector3(14, 0, 28));
         // Both heroes' units beside the patrol's way go for it: the one that locked it and the one
         // it called.
+        int group = 0;
         foreach (GameObject unit in Data.screenInfo.units)
         {
             if (unit && unit.transform.Find("trigger").GetComponent<AI_GroupAtk>())
+            {
                 Assert.Same(patrol, unit.GetComponent<State>().target);
+                group++;
+            }
         }
+        Assert.Equal(2, group);
         // The guard has turned to face east.
         Assert.Equal(90, guard.transform.eulerAngles.y, 0);
     }
