@@ -25,7 +25,10 @@
 //   80 drag itemSlot/#0 640 300 45
 //                                 the same with the press held 45 frames first (a long press
 //                                 takes an item or weapon up to move it)
-//   90 print mark_global          prints the game UI's object at that path, or every active object
+//   90 show                       prints the units (what each does, its own behaviours, its radar
+//                                 mark, its arrows' effects), what lies on the ground, the
+//                                 controlled unit's grids, gold and XP, and the target panel's buffs
+//   95 print mark_global          prints the game UI's object at that path, or every active object
 //                                 of that name: where it is, and what its camera, text, line or agent
 //                                 holds
 using System;
@@ -59,6 +62,8 @@ public static class Program
             }
         }
 
+        // One sequence of random numbers every run, so that an input file's taps meet the same game.
+        UnityEngine.Random.InitState(0);
         Scenes.Start(args[0]);
         for (int frame = 1; frame <= frames && !Host.QuitRequested; frame++)
         {
@@ -151,6 +156,9 @@ public static class Program
             case "tap":
                 Input.AddTouch(0, Point(e[2]), TouchPhase.Began);
                 break;
+            case "show":
+                Show(e[0]);
+                break;
             case "mouse":
                 Input.Click(Point(e[2]));
                 break;
@@ -207,8 +215,12 @@ public static class Program
         Console.WriteLine("frame " + frame + ", " + name + ": " + found.Count + " found");
         foreach (GameObject go in found)
         {
-            string text = "   " + (go.activeInHierarchy ? "active" : "inactive") + " under "
-                + (go.transform.parent ? go.transform.parent.name : "the scene") + " at " + go.transform.position;
+            string under = "the scene";
+            for (Transform t = go.transform.parent; t; t = t.parent)
+            {
+                under = t == go.transform.parent ? t.name : t.name + "/" + under;
+            }
+            string text = "   " + (go.activeInHierarchy ? "active" : "inactive") + " under " + under + " at " + go.transform.position;
             Camera cam = go.GetComponent<Camera>();
             if (cam)
             {
@@ -275,6 +287,75 @@ public static class Program
         {
             EventSystem.Drag(from, back, Point(words[1]), held);
         }
+    }
+
+    static void Show(string frame)
+    {
+        Console.WriteLine("-- frame " + frame + ":");
+        foreach (State unit in UnityEngine.Object.FindObjectsOfType<State>())
+        {
+            string own = string.Empty;
+            foreach (MonoBehaviour mono in unit.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                string type = mono.GetType().Name;
+                if (type.StartsWith("Action_") && type != "Action_LaunchAI" && type != "Action_StateSave" || type.StartsWith("Order_")
+                    || type == "AI_GroupAtk" || type == "AI_Hatred" || type == "MoveThenTurn" || type == "AI_Turn" && mono.enabled)
+                {
+                    own += " " + type;
+                }
+            }
+            string mark = unit.raderMark ? ", mark " + unit.raderMark.transform.Find("mark_miniMap").GetComponent<MeshRenderer>().sharedMaterial.name : string.Empty;
+            string arrows = unit.missileEffect.Length > 0 ? ", arrows carry " + string.Join(" ", unit.missileEffect) : string.Empty;
+            Console.WriteLine("   " + unit.name + " (" + unit.modelType + " " + (unit.armature ? unit.armature.name : "no model") + ") of player " + unit.playerId
+                + " at " + unit.transform.position + ScreenAt(unit.transform.position) + ", HP " + Mathf.Round(unit.HP) + ", " + Doing(unit) + (unit.target ? " " + unit.target.name : string.Empty)
+                + mark + arrows + (own.Length > 0 ? ", has" + own : string.Empty));
+        }
+        foreach (SkillInfo info in UnityEngine.Object.FindObjectsOfType<SkillInfo>())
+        {
+            if (!info.transform.parent)
+            {
+                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " : info.skillType + " ") + info.name + " at " + info.transform.position + ScreenAt(info.transform.position));
+            }
+        }
+        foreach (SkillHitUse hit in UnityEngine.Object.FindObjectsOfType<SkillHitUse>())
+        {
+            Console.WriteLine("   on the ground: pick-up " + hit.name + " at " + hit.transform.position + ScreenAt(hit.transform.position));
+        }
+        State hero = Data.ctrlTarget ? Data.ctrlTarget.GetComponent<State>() : null;
+        if (hero)
+        {
+            Console.WriteLine("   " + hero.name + ": items " + Names(hero.itemOnGrid ? Array.ConvertAll(hero.itemOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
+                + ", weapons " + Names(hero.weaponOnGrid ? Array.ConvertAll(hero.weaponOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
+                + ", parts " + Names(hero.partsOnGrid ? hero.partsOnGrid.partsList : null)
+                + ", gold " + Unit.playerTeam.playerSet[hero.playerId].gold + (hero.soulCore ? ", XP " + hero.soulCore.XP : string.Empty));
+        }
+        if (Data.meshManage && Data.meshManage.meshTarget)
+        {
+            string buffs = string.Empty;
+            foreach (UIBuffShow show in Data.meshManage.targetSlot.transform.Find("buff").GetComponentsInChildren<UIBuffShow>())
+            {
+                buffs += " " + show.GetComponent<UnityEngine.UI.Image>().sprite.name + " " + show.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00");
+            }
+            Console.WriteLine("   target panel: " + Data.meshManage.meshTarget.name + ", buff icons:" + (buffs.Length > 0 ? buffs : " none"));
+        }
+    }
+
+    // Where a point shows on the screen, for a tap on it.
+    static string ScreenAt(Vector3 point)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(point);
+        return " screen " + Mathf.Round(at.x) + " " + Mathf.Round(at.y);
+    }
+
+    static string Names(GameObject[] list)
+    {
+        if (list == null)
+            return "(no grid)";
+        List<string> names = new List<string>();
+        foreach (GameObject one in list)
+            if (one)
+                names.Add(one.name);
+        return names.Count > 0 ? string.Join(" ", names) : "none";
     }
 
     static Vector2 Point(string text)
