@@ -50,6 +50,10 @@ public class ScreenUnitFrame : MonoBehaviour {
 	public void SkillBaseData (UnitSpace.FightSkill mono) {
 		haveSkill = true;
 		fightSkill = mono;
+		// The skill AI is on the unit from the start, so Action_LaunchAI leaves it its mana.
+		if(!GetComponent<Action_AISkill>()){
+			gameObject.AddComponent<Action_AISkill>();
+		}
 	}
 	
 	private void AddUnitDorpMono () {
