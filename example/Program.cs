@@ -62,6 +62,7 @@ public static class Program
                 }
             }
             Host.Step();
+            SkillLog.Frame(frame);
         }
 
         Console.WriteLine("== " + frames + " frames: scene " + Application.loadedLevelName

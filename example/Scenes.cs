@@ -104,7 +104,7 @@ public static class Scenes
         GameObject tables = Child(root, "tables");
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
         tables.AddComponent<ScreenHeroDevote>().HeroDevote();
-        tables.AddComponent<ScreenUnitAbility>().mono = new Action_AISkill[0];
+        Abilities(tables);
         tables.AddComponent<ScreenGoods>().SellItemsXml();
         tables.AddComponent<ScreenHoldManage>();
         // The cache of models that the humanoid bodies (the hero's) are cloned from.
@@ -157,14 +157,7 @@ public static class Scenes
             meshUnit.finishEvent = string.Empty;
             meshUnit.saveEvent = string.Empty;
             group.AddComponent<ScreenMeshUnitShow>();
-            if (i == 0)
-            {
-                // Group 1's skill set, one a kind of its data: in a fight each unit may cast a fire
-                // ball every 2 seconds, one time in two.
-                ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
-                skill.isUnitSkill = true;
-                skill.fightSkill = new FightSkill[] { FireBall(), FireBall() };
-            }
+            GroupSkills(group, i);
             meshUnit.MeshVertsToWorld();
         }
         xml.UnitFightFormXml(xml.xmlData);
@@ -195,19 +188,81 @@ public static class Scenes
         zone.layers = new string[] { "Default" };
         hole.AddComponent<ScreenBlackHoleShow>();
         zone.MeshVertsToWorld();
+        HoleSkills(hole);
         xml.UnitFightFormXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
     }
 
-    static FightSkill FireBall()
+    // The skill sets of the spawn groups, one a kind of unit of the group's data (its soldiers,
+    // then its archers): the unit actives they cast in a fight, each second one time in two, and
+    // the unit passives they carry. Group 1 is the enemy's, group 2 the friend's.
+    static void GroupSkills(GameObject group, int index)
+    {
+        ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
+        skill.isUnitSkill = true;
+        if (index == 0)
+        {
+            skill.fightSkill = new FightSkill[]
+            {
+                Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth"),
+                Skills("AirExplosion", "FireRain", "FireStone", "FireDash", "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar")
+            };
+        }
+        else
+        {
+            skill.fightSkill = new FightSkill[]
+            {
+                Skills("SummonNone", "SummonBuilding", "RegainHPOnce", "RegainAllOnce", "FightSupply"),
+                Skills("RegainMPOnce", "RegainAPOnce", "FireBall", "Stune")
+            };
+        }
+    }
+
+    // The refilling zone's skill set, for its one kind of unit.
+    static void HoleSkills(GameObject hole)
+    {
+        ScreenBlackHoleSkill skill = hole.AddComponent<ScreenBlackHoleSkill>();
+        skill.isUnitSkill = true;
+        skill.fightSkill = new FightSkill[] { Skills("FireBall", "Smash", "Stune", "IceArmor") };
+    }
+
+    // The AI skill templates that a unit gets by its ability index (a doom-born unit, a saved extra
+    // unit); index 0 is no ability.
+    static void Abilities(GameObject tables)
+    {
+        GameObject abilities = Child(tables, "abilities");
+        ScreenUnitAbility ability = abilities.AddComponent<ScreenUnitAbility>();
+        Ability(abilities);
+        Ability(abilities, "FireBall", "Stune");
+        ability.DataList();
+    }
+
+    static void Ability(GameObject abilities, params string[] names)
+    {
+        Action_AISkill ai = Child(abilities, abilities.transform.childCount.ToString()).AddComponent<Action_AISkill>();
+        ai.interval = 1;
+        ai.skillList = names;
+        ai.skillLevel = new int[names.Length];
+        ai.skillJPro = new int[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            ai.skillJPro[i] = 100;
+        }
+    }
+
+    // A skill set: each skill at level 0, tried with the same chance.
+    static FightSkill Skills(params string[] names)
     {
         FightSkill fight = new FightSkill();
         fight.chance = 50;
-        fight.interval = 2;
-        FightAssign assign = new FightAssign();
-        assign.skill = "FireBall";
-        assign.chance = 100;
-        fight.assign = new FightAssign[] { assign };
+        fight.interval = 1;
+        fight.assign = new FightAssign[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            fight.assign[i] = new FightAssign();
+            fight.assign[i].skill = names[i];
+            fight.assign[i].chance = 100;
+        }
         return fight;
     }
 

@@ -191,7 +191,7 @@ public class UnitsTests : GameRun
     }
 
     [Fact]
-    public void FirstGroupsUnitsCastTheirFireBallInAFight()
+    public void FirstGroupsUnitsCastTheirSkillsInAFight()
     {
         // The camera comes to the groups: group 1 spawns its units with the skill set of its
         // ScreenMeshUnitSkill.
@@ -205,11 +205,11 @@ public class UnitsTests : GameRun
         foreach (GameObject unit in group.units)
         {
             State state = unit.GetComponent<State>();
-            Assert.Equal("FireBall", state.skillOnGrid.skillInfos[0].name);
+            Assert.Equal(unit.name == "soldier" ? "FireBall" : "AirExplosion", state.skillOnGrid.skillInfos[0].name);
             Assert.True(unit.GetComponent<Action_AISkill>().enabled);
         }
 
-        // An enemy comes among them: within 20 seconds of fighting one casts its fire ball.
+        // An enemy comes among them: within 20 seconds of fighting one casts a skill.
         State enemy = Spawn(0, 0, group.transform.position + new Vector3(0, 0, 3));
         enemy.IsNoAtk = true;
         enemy.IsUnrivaled = true;
