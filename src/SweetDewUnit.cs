@@ -48,13 +48,13 @@ public class SweetDewUnit : MonoBehaviour {
 		int numCollisionEvents = particleSystem.GetCollisionEvents(other, collisionEvents);
 		for( int i = 0; i < numCollisionEvents; i++ ) {
 			switch( other.layer ) {
-			// Layer 8 objects are expected to carry a State component. Only players are healed or
-			// damaged, and each colliding particle applies hp once.
+			// Layer 8 objects are expected to carry a State component. Only units (heroes are units
+			// too) are healed or damaged, and each colliding particle applies hp once.
 			case 8:
 				GameObject arm = Skill.EffectOnPoint( collisionEvents[i].intersection, "rainSpray", 1 );
 				arm.transform.parent = transform;
 				State state = other.GetComponent<State>();
-				if( state.unitType == UnitType.player ) {
+				if( state.unitType == UnitType.unit ) {
 					RelaType relaState = UnitBuff.RelationState( speller, state );
 					if( relaState == RelaType.friend) {
 						state.AddHP(hp);

@@ -1,5 +1,8 @@
 // The stand-in for the Unity engine: ParticleSystem. It holds its settings and the particles it
-// was told to emit (at its position, not moving); nothing is drawn and nothing collides.
+// was told to emit (at its position, not moving); nothing is drawn. What it sends out falls along
+// its forward direction, startSpeed * startLifetime far and startSize wide: each second, each
+// collider (not a trigger) in that column gets OnParticleCollision on the system's object, with one
+// collision event where they meet.
 using System;
 using System.Collections.Generic;
 
@@ -16,8 +19,10 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         readonly List<Particle> particles = new List<Particle>();
+        readonly Dictionary<GameObject, Vector3> hits = new Dictionary<GameObject, Vector3>();
+        float nextHit;
 
-        public int safeCollisionEventSize { get { return 0; } }
+        public int safeCollisionEventSize { get { return 1; } }
 
         public void Play()
         {
@@ -60,7 +65,29 @@ namespace UnityEngine
 
         public int GetCollisionEvents(GameObject other, CollisionEvent[] events)
         {
-            return 0;
+            Vector3 point;
+            if (!hits.TryGetValue(other, out point) || events.Length == 0)
+                return 0;
+            events[0].intersection = point;
+            return 1;
+        }
+
+        internal override void EngineUpdate()
+        {
+            if (Time.time < nextHit)
+                return;
+            nextHit = Time.time + 1f;
+            hits.Clear();
+            float reach = startSpeed * startLifetime;
+            for (float d = 0; d <= reach; d += Math.Max(startSize, 0.5f))
+            {
+                Vector3 point = transform.position + transform.forward * d;
+                foreach (Collider c in Physics.OverlapSphere(point, startSize))
+                    if (!c.isTrigger && !hits.ContainsKey(c.gameObject))
+                        hits[c.gameObject] = c.ClosestPoint(point);
+            }
+            foreach (GameObject other in new List<GameObject>(hits.Keys))
+                gameObject.SendMessage("OnParticleCollision", other, SendMessageOptions.DontRequireReceiver);
         }
 
         public struct Particle
