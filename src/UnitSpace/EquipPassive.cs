@@ -6,5 +6,26 @@ namespace UnitSpace
 	/// </summary>
 	public enum EquipPassive
 	{
+		FireSoul,
+		WorkTogether,
+		SameEnemy,
+		AngerEye,
+		MightyArray,
+		RowWin,
+		ArmourAway,
+		Concentrate,
+		SunderArmor,
+		FightPressure,
+		NiceFight,
+		AttackDefense,
+		DelayRestore,
+		PerfectIdea,
+		GraspSituation,
+		LoyalMilitia,
+		ActionNorm,
+		ImmortalLift,
+		ArmorSoldier,
+		AutoMissile,
+		ControlUnit,
 	}
 }
