@@ -1,8 +1,8 @@
 // The stand-in for the Unity engine: ParticleSystem. It holds its settings and the particles it
 // was told to emit (at its position, not moving); nothing is drawn. What it sends out falls along
-// its forward direction, startSpeed * startLifetime far and startSize wide: each second, each
-// collider (not a trigger) in that column gets OnParticleCollision on the system's object, with one
-// collision event where they meet.
+// its forward direction, startSpeed * startLifetime far and startSize wide: each second from its
+// first on, each collider (not a trigger) in that column gets OnParticleCollision on the system's
+// object, with one collision event where they meet.
 using System;
 using System.Collections.Generic;
 
@@ -74,6 +74,8 @@ namespace UnityEngine
 
         internal override void EngineUpdate()
         {
+            if (nextHit == 0f)
+                nextHit = Time.time + 1f;
             if (Time.time < nextHit)
                 return;
             nextHit = Time.time + 1f;
