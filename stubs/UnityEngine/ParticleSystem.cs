@@ -1,8 +1,8 @@
 // The stand-in for the Unity engine: ParticleSystem. It holds its settings and the particles it
-// was told to emit (at its position, not moving); nothing is drawn. What it sends out falls along
-// its forward direction, startSpeed * startLifetime far and startSize wide: each second from its
-// first on, each collider (not a trigger) in that column gets OnParticleCollision on the system's
-// object, with one collision event where they meet.
+// was told to emit (at its position, not moving); nothing is drawn. What it sends out falls straight
+// down from it, startSpeed * startLifetime far and startSize wide: each second from its first on,
+// each collider (not a trigger) in that column gets OnParticleCollision on the system's object, with
+// one collision event where they meet.
 using System;
 using System.Collections.Generic;
 
@@ -83,7 +83,7 @@ namespace UnityEngine
             float reach = startSpeed * startLifetime;
             for (float d = 0; d <= reach; d += Math.Max(startSize, 0.5f))
             {
-                Vector3 point = transform.position + transform.forward * d;
+                Vector3 point = transform.position - Vector3.up * d;
                 foreach (Collider c in Physics.OverlapSphere(point, startSize))
                     if (!c.isTrigger && !hits.ContainsKey(c.gameObject))
                         hits[c.gameObject] = c.ClosestPoint(point);
