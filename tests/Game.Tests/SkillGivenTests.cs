@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Hero skills as the game hands them out: the shop's items that carry one as an equip design
+/// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot:
+/// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion, and a
+/// passive design (NiceFight) that works while the item is carried.
+/// </summary>
+[Collection("Host")]
+public class SkillGivenTests : GameRun
+{
+    // What the shop does when the player picks the good of the type and buys it.
+    static SkillInfo Buy(State hero, string type)
+    {
+        UIMeshShop shop = Data.meshManage.meshShop;
+        Unit.playerTeam.PlayerGoldData(hero.playerId, 1000);
+        // The shop shows 20 goods at once, then one more a frame.
+        shop.MeshShopOpen(true);
+        Host.Run(Data.goods.normals.Length);
+        shop.SelectToBuy(Array.FindIndex(Data.goods.normals, g => g.type == type));
+        Host.Run(6);
+        shop.ClickMeshShop("buy");
+        Host.Run(30);
+        return Array.Find(hero.itemOnGrid.skillInfos, s => s && s.name == type);
+    }
+
+    [Fact]
+    public void TheShopsRainHealsTheFriendsUnderIt()
+    {
+        State hero = CreateHero(0, 0);
+        State friend = Beside(hero, 1);
+        SkillInfo rain = Buy(hero, "0554");
+        Assert.Equal("SweetDew", rain.skillActive.name);
+        friend.IsHPRestore = false;
+        friend.HP = 50;
+
+        // A tap on the item's slot: a skill with no target casts at once.
+        hero.monoCtrl.Spell(rain);
+        Host.Run(4 * 30);
+        Assert.Empty(Host.Exceptions);
+        Assert.True(rain.coolDelay.OnCoolDelay);
+        // Level 0: 20 HP a second from the first second on.
+        Assert.True(friend.HP >= 50 + 40);
+    }
+
+    [Fact]
+    public void WishesMachetesGivesItsCasterEvasion()
+    {
+        State hero = CreateHero(0, 0);
+        SkillInfo machetes = Buy(hero, "0511");
+        float miss = hero.miss;
+
+        hero.monoCtrl.Spell(machetes);
+        Host.Run(30);
+        Assert.Empty(Host.Exceptions);
+        Assert.NotNull(hero.triggerCtrl.GetComponent<WishesMachetesMono>());
+        Assert.Equal(miss + 100, hero.miss);
+    }
+
+    [Fact]
+    public void APassiveDesignWorksWhileItsItemIsCarried()
+    {
+        State hero = CreateHero(0, 0);
+        float miss = hero.miss;
+        Buy(hero, "0610");
+        Assert.Empty(Host.Exceptions);
+        // NiceFight at level 0: 10 evasion.
+        Assert.Equal(miss + 10, hero.miss);
+    }
+}
