@@ -6,7 +6,8 @@ using Xunit;
 /// Hero skills as the game hands them out: the shop's items that carry one as an equip design
 /// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot:
 /// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion, and a
-/// passive design (NiceFight) that works while the item is carried.
+/// passive design (NiceFight) that works while the item is carried. A unit born of a group
+/// soldier's DoomBirth takes the AI skill template its ability index names (ScreenUnitAbility).
 /// </summary>
 [Collection("Host")]
 public class SkillGivenTests : GameRun
@@ -68,5 +69,28 @@ public class SkillGivenTests : GameRun
         Assert.Empty(Host.Exceptions);
         // NiceFight at level 0: 10 evasion.
         Assert.Equal(miss + 10, hero.miss);
+    }
+
+    [Fact]
+    public void ADoomBornUnitTakesTheSkillsOfItsAbility()
+    {
+        // The camera comes to group 1, whose soldiers carry DoomBirth.
+        Scenes.Start("level2");
+        Host.Run(120);
+        ScreenMeshUnit group = Data.meshStart.meshUnit[0];
+        GameObject look = new GameObject("look");
+        look.transform.position = group.transform.position;
+        Data.cameraCtrl.CameraToUnitAtOnce(look);
+        Data.cameraCtrl.LaunchCamera(true);
+        Host.Run(30);
+        State soldier = Array.Find(group.units, u => u.name == "soldier").GetComponent<State>();
+
+        soldier.DamageTarget(soldier.gameObject, 100000, UnitSpace.DamageType.real);
+        Host.Run(10);
+        Assert.Empty(Host.Exceptions);
+        State born = Data.screenUnit.GetComponentsInChildren<State>()[0];
+        Assert.Equal(soldier.level + 5, born.level);
+        Assert.Equal(new[] { "FireBall", "Stune" }, born.GetComponent<Action_AISkill>().skillList);
+        Assert.Equal("FireBall", born.skillOnGrid.skillInfos[0].name);
     }
 }
