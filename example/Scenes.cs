@@ -206,37 +206,29 @@ public static class Scenes
         holes.AddComponent<ScreenBlackHoleStart>();
     }
 
-    // The skill sets of the spawn groups, one a kind of unit of the group's data (its soldiers,
-    // then its archers): the unit actives they cast in a fight, each second one time in two, and
-    // the unit passives they carry. Group 1 is the enemy's, group 2 the friend's.
+    // The skill sets of the level's units, one a kind of unit of the spawn group's or zone's data.
+    // Group 1, the enemy's beside the birth point, casts fire balls; the enemy's refilling zone,
+    // away from the birth point, carries every unit active (cast in a fight, every 2 seconds one
+    // time in two) and every unit passive.
     static void GroupSkills(GameObject group, int index)
     {
-        ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
-        skill.isUnitSkill = true;
         if (index == 0)
         {
-            skill.fightSkill = new FightSkill[]
-            {
-                Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth"),
-                Skills("AirExplosion", "FireRain", "FireStone", "FireDash", "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar")
-            };
-        }
-        else
-        {
-            skill.fightSkill = new FightSkill[]
-            {
-                Skills("SummonNone", "SummonBuilding", "RegainHPOnce", "RegainAllOnce", "FightSupply"),
-                Skills("RegainMPOnce", "RegainAPOnce", "FireBall", "Stune")
-            };
+            ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
+            skill.isUnitSkill = true;
+            skill.fightSkill = new FightSkill[] { Skills("FireBall"), Skills("FireBall") };
         }
     }
 
-    // The refilling zone's skill set, for its one kind of unit.
     static void HoleSkills(GameObject hole)
     {
         ScreenBlackHoleSkill skill = hole.AddComponent<ScreenBlackHoleSkill>();
         skill.isUnitSkill = true;
-        skill.fightSkill = new FightSkill[] { Skills("FireBall", "Smash", "Stune", "IceArmor") };
+        FightSkill all = Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "AirExplosion", "FireRain",
+            "FireStone", "FireDash", "SummonNone", "SummonBuilding", "RegainHPOnce", "RegainMPOnce", "RegainAPOnce",
+            "RegainAllOnce", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth", "FightSupply",
+            "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar");
+        skill.fightSkill = new FightSkill[] { all, all };
     }
 
     // The AI skill templates that a unit gets by its ability index (a doom-born unit, a saved extra
@@ -268,7 +260,7 @@ public static class Scenes
     {
         FightSkill fight = new FightSkill();
         fight.chance = 50;
-        fight.interval = 1;
+        fight.interval = 2;
         fight.assign = new FightAssign[names.Length];
         for (int i = 0; i < names.Length; i++)
         {

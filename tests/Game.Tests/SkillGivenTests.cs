@@ -6,8 +6,9 @@ using Xunit;
 /// Hero skills as the game hands them out: the shop's items that carry one as an equip design
 /// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot:
 /// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion, and a
-/// passive design (NiceFight) that works while the item is carried. A unit born of a group
-/// soldier's DoomBirth takes the AI skill template its ability index names (ScreenUnitAbility).
+/// passive design (NiceFight) that works while the item is carried. The refilling zone's soldier
+/// carries its passives, and a unit born of its DoomBirth takes the AI skill template its ability
+/// index names (ScreenUnitAbility).
 /// </summary>
 [Collection("Host")]
 public class SkillGivenTests : GameRun
@@ -72,24 +73,27 @@ public class SkillGivenTests : GameRun
     }
 
     [Fact]
-    public void ADoomBornUnitTakesTheSkillsOfItsAbility()
+    public void AZonesSoldierCarriesItsPassivesAndItsDoomBornUnitTheSkillsOfItsAbility()
     {
-        // The camera comes to group 1, whose soldiers carry DoomBirth.
+        // The camera comes to the refilling zone, whose soldiers carry Stune and DoomBirth among
+        // their skills.
         Scenes.Start("level2");
         Host.Run(120);
-        ScreenMeshUnit group = Data.meshStart.meshUnit[0];
+        ScreenBlackHole zone = UnityEngine.Object.FindObjectsOfType<ScreenBlackHole>()[0];
         GameObject look = new GameObject("look");
-        look.transform.position = group.transform.position;
+        look.transform.position = zone.transform.position;
         Data.cameraCtrl.CameraToUnitAtOnce(look);
         Data.cameraCtrl.LaunchCamera(true);
-        Host.Run(30);
-        State soldier = Array.Find(group.units, u => u.name == "soldier").GetComponent<State>();
+        Host.Run(Mathf.CeilToInt(zone.interval * 30) + 20);
+        State soldier = zone.units[0].GetComponent<State>();
+        Assert.NotNull(soldier.triggerCtrl.GetComponent<StuneMono>());
 
         soldier.DamageTarget(soldier.gameObject, 100000, UnitSpace.DamageType.real);
         Host.Run(10);
         Assert.Empty(Host.Exceptions);
-        State born = Data.screenUnit.GetComponentsInChildren<State>()[0];
-        Assert.Equal(soldier.level + 5, born.level);
+        // DoomBirth at level 0: a soldier five levels above the one that died, of its player.
+        State born = Array.Find(Data.screenUnit.GetComponentsInChildren<State>(), u => u.level == soldier.level + 5);
+        Assert.Equal(soldier.playerId, born.playerId);
         Assert.Equal(new[] { "FireBall", "Stune" }, born.GetComponent<Action_AISkill>().skillList);
         Assert.Equal("FireBall", born.skillOnGrid.skillInfos[0].name);
     }

@@ -191,7 +191,7 @@ public class UnitsTests : GameRun
     }
 
     [Fact]
-    public void FirstGroupsUnitsCastTheirSkillsInAFight()
+    public void FirstGroupsUnitsCastTheirFireBallInAFight()
     {
         // The camera comes to the groups: group 1 spawns its units with the skill set of its
         // ScreenMeshUnitSkill.
@@ -205,15 +205,13 @@ public class UnitsTests : GameRun
         foreach (GameObject unit in group.units)
         {
             State state = unit.GetComponent<State>();
-            Assert.Equal(unit.name == "soldier" ? "FireBall" : "AirExplosion", state.skillOnGrid.skillInfos[0].name);
+            Assert.Equal("FireBall", state.skillOnGrid.skillInfos[0].name);
             Assert.True(unit.GetComponent<Action_AISkill>().enabled);
             // The mana of its data, for its skills' costs.
             Assert.Equal(50, state.MP);
         }
-        // The soldiers' passives are on: Stune's on each soldier's attacks.
-        Assert.All(Array.FindAll(group.units, u => u.name == "soldier"), u => Assert.NotNull(u.GetComponent<State>().triggerCtrl.GetComponent<StuneMono>()));
 
-        // An enemy comes among them: within 20 seconds of fighting one casts a skill.
+        // An enemy comes among them: within 20 seconds of fighting one casts its fire ball.
         State enemy = Spawn(0, 0, group.transform.position + new Vector3(0, 0, 3));
         enemy.IsNoAtk = true;
         enemy.IsUnrivaled = true;
