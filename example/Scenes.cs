@@ -113,6 +113,7 @@ public static class Scenes
             Player(CtrlType.computer, new int[] { 0 }, new int[] { 2 }),
             Player(CtrlType.computer, new int[0], new int[] { 0, 1 })
         };
+        StartGold(team);
 
         GameObject tables = Child(root, "tables");
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
@@ -253,6 +254,12 @@ public static class Scenes
         {
             ai.skillJPro[i] = 100;
         }
+    }
+
+    // The gold the local player starts the level with, to spend in the shop.
+    static void StartGold(PlayerTeam team)
+    {
+        team.playerSet[0].gold = 600;
     }
 
     // A skill set: each skill at level 0, tried with the same chance.
