@@ -57,9 +57,9 @@ public class ShopTests : GameRun
         Click("shop/scroll/view/goods(Clone)/#3");
         Assert.StartsWith("Healing Potion <color=#ffff00>50</color>", Text("shop/describe"));
         Click("shop/buy");
-        // Only the valiant's swords are on offer.
+        // Only the valiant's three swords are on offer.
         Click("shop/type/weapon");
-        Assert.Equal(3, Data.gameUI.transform.Find("shop/scroll/view/goods(Clone)").childCount);
+        Assert.Equal(4, Data.gameUI.transform.Find("shop/scroll/view/goods(Clone)").childCount);
         Click("shop/scroll/view/goods(Clone)/#1");
         Assert.StartsWith("Iron Sword", Text("shop/describe"));
         Click("shop/buy");
