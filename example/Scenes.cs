@@ -221,6 +221,7 @@ public static class Scenes
         }
     }
 
+    // The zone's set, the same for each kind its data may name (two at most here).
     static void HoleSkills(GameObject hole)
     {
         ScreenBlackHoleSkill skill = hole.AddComponent<ScreenBlackHoleSkill>();
