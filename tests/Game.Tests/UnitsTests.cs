@@ -207,6 +207,8 @@ public class UnitsTests : GameRun
             State state = unit.GetComponent<State>();
             Assert.Equal("FireBall", state.skillOnGrid.skillInfos[0].name);
             Assert.True(unit.GetComponent<Action_AISkill>().enabled);
+            // The mana of its data, for its skills' costs.
+            Assert.Equal(50, state.MP);
         }
 
         // An enemy comes among them: within 20 seconds of fighting one casts its fire ball.
