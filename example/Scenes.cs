@@ -120,7 +120,7 @@ public static class Scenes
         GameObject tables = Child(root, "tables");
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
         tables.AddComponent<ScreenHeroDevote>().HeroDevote();
-        tables.AddComponent<ScreenUnitAbility>().mono = new Action_AISkill[0];
+        Abilities(tables);
         tables.AddComponent<ScreenGoods>().SellItemsXml();
         tables.AddComponent<ScreenHoldManage>();
         // The cache of models that the humanoid bodies (the hero's) are cloned from.
@@ -265,14 +265,7 @@ public static class Scenes
             meshUnit.finishEvent = string.Empty;
             meshUnit.saveEvent = string.Empty;
             group.AddComponent<ScreenMeshUnitShow>();
-            if (i == 0)
-            {
-                // Group 1's skill set, one a kind of its data: in a fight each unit may cast a fire
-                // ball every 2 seconds, one time in two.
-                ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
-                skill.isUnitSkill = true;
-                skill.fightSkill = new FightSkill[] { FireBall(), FireBall() };
-            }
+            GroupSkills(group, i);
             meshUnit.MeshVertsToWorld();
         }
         xml.UnitFightFormXml(xml.xmlData);
@@ -311,8 +304,59 @@ public static class Scenes
         zone.layers = new string[] { "Default" };
         hole.AddComponent<ScreenBlackHoleShow>();
         zone.MeshVertsToWorld();
+        HoleSkills(hole);
         xml.UnitFightFormXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
+    }
+
+    // The skill sets of the level's units, one a kind of unit of the spawn group's or zone's data.
+    // Group 1, the enemy's beside the birth point, casts fire balls; the enemy's refilling zone,
+    // away from the birth point, carries every unit active (cast in a fight, every 2 seconds one
+    // time in two) and every unit passive.
+    static void GroupSkills(GameObject group, int index)
+    {
+        if (index == 0)
+        {
+            ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
+            skill.isUnitSkill = true;
+            skill.fightSkill = new FightSkill[] { Skills("FireBall"), Skills("FireBall") };
+        }
+    }
+
+    // The zone's set, the same for each kind its data may name (two at most here).
+    static void HoleSkills(GameObject hole)
+    {
+        ScreenBlackHoleSkill skill = hole.AddComponent<ScreenBlackHoleSkill>();
+        skill.isUnitSkill = true;
+        FightSkill all = Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "AirExplosion", "FireRain",
+            "FireStone", "FireDash", "SummonNone", "SummonBuilding", "RegainHPOnce", "RegainMPOnce", "RegainAPOnce",
+            "RegainAllOnce", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth", "FightSupply",
+            "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar");
+        skill.fightSkill = new FightSkill[] { all, all };
+    }
+
+    // The AI skill templates that a unit gets by its ability index (a doom-born unit, a saved extra
+    // unit); index 0 is no ability.
+    static void Abilities(GameObject tables)
+    {
+        GameObject abilities = Child(tables, "abilities");
+        ScreenUnitAbility ability = abilities.AddComponent<ScreenUnitAbility>();
+        Ability(abilities);
+        Ability(abilities, "FireBall", "Stune");
+        ability.DataList();
+    }
+
+    static void Ability(GameObject abilities, params string[] names)
+    {
+        Action_AISkill ai = Child(abilities, abilities.transform.childCount.ToString()).AddComponent<Action_AISkill>();
+        ai.interval = 1;
+        ai.skillList = names;
+        ai.skillLevel = new int[names.Length];
+        ai.skillJPro = new int[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            ai.skillJPro[i] = 100;
+        }
     }
 
     // The gold the local player starts the level with, to spend in the shop.
@@ -321,15 +365,19 @@ public static class Scenes
         team.playerSet[0].gold = 600;
     }
 
-    static FightSkill FireBall()
+    // A skill set: each skill at level 0, tried with the same chance.
+    static FightSkill Skills(params string[] names)
     {
         FightSkill fight = new FightSkill();
         fight.chance = 50;
         fight.interval = 2;
-        FightAssign assign = new FightAssign();
-        assign.skill = "FireBall";
-        assign.chance = 100;
-        fight.assign = new FightAssign[] { assign };
+        fight.assign = new FightAssign[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            fight.assign[i] = new FightAssign();
+            fight.assign[i].skill = names[i];
+            fight.assign[i].chance = 100;
+        }
         return fight;
     }
 
