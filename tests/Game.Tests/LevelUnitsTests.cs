@@ -27,7 +27,8 @@ public class LevelUnitsTests : GameRun
     public void AKilledUnitOfASpawnGroupDropsAnItemAWeaponAPartAndAPickUp()
     {
         State hero = CreateHero(0, 0);
-        State unit = Data.meshStart.meshUnit[0].units[0].GetComponent<State>();
+        // An archer of group 1, whose data names drop table 2: a skill book and the Thunder Sword.
+        State unit = Array.Find(Data.meshStart.meshUnit[0].units, u => u.GetComponent<State>().typeId == 1).GetComponent<State>();
         // Its drops as the level's data gave them, each made certain.
         Transform trigger = unit.triggerCtrl.transform;
         trigger.GetComponent<Death_DorpItem>().odds = 99;
@@ -35,15 +36,15 @@ public class LevelUnitsTests : GameRun
         unit.GetComponent<Action_DorpPart>().pro = 99;
         trigger.GetComponent<Death_SpawnItems>().odds = 99;
         unit.transform.position = new Vector3(100, 0, 100);
-        // Killed by the hero: the weapon is of the hero's kind.
+        // Killed by the hero.
         unit.AttackDamage(hero.gameObject, 100000, DamageType.real);
         Host.Run(10);
 
         Assert.Empty(Host.Exceptions);
         SkillInfo[] lying = Array.FindAll(UnityEngine.Object.FindObjectsOfType<SkillInfo>(),
             s => !s.transform.parent && Vector3.Distance(s.transform.position, unit.transform.position) < 1);
-        Assert.Contains(lying, s => s.name == "0101" && s.skillType == SkillType.item);
-        Assert.Contains(lying, s => s.skillType == SkillType.weapon);
+        Assert.Contains(lying, s => (s.name.StartsWith("05") || s.name.StartsWith("06")) && s.skillType == SkillType.item);
+        Assert.Contains(lying, s => s.name == "1390" && s.skillType == SkillType.weapon);
         Assert.Contains(lying, s => s.isAdds && s.modelFit);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<SkillHitUse>(), h => Vector3.Distance(h.transform.position, unit.transform.position) < 3);
     }

@@ -5,10 +5,10 @@ using Xunit;
 /// <summary>
 /// Hero skills as the game hands them out: the shop's items that carry one as an equip design
 /// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot:
-/// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion, and a
-/// passive design (NiceFight) that works while the item is carried. The refilling zone's soldier
-/// carries its passives, and a unit born of its DoomBirth takes the AI skill template its ability
-/// index names (ScreenUnitAbility).
+/// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion,
+/// ImmuneShield's purge of a debuff, and a passive design (NiceFight) that works while the item is
+/// carried. The refilling zone's soldier carries its passives, and a unit born of its DoomBirth
+/// takes the AI skill template its ability index names (ScreenUnitAbility).
 /// </summary>
 [Collection("Host")]
 public class SkillGivenTests : GameRun
@@ -59,6 +59,22 @@ public class SkillGivenTests : GameRun
         Assert.Empty(Host.Exceptions);
         Assert.NotNull(hero.triggerCtrl.GetComponent<WishesMachetesMono>());
         Assert.Equal(miss + 100, hero.miss);
+    }
+
+    [Fact]
+    public void ImmuneShieldPurgesItsCastersDebuff()
+    {
+        State hero = CreateHero(0, 0);
+        SkillInfo shield = Buy(hero, "0565");
+        // A slow, a debuff that may be purged.
+        UnitBuff.RetardUnit(hero.gameObject, 20, 20, 5);
+        Host.Run(2);
+        Assert.Contains(hero.buffList, b => b && b.name.StartsWith("unitRetard"));
+
+        hero.monoCtrl.Spell(shield);
+        Host.Run(30);
+        Assert.Empty(Host.Exceptions);
+        Assert.DoesNotContain(hero.buffList, b => b && b.name.StartsWith("unitRetard"));
     }
 
     [Fact]
