@@ -131,9 +131,10 @@ public static class SaveGame
     }
 
     /// <summary>
-    /// Saves a new hero into its slot (state.saveListId) at the start of its growth: no xp, points
-    /// or skill xp, nothing assigned, its bones from state.partsModel and every part slot empty.
-    /// The slot stands on and becomes the last hero. HeroGridReset then adds what HeroCore holds.
+    /// Saves a new hero into its slot (state.saveListId) at the start of its growth: no xp, level
+    /// points or skill xp, one skill point for its first soul skill, nothing assigned, its bones
+    /// from state.partsModel and every part slot empty. The slot stands on and becomes the last
+    /// hero. HeroGridReset then adds what HeroCore holds.
     /// </summary>
     public static void HeroCreateSave(State state, Career career, int dataId, int heroId, int majorId)
     {
@@ -147,7 +148,7 @@ public static class SaveGame
         SaveKey.HeroxpSet(key, 0);
         SaveKey.LevelCountSet(key, 0);
         SaveKey.SkillXpSet(key, 0);
-        SaveKey.SkillCountSet(key, 0);
+        SaveKey.SkillCountSet(key, 1);
         SaveKey.SkillSkilledSet(key, 0);
         // One point count a soul property, soul to strategy, as SoulCore indexes assign.
         SaveKey.AssignSet(key, new int[(int)PropertyType.strategy - (int)PropertyType.soul + 1]);

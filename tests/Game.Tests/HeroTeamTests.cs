@@ -109,13 +109,11 @@ public class HeroTeamTests : GameRun
     }
 
     [Fact]
-    public void ASkillPointLearnsFireBallAndADragOnTheSpellPanelCastsIt()
+    public void ANewHerosSkillPointLearnsChargeHorseAndADragOnTheSpellPanelCastsIt()
     {
         CreateFirstHero(false);
         State state = Data.localPlayer.GetComponent<State>();
-        // Skill XP past 1000 (from casting soul skills) gives a skill point, shown on the left.
-        state.soulCore.AddSkillXp(1001, "0");
-        Host.Run(5);
+        // A new hero has one skill point, shown on the left.
         foreach (UIMeshLeftOrder order in Data.meshManage.meshLeft.GetComponentsInChildren<UIMeshLeftOrder>())
         {
             if (order.order == "skillCount")
@@ -123,12 +121,12 @@ public class HeroTeamTests : GameRun
         }
         Assert.True(Data.meshManage.isLevelUp);
         GameObject slot = Data.gameUI.transform.Find("skillSlot/0").gameObject;
-        SkillInfo fireBall = slot.GetComponent<UISkillShow>().skillInfo;
-        Assert.Equal("FireBall", fireBall.name);
+        SkillInfo chargeHorse = slot.GetComponent<UISkillShow>().skillInfo;
+        Assert.Equal("ChargeHorse", chargeHorse.name);
         EventSystem.Click(slot.transform.Find("icon").gameObject);
         Host.Run(5);
         Assert.Empty(Host.Exceptions);
-        Assert.True(fireBall.IsSoulStudied(state));
+        Assert.True(chargeHorse.IsSoulStudied(state));
         Assert.Equal(0, state.soulCore.skillCount);
         Assert.False(Data.meshManage.isLevelUp);
 
@@ -145,7 +143,7 @@ public class HeroTeamTests : GameRun
         Assert.False(Data.meshManage.meshSpell.IsOpen);
         Host.Run(90);
         Assert.Empty(Host.Exceptions);
-        Assert.True(fireBall.coolDelay.OnCoolDelay);
+        Assert.True(chargeHorse.coolDelay.OnCoolDelay);
         Assert.True(enemy.HP < hp);
     }
 }
