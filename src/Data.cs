@@ -632,18 +632,25 @@ public static class Data
     public static void OpenUIMesh(GameObject player)
     {
         meshManage.OpenInterface(player);
+        // The settings as saved (their defaults on the first start), now that the UI shows a
+        // friend for the auto attack setting.
+        meshManage.meshSeco.meshSet.StartGameSet();
     }
     /// <summary>
     /// Starts loading a level: remembers its name for the "load" scene and puts up the loading
-    /// overlay, whose fade then loads that scene.
+    /// overlay, whose fade then loads that scene. The overlay outlives the loads until the level
+    /// starts and fades it out (GameManage); until the "load" scene starts, the objects that go
+    /// are being unloaded (isReadLoad).
     /// </summary>
     public static void LoadingLevel(string name)
     {
         loadName = name;
+        isReadLoad = true;
         GameObject overlay = new GameObject("LoadingImage");
         GUITexture texture = overlay.AddComponent<GUITexture>();
         texture.color = Color.black;
         overlay.AddComponent<LoadingImage>();
+        UnityEngine.Object.DontDestroyOnLoad(overlay);
     }
     #endregion
 

@@ -79,6 +79,9 @@ public class ScreenUnitType : MonoBehaviour {
 			state.filePath = filePath;
 			state.dataId = int.Parse(element.GetAttribute("id"));
 			mo.name = element.GetAttribute("name");
+			// Named as a unit made from a prefab is (Unit.SummonUnit), for what shows a template's
+			// name (the movie talk's speaker).
+			state.unitName = mo.name;
 			FightDataIsXML(state,element.ChildNodes);
 			mo.transform.parent = saveUnits.transform;
 		}
