@@ -55,6 +55,8 @@ public static class Program
             }
         }
 
+        // One seed, as the tests' Host.Reset gives, so that an input file plays the same on each run.
+        UnityEngine.Random.InitState(0);
         Scenes.Start(args[0]);
         for (int frame = 1; frame <= frames && !Host.QuitRequested; frame++)
         {

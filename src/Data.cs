@@ -105,7 +105,8 @@ public static class Data
     /// <summary>
     /// Where a hero goes back to when another one takes control, one point per save slot. A save
     /// slot is one per career (a career can hold only one hero), and nothing names separate points,
-    /// so every slot uses the level's "birthLoc" point.
+    /// so each slot stands beside the level's "birthLoc" point, 2 apart, away from the hero that
+    /// a creation puts on the point itself.
     /// </summary>
     public static Vector3[] heroPoints
     {
@@ -115,7 +116,7 @@ public static class Data
             Transform birth = levelScript ? levelScript.Find("birthLoc") : null;
             for (int i = 0; i < points.Length; i++)
             {
-                points[i] = birth ? birth.position : Vector3.zero;
+                points[i] = (birth ? birth.position : Vector3.zero) + Vector3.right * 2 * (i + 1);
             }
             return points;
         }

@@ -145,6 +145,9 @@ public class UIHeroCreate : MonoBehaviour {
 		Data.ctrlTarget = player;
 		State state = player.GetComponent<State>();
 		state.saveListId = saveListId;	
+		// Where it was made is where it goes back to, as for every unit made (Unit.UnitCreate).
+		state.birthLoc = birthLoc;
+		state.returnLoc = birthLoc;
 		state.unitData = UnitData.xml;
 		state.triggerCtrl.gameObject.AddComponent<Start_LocalPlayer>();
 		// If another hero is already controlled, it is sent back to its hero point for its save

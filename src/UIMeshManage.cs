@@ -159,6 +159,13 @@ public class UIMeshManage : MonoBehaviour
 	public void PlayerDevoteUpdate()
 	{
 		targetSlot.PlayerDevoteUpdate();
+		// The next hero's button reads the devote as it shows (UIHeroCreateButton.OnEnable), so it
+		// is shown again, once it is up.
+		if (heroCreate.heroUI.gameObject.activeSelf)
+		{
+			heroCreate.OpenCreateButton(false);
+			heroCreate.OpenCreateButton(true);
+		}
 	}
 
 	#region 文本提示

@@ -88,6 +88,7 @@ public class HeroTests : GameRun
         Assert.Equal(2, soulCore.level);
         Assert.Equal(xp + 10, soulCore.XP);
         Assert.Equal(1, soulCore.skillXp);
-        Assert.Equal(2, soulCore.skillCount);
+        // The new hero's first point, the level-up's and the skill XP's.
+        Assert.Equal(3, soulCore.skillCount);
     }
 }
