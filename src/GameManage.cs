@@ -38,10 +38,6 @@ public class GameManage : MonoBehaviour
             screenInfo.ScreenLaunch();
         }
 
-        // The players' gold on this level and their devote, as the save left them.
-        if (Unit.playerTeam)
-            Unit.playerTeam.PlayersGoldData();
-
         // The level is playing from here on (ScreenStart cleared the flag while it loaded), and
         // the loading overlay fades out.
         Data.isLeveling = true;
