@@ -46,6 +46,8 @@ public class FightEffectsTests : GameRun
         State hero = Hero(new Vector3(100, 0, 100));
         State killer = Spawn(0, 2, new Vector3(110, 0, 100));
         Host.Run(30);
+        // Its revives used up.
+        hero.GetComponent<Action_Relive>().time = 0;
         Transform[] parts = (Transform[])hero.partsBone.parts.Clone();
         Assert.Equal(14, parts.Length);
 

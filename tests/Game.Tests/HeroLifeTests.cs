@@ -97,12 +97,13 @@ public class HeroLifeTests : GameRun
         CreateHero(1, 0);
         Unit.playerTeam.PlayerGoldData(0, 50);
         Unit.playerTeam.PlayerDevoteData(0, 7);
+        int gold = Unit.playerTeam.playerSet[0].gold;
 
         Host.Reset();
         Scenes.Start("level2");
         Host.Run(60);
         Assert.Empty(Host.Exceptions);
-        Assert.Equal(50, Unit.playerTeam.playerSet[0].gold);
+        Assert.Equal(gold, Unit.playerTeam.playerSet[0].gold);
         Assert.Equal(7, Unit.playerTeam.playerSet[0].devote);
     }
 

@@ -50,13 +50,14 @@ public class ModelsTests : GameRun
     [Fact]
     public void RevivedHumanoidGetsItsPartsBackOnItsBones()
     {
-        // A hero with a humanoid body, built as Start_CreateHero builds a saved one, with one revive.
+        // A hero with a humanoid body, built as Start_CreateHero builds a saved one, with one revive
+        // (its prefab carries Action_Relive).
         GameObject unit = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("unit/本地玩家"), new Vector3(100, 0, 100), Quaternion.identity);
         unit.transform.parent = Data.ScreenBase.transform;
         State hero = unit.GetComponent<State>();
         Unit.ScreenUnitBase(unit);
         Unit.ResetHumanoidModelAtOnce(hero);
-        unit.AddComponent<Action_Relive>().time = 1;
+        unit.GetComponent<Action_Relive>().time = 1;
         State killer = Unit.UnitCreate(0, 2, 1, -1, 0, new Vector3(110, 0, 100)).GetComponent<State>();
         killer.IsNoAtk = true;
         Data.cameraCtrl.LaunchCamera(true);

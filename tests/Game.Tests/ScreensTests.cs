@@ -57,12 +57,13 @@ public class ScreensTests : GameRun
         Click("seco/setUI/ctrl/autoatk");
         Assert.Equal(0, PlayerPrefs.GetInt("autoatk"));
         Assert.False(state.IsActive);
-        Click("seco/setUI/ctrl/spellatk");
-        Assert.Equal(0, PlayerPrefs.GetInt("spellatk"));
-        Assert.False(Data.isSpellAtk);
+        // Spell attack starts off, as its setting does (UIMeshSet.StartGameSet).
         Click("seco/setUI/ctrl/spellatk");
         Assert.Equal(1, PlayerPrefs.GetInt("spellatk"));
         Assert.True(Data.isSpellAtk);
+        Click("seco/setUI/ctrl/spellatk");
+        Assert.Equal(0, PlayerPrefs.GetInt("spellatk"));
+        Assert.False(Data.isSpellAtk);
 
         Click("seco/exit");
         Assert.False(seco.IsOpen);

@@ -25,10 +25,10 @@ public class ShopTests : GameRun
         Host.Run(6);
     }
 
-    // The left column's shop order (the only order of a new hero).
+    // The left column's shop order (a new hero's second, after its skill point).
     static void OpenShop()
     {
-        EventSystem.Click(Data.gameUI.transform.Find("left/prefab(Clone)").gameObject);
+        EventSystem.Click(Data.gameUI.transform.Find("left").GetChild(2).gameObject);
     }
 
     // Buys the n-th good of the shop's tab (good 0 is the row's hidden template).
@@ -49,7 +49,7 @@ public class ShopTests : GameRun
     {
         State hero = CreateHero(0, 0);
         int gold = Unit.playerTeam.playerSet[0].gold;
-        UIMeshLeftOrder order = Data.gameUI.transform.Find("left/prefab(Clone)").GetComponent<UIMeshLeftOrder>();
+        UIMeshLeftOrder order = Data.gameUI.transform.Find("left").GetChild(2).GetComponent<UIMeshLeftOrder>();
         Assert.Equal("shopping", order.order);
         EventSystem.Click(order.gameObject);
         Assert.True(Data.meshManage.meshShop.IsOpne);
