@@ -105,7 +105,8 @@ public static class Data
     /// <summary>
     /// Where a hero goes back to when another one takes control, one point per save slot. A save
     /// slot is one per career (a career can hold only one hero), and nothing names separate points,
-    /// so every slot uses the level's "birthLoc" point.
+    /// so each slot stands beside the level's "birthLoc" point, 2 apart, away from the hero that
+    /// a creation puts on the point itself.
     /// </summary>
     public static Vector3[] heroPoints
     {
@@ -115,7 +116,7 @@ public static class Data
             Transform birth = levelScript ? levelScript.Find("birthLoc") : null;
             for (int i = 0; i < points.Length; i++)
             {
-                points[i] = birth ? birth.position : Vector3.zero;
+                points[i] = (birth ? birth.position : Vector3.zero) + Vector3.right * 2 * (i + 1);
             }
             return points;
         }
@@ -637,18 +638,25 @@ public static class Data
     public static void OpenUIMesh(GameObject player)
     {
         meshManage.OpenInterface(player);
+        // The settings as saved (their defaults on the first start), now that the UI shows a
+        // friend for the auto attack setting.
+        meshManage.meshSeco.meshSet.StartGameSet();
     }
     /// <summary>
     /// Starts loading a level: remembers its name for the "load" scene and puts up the loading
-    /// overlay, whose fade then loads that scene.
+    /// overlay, whose fade then loads that scene. The overlay outlives the loads until the level
+    /// starts and fades it out (GameManage); until the "load" scene starts, the objects that go
+    /// are being unloaded (isReadLoad).
     /// </summary>
     public static void LoadingLevel(string name)
     {
         loadName = name;
+        isReadLoad = true;
         GameObject overlay = new GameObject("LoadingImage");
         GUITexture texture = overlay.AddComponent<GUITexture>();
         texture.color = Color.black;
         overlay.AddComponent<LoadingImage>();
+        UnityEngine.Object.DontDestroyOnLoad(overlay);
     }
     #endregion
 
