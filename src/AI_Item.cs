@@ -89,7 +89,7 @@ public class AI_Item : MonoBehaviour
 				if (tirgger && tirgger.pickUpItem.Length > 0)
 					tirgger.TriggerMethod (tirgger.pickUpItem);
 				if (state.ctrlType == CtrlType.player)
-					SaveHero.SaveUnitItems (state, state.saveListId.ToString ());
+					Skill.ITEM_SAVE_DATA (state);
 				return;
 			}
 		}

@@ -114,14 +114,16 @@ public class UIMeshManage : MonoBehaviour
 	/// </summary>
 	public void OpenInterface(GameObject unit)
 	{
-		// Only the unit on the panel sends its changes to it (State.targetSlot).
+		// Only the unit on the panel sends its changes to it (State.targetSlot, State.itemSlot).
 		if (meshState)
 		{
 			meshState.targetSlot = null;
+			meshState.itemSlot = false;
 		}
 		meshTarget = unit;
 		meshState = unit.GetComponent<State>();
 		meshState.targetSlot = targetSlot;
+		meshState.itemSlot = true;
 		meshIndex = meshState.playerId;
 		relaType = UnitBuff.RelationState(Data.localPlayer.GetComponent<State>(), meshState.playerId);
 		if (relaType == RelaType.friend)

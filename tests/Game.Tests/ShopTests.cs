@@ -174,8 +174,10 @@ public class ShopTests : GameRun
         SkillInfo ring = hero.itemOnGrid.skillInfos[0];
         SkillInfo sword = hero.weaponOnGrid.skillInfos[0];
 
+        UISkillShow slot = Data.gameUI.transform.Find("itemSlot/0").GetComponent<UISkillShow>();
         DragToGround("itemSlot/0", hero);
         Assert.Null(hero.itemOnGrid.skillInfos[0]);
+        Assert.Null(slot.skillInfo);
         Assert.Null(ring.transform.parent);
         Assert.True(ring.modelFit.activeSelf);
         DragToGround("weaponSlot/0", hero);
@@ -185,6 +187,8 @@ public class ShopTests : GameRun
 
         Tap(ring);
         Assert.Same(ring, hero.itemOnGrid.skillInfos[0]);
+        // Its slot shows it again, to be used or dropped.
+        Assert.Same(ring, slot.skillInfo);
         Tap(sword);
         Assert.Same(sword, hero.weaponOnGrid.skillInfos[0]);
         Assert.Equal("sword", hero.action);
