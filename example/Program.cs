@@ -101,8 +101,7 @@ public static class Program
     }
 
     // What the local player has: gold, the hero's items and weapons (by the names the tables give
-    // them, with an item's uses), and the things lying on the ground (with their screen points, for
-    // a tap).
+    // them, with an item's uses).
     static void Carries()
     {
         if (!Data.localPlayer)
@@ -116,12 +115,6 @@ public static class Program
         foreach (SkillInfo info in hero.weaponOnGrid ? hero.weaponOnGrid.skillInfos : new SkillInfo[0])
             line += info ? " " + info.SkillTypeName() + ";" : " -;";
         Console.WriteLine(line);
-        foreach (SkillInfo info in UnityEngine.Object.FindObjectsOfType<SkillInfo>())
-        {
-            if (!info.transform.parent && info.modelFit && info.modelFit.activeSelf)
-                Console.WriteLine("   on the ground: " + info.SkillTypeName() + " at " + info.transform.position
-                    + ", on screen at " + (Vector2)Camera.main.WorldToScreenPoint(info.transform.position));
-        }
     }
 
     // The parts merged into a thing: " +force".
@@ -315,7 +308,8 @@ public static class Program
         {
             if (!info.transform.parent)
             {
-                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " : info.skillType + " ") + info.name + " at " + info.transform.position + ScreenAt(info.transform.position));
+                Console.WriteLine("   on the ground: " + (info.isAdds ? "part " + info.name : info.skillType + " " + info.name + " (" + info.SkillTypeName() + ")")
+                    + " at " + info.transform.position + ScreenAt(info.transform.position));
             }
         }
         foreach (SkillHitUse hit in UnityEngine.Object.FindObjectsOfType<SkillHitUse>())
