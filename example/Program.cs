@@ -16,6 +16,9 @@
 //                                 of an active object
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
 //                                 background "back" takes a tap on the ground)
+//   65 tap @guard1                a screen point given as "@name": where the level's object of that
+//                                 name is seen at that frame
+//   70 report                     prints what the level's parts hold (Scenes.Report)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -120,14 +123,30 @@ public static class Program
                     EventSystem.Click(found);
                 }
                 break;
+            case "report":
+                Console.WriteLine("-- frame " + e[0] + ":");
+                Scenes.Report();
+                break;
             default:
                 Console.WriteLine("input: unknown event " + e[1]);
                 break;
         }
     }
 
+    // A screen point "x y", or "@name": the point where the named object of the level is seen now.
     static Vector2 Point(string text)
     {
+        if (text.StartsWith("@"))
+        {
+            GameObject seen = GameObject.Find(text.Substring(1));
+            if (!seen || !Camera.main)
+            {
+                Console.WriteLine("input: no object seen " + text);
+                return Vector2.zero;
+            }
+            Vector3 point = Camera.main.WorldToScreenPoint(seen.transform.position);
+            return new Vector2(point.x, point.y);
+        }
         string[] xy = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
     }

@@ -2,6 +2,7 @@
 // scripts to find and register themselves. Only the objects and components the scripts look up; the
 // values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
 // by the scripts' own bake methods from the data under Resources/.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnitSpace;
@@ -120,7 +121,184 @@ public static class Scenes
 
         Groups(root, info, name);
         BlackHoles(root, unitType, name);
+        Tables(tables);
+        Outpost(root, info, unitType);
+        Boss(root, info, unitType);
+        Renewing(root, info, unitType);
+        Story(root, info, unitType);
+        DpsDummy(root, info, unitType);
+        Scenery(root, cam);
         root.SetActive(true);
+    }
+
+    // The tables the level's registries bake from their data: the races' fight values, the icons of
+    // the equipment skills; and the memory upkeep.
+    static void Tables(GameObject tables)
+    {
+        tables.AddComponent<RaceFight>().RaceData();
+        tables.AddComponent<ScreenEquipOracle>().EquipOracleData();
+        tables.AddComponent<ScreenMemoryClear>();
+    }
+
+    // A unit placed in the level, as a scene holds one: a copy of its type's template, listed in
+    // ScreenInfo.units (its prefabId is its place there), its AI launched with the others.
+    static State Placed(GameObject parent, ScreenInfo info, ScreenUnitType unitType, int typeId, int playerId, int level, Vector3 point, string name)
+    {
+        GameObject unit = (GameObject)UnityEngine.Object.Instantiate(unitType.unitType[typeId]);
+        unit.name = name;
+        unit.transform.parent = parent.transform;
+        unit.transform.position = point;
+        State state = unit.GetComponent<State>();
+        state.typeId = typeId;
+        state.playerId = playerId;
+        state.level = level;
+        state.birthLoc = point;
+        state.returnLoc = point;
+        state.prefabId = info.units.Length;
+        info.units = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(info.units, unit));
+        unit.AddComponent<ScreenUnitFrame>();
+        return state;
+    }
+
+    // An outpost of the enemy: two defenders hold it (it can't be hurt until they fall), its door
+    // lets only its side through, its hold skill goes to its occupier, and its level of the first
+    // hold buff goes to its side in the hold zone around it.
+    static void Outpost(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject holds = Child(root, "outposts");
+        GameObject zone = Child(holds, "holdHit");
+        zone.transform.position = new Vector3(20, 0, 16);
+        BoxCollider box = zone.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(14, 6, 14);
+        box.enabled = false;
+        SpellTarget target = zone.AddComponent<SpellTarget>();
+        target.unitType = new bool[] { true, true };
+        target.relaType = new bool[] { false, true, false, false, false };
+        zone.AddComponent<ScreenHoldHit>();
+
+        GameObject door = Child(holds, "door");
+        door.transform.position = new Vector3(26, 0, 15);
+        BoxCollider doorBox = door.AddComponent<BoxCollider>();
+        doorBox.isTrigger = true;
+        doorBox.size = new Vector3(2, 4, 6);
+        door.AddComponent<NavMeshObstacle>();
+        door.AddComponent<ScreenDoor>();
+
+        State station = Placed(holds, info, unitType, 5, 2, 1, new Vector3(20, 0, 18), "outpost");
+        station.IsShowGlo = true;
+        station.markType = MarkType.hold;
+        StationState ss = station.gameObject.AddComponent<StationState>();
+        ss.isHoldSkill = true;
+        ss.holdSkillName = "FightSupply";
+        ss.isDefender = true;
+        ss.defenders = new GameObject[]
+        {
+            Placed(holds, info, unitType, 4, 2, 1, new Vector3(17, 0, 16), "guard1").gameObject,
+            Placed(holds, info, unitType, 4, 2, 1, new Vector3(23, 0, 16), "guard2").gameObject
+        };
+        ss.isTrigger = true;
+        ss.triggers = new GameObject[] { door };
+        ss.isRectSkill = true;
+        ss.holdLevel = 2;
+    }
+
+    // A boss fight: a knight of the enemy who can't be hurt until the controlled hero has stood 10
+    // seconds in its zone and a friend has walked to its point beside it; the fight's stage is saved.
+    static void Boss(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject boss = Child(root, "boss");
+        boss.transform.position = new Vector3(48, 0, 8);
+        Child(boss, "bossEffect").AddComponent<ParticleSystem>();
+        GameObject mesh = Child(boss, "bossMesh");
+        mesh.transform.localPosition = Vector3.zero;
+        mesh.AddComponent<MeshRenderer>();
+        SphereCollider sphere = mesh.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 10;
+        ScreenBossRect rect = mesh.AddComponent<ScreenBossRect>();
+        rect.bossEffect = boss.transform.Find("bossEffect").gameObject;
+        rect.rectUI = Child(boss, "rectUI");
+        rect.warn = Child(rect.rectUI, "warn").AddComponent<Text>();
+        rect.time = Child(rect.rectUI, "time").AddComponent<Text>();
+
+        State attacker = Placed(root, info, unitType, 0, 1, 1, new Vector3(42, 0, 2), "bossFriend");
+        State defender = Placed(root, info, unitType, 2, 2, 3, new Vector3(51, 0, 11), "bossKnight");
+        // When it falls, its doom brings a soldier forth where it stood.
+        defender.GetComponent<ScreenUnitFrame>().SkillBaseData(Skills("DoomBirth"));
+        GameObject point = Child(boss, "point");
+        point.transform.position = new Vector3(49, 0, 10);
+        SphereCollider reach = point.AddComponent<SphereCollider>();
+        reach.isTrigger = true;
+        reach.enabled = false;
+        point.AddComponent<ScreenBossCollider>().target = attacker.gameObject;
+
+        ScreenBossMono mono = boss.AddComponent<ScreenBossMono>();
+        mono.eventTrigger = string.Empty;
+        mono.attackers = new GameObject[] { attacker.gameObject };
+        mono.points = new Transform[] { point.transform };
+        mono.defenders = new GameObject[] { defender.gameObject };
+    }
+
+    // A renewing group of the enemy: units of a race (their fight values from the race tables) that
+    // come back where they stood 10 seconds after they fall.
+    static void Renewing(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject group = Child(root, "renovate");
+        Placed(group, info, unitType, 4, 2, 2, new Vector3(50, 0, 26), "renewing1");
+        Placed(group, info, unitType, 4, 2, 2, new Vector3(53, 0, 26), "renewing2");
+        group.AddComponent<RenovateUnits>().renoTime = 10;
+    }
+
+    // The level's story: its story units (a messenger of the friendly side) and the player's unit,
+    // looked up by name.
+    static void Story(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject story = Child(root, "storyInfo");
+        Placed(story, info, unitType, 0, 1, 1, new Vector3(28, 0, 4), "messenger");
+        ScreenStoryInfo storyInfo = story.AddComponent<ScreenStoryInfo>();
+        storyInfo.player = (GameObject)Resources.Load("unit/本地玩家");
+        storyInfo.AssignSource();
+    }
+
+    // The developer's DPS dummy: a wagon of the enemy that logs the damage per second it took once it
+    // falls.
+    static void DpsDummy(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        State dummy = Placed(root, info, unitType, 3, 2, 1, new Vector3(10, 0, 4), "dpsDummy");
+        dummy.transform.Find("trigger").gameObject.AddComponent<DpsTest>();
+    }
+
+    // The level's scenery, switched on as the level starts (ScreenLaunch): pieces boxed and shown
+    // while seen (Environment), the placeholders of ScreenDesign (RenederOnScreen, ScreenMaterial);
+    // the stars on the camera and the screen fade.
+    static void Scenery(GameObject root, GameObject cam)
+    {
+        GameObject scenery = Child(root, "scenery");
+        scenery.SetActive(false);
+        root.AddComponent<ScreenLaunch>().level = scenery;
+        GameObject env = Child(scenery, "environment");
+        env.AddComponent<Environment>();
+        Child(env, "tree").AddComponent<MeshRenderer>();
+        env.transform.Find("tree").position = new Vector3(28, 0, 20);
+        GameObject design = Child(scenery, "design");
+        ScreenDesign screenDesign = design.AddComponent<ScreenDesign>();
+        screenDesign.shareMat = new Material(Shader.Find("Diffuse"));
+        screenDesign.path = "model/unaction";
+        screenDesign.names = new string[] { "wagon" };
+        screenDesign.points = new Vector3[] { new Vector3(40, 0, 22) };
+        screenDesign.angles = new Vector3[] { Vector3.zero };
+        screenDesign.scales = new Vector3[] { Vector3.one };
+        GameObject holder = Child(design, "wagon");
+        holder.transform.position = screenDesign.points[0];
+        holder.AddComponent<MeshRenderer>();
+        holder.AddComponent<RenederOnScreen>();
+        GameObject painted = Child(design, "ground");
+        painted.transform.position = new Vector3(32, 0, 16);
+        painted.AddComponent<MeshRenderer>().enabled = false;
+        painted.AddComponent<ScreenMaterial>();
+        cam.AddComponent<CreateStars>();
+        root.AddComponent<ScreenGradual>();
     }
 
     // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn
@@ -199,6 +377,20 @@ public static class Scenes
         holes.AddComponent<ScreenBlackHoleStart>();
     }
 
+    // A skill set of the skills named, each at level 0, cast (if active) in a fight.
+    static FightSkill Skills(params string[] skills)
+    {
+        FightSkill fight = new FightSkill();
+        fight.interval = 1;
+        fight.assign = new FightAssign[skills.Length];
+        for (int i = 0; i < skills.Length; i++)
+        {
+            fight.assign[i] = new FightAssign();
+            fight.assign[i].skill = skills[i];
+        }
+        return fight;
+    }
+
     static FightSkill FireBall()
     {
         FightSkill fight = new FightSkill();
@@ -220,6 +412,56 @@ public static class Scenes
         set.neutrals = new int[0];
         set.destruct = new int[0];
         return set;
+    }
+
+    // What the level's parts hold now (the input file's "report"): the outposts, the door, the
+    // boss's stage, the renewing group, the story unit and the controlled unit, each unit with its
+    // point on the screen.
+    public static void Report()
+    {
+        if (!Data.holdManage)
+            return;
+        foreach (GameObject station in Data.holdManage.Stations)
+        {
+            StationState ss = station.GetComponent<StationState>();
+            Console.WriteLine("   outpost: " + Seen(station) + ", occupier " + (ss.occupyer ? Seen(ss.occupyer) : "none")
+                + ", hold skill " + ss.holdSkillName + " on " + Owner(station.GetComponent<State>().stateGroup.transform.Find(ss.holdSkillName))
+                + ", HP " + Mathf.Round(station.GetComponent<State>().HP) + ", can't be hurt " + station.GetComponent<State>().IsUnrivaled);
+            foreach (GameObject door in ss.triggers)
+                Console.WriteLine("   door: way " + (door.GetComponent<BoxCollider>().enabled ? "open to" : "shut to") + " the controlled unit, "
+                    + (door.GetComponent<NavMeshObstacle>().enabled ? "closed" : "open"));
+        }
+        if (Data.holdHit)
+            for (int i = 0; i < Data.holdHit.buffHold.Length; i++)
+                Console.WriteLine("   hold buffs of player " + i + ": levels " + string.Join("/", Data.holdHit.buffHold[i].buffsLevel)
+                    + " (" + string.Join("/", Data.holdBuffs) + "), on " + Data.holdHit.buffHold[i].buffUnits.FindAll(u => u).Count + " units");
+        Console.WriteLine("   boss: stage " + Data.screenInfo.GetInt("boss") + (GameObject.Find("boss") ? "" : ", gone") + (Data.stopCtrl ? ", control stopped" : ""));
+        foreach (Transform unit in GameObject.Find("renovate").transform)
+            if (unit.GetComponent<State>() && unit.gameObject.activeSelf)
+                Console.WriteLine("   renewing: " + Seen(unit.gameObject) + ", HP " + Mathf.Round(unit.GetComponent<State>().HP) + (unit.GetComponent<State>().IsDead ? ", dead" : ""));
+        if (Data.storyInfo)
+            Console.WriteLine("   story unit messenger: " + (Data.storyInfo.PickUpStoryUnit("messenger") ? Seen(Data.storyInfo.PickUpStoryUnit("messenger")) : "none"));
+        if (Data.ctrlTarget)
+        {
+            State hero = Data.ctrlTarget.GetComponent<State>();
+            Console.WriteLine("   controlled: " + Seen(hero.gameObject) + ", HP " + Mathf.Round(hero.HP) + ", atk " + hero.atk
+                + ", buffs " + string.Join(" ", System.Array.ConvertAll(hero.buffList, b => b ? b.name : "-"))
+                + ", pools' HP " + Data.meshManage.poolSlot.GetComponent<UIPoolData>().poolHPMax);
+        }
+    }
+
+    static string Owner(Transform skill)
+    {
+        GameObject owner = skill ? skill.GetComponent<SkillInfo>().owner : null;
+        return owner ? owner.name : "nobody";
+    }
+
+    // A unit's name, side, place and point on the screen.
+    static string Seen(GameObject unit)
+    {
+        Vector3 screen = Camera.main ? Camera.main.WorldToScreenPoint(unit.transform.position) : Vector3.zero;
+        return unit.name + " of player " + unit.GetComponent<State>().playerId + " at " + unit.transform.position
+            + " (screen " + Mathf.Round(screen.x) + " " + Mathf.Round(screen.y) + ")";
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -44,8 +44,11 @@ public class GameManage : MonoBehaviour
         SendGamesStart();
 
         // The outposts as the map state left them: the hold buffs' levels summed and their zone
-        // opened, then each station's saved occupier, defenders and doors. After GameStart, as the
-        // doors open by their side against the controlled unit, which a saved hero becomes then.
+        // opened, then each station's saved occupier, defenders and doors. Once there is a
+        // controlled unit, as the doors open by their side against it and a hold skill tells the
+        // local player's pools: a saved hero is that at GameStart, a new one once it is made.
+        while (!Data.ctrlTarget)
+            yield return null;
         if (Data.holdHit)
             Data.holdHit.Begin();
         if (Data.holdManage)

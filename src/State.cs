@@ -357,12 +357,13 @@ public class State : MonoBehaviour
 
     #region set up
     /// <summary>
-    /// Fight values for the unit's level: the race table gives base plus growth times level. A scene
-    /// without the race table keeps the values the unit type already holds.
+    /// Fight values for the unit's level: for a unit whose data is isAuto (it holds no fight values of
+    /// its own), the race table gives base plus growth times level. Other units, and a scene without
+    /// the race table, keep the values the unit type already holds.
     /// </summary>
     public void AutoFightData()
     {
-        if (Data.raceFight)
+        if (Data.raceFight && isAuto)
         {
             Data.raceFight.RaceFightData(this);
         }
