@@ -270,35 +270,42 @@ public static class Scenes
     }
 
     // The level's scenery, switched on as the level starts (ScreenLaunch): pieces boxed and shown
-    // while seen (Environment), the placeholders of ScreenDesign (RenederOnScreen, ScreenMaterial);
-    // the stars on the camera and the screen fade.
+    // while seen (Environment), the placeholders of ScreenDesign (RenederOnScreen), a piece taking its
+    // shared material (ScreenMaterial) and a group shown only while seen (CameraVoid); the stars on
+    // the camera and the screen fade.
     static void Scenery(GameObject root, GameObject cam)
     {
         GameObject scenery = Child(root, "scenery");
         scenery.SetActive(false);
         root.AddComponent<ScreenLaunch>().level = scenery;
         GameObject env = Child(scenery, "environment");
+        Piece(env, "tree", new Vector3(28, 0, 20));
+        Piece(env, "rock", new Vector3(100, 0, 200));
         env.AddComponent<Environment>();
-        Child(env, "tree").AddComponent<MeshRenderer>();
-        env.transform.Find("tree").position = new Vector3(28, 0, 20);
+        // The design's bake swaps its pieces for placeholders that load them again when seen.
         GameObject design = Child(scenery, "design");
         ScreenDesign screenDesign = design.AddComponent<ScreenDesign>();
         screenDesign.shareMat = new Material(Shader.Find("Diffuse"));
         screenDesign.path = "model/unaction";
-        screenDesign.names = new string[] { "wagon" };
-        screenDesign.points = new Vector3[] { new Vector3(40, 0, 22) };
-        screenDesign.angles = new Vector3[] { Vector3.zero };
-        screenDesign.scales = new Vector3[] { Vector3.one };
-        GameObject holder = Child(design, "wagon");
-        holder.transform.position = screenDesign.points[0];
-        holder.AddComponent<MeshRenderer>();
-        holder.AddComponent<RenederOnScreen>();
-        GameObject painted = Child(design, "ground");
-        painted.transform.position = new Vector3(32, 0, 16);
-        painted.AddComponent<MeshRenderer>().enabled = false;
+        screenDesign.isPrefab = true;
+        screenDesign.swapns = new GameObject[] { Piece(design, "wagon", new Vector3(36, 0, 14)) };
+        screenDesign.PrefabsToInfo();
+        GameObject painted = Piece(design, "road", new Vector3(32, 0, 16));
+        painted.GetComponent<MeshRenderer>().enabled = false;
         painted.AddComponent<ScreenMaterial>();
+        GameObject lamps = Piece(design, "lamps", new Vector3(30, 0, 14));
+        Child(lamps, "lamp");
+        lamps.AddComponent<CameraVoid>();
         cam.AddComponent<CreateStars>();
         root.AddComponent<ScreenGradual>();
+    }
+
+    static GameObject Piece(GameObject parent, string name, Vector3 point)
+    {
+        GameObject piece = Child(parent, name);
+        piece.transform.position = point;
+        piece.AddComponent<MeshRenderer>();
+        return piece;
     }
 
     // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn
@@ -445,7 +452,7 @@ public static class Scenes
         {
             State hero = Data.ctrlTarget.GetComponent<State>();
             Console.WriteLine("   controlled: " + Seen(hero.gameObject) + ", HP " + Mathf.Round(hero.HP) + ", atk " + hero.atk
-                + ", buffs " + string.Join(" ", System.Array.ConvertAll(hero.buffList, b => b ? b.name : "-"))
+                + ", buffs " + string.Join(" ", System.Array.ConvertAll(System.Array.FindAll(hero.buffList, b => b), b => b.name))
                 + ", pools' HP " + Data.meshManage.poolSlot.GetComponent<UIPoolData>().poolHPMax);
         }
     }

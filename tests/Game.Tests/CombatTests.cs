@@ -6,12 +6,8 @@ using Xunit;
 /// frame loop.
 /// </summary>
 [Collection("Host")]
-public class CombatTests
+public class CombatTests : GameRun
 {
-    public CombatTests()
-    {
-        Host.Reset();
-    }
 
     static State NewUnit(string name)
     {
@@ -80,14 +76,19 @@ public class CombatTests
     [Fact]
     public void RegisteredObjectsGetGameStartOnce()
     {
-        GameObject screen = new GameObject("screen");
-        screen.AddComponent<GameManage>();
-        Data.ScreenBase = screen;
-        // RenovateUnits registers itself and stays off until GameStart; the counter registers the
-        // same object again.
-        GameObject units = new GameObject("renovate");
-        RenovateUnits renovate = units.AddComponent<RenovateUnits>();
-        GameStartCount counter = units.AddComponent<GameStartCount>();
+        // The level's renewing group registers itself and stays off until GameStart; the counter
+        // registers the same object again.
+        GameStartCount counter = null;
+        Scenes.Start("level2");
+        Host.LoadScene = name =>
+        {
+            Scenes.Load(name);
+            if (name == "level2")
+                counter = GameObject.Find("renovate").AddComponent<GameStartCount>();
+        };
+        for (int i = 0; i < 200 && !counter; i++)
+            Host.Step();
+        RenovateUnits renovate = counter.GetComponent<RenovateUnits>();
 
         Host.Step();
         Assert.False(renovate.enabled);

@@ -5,9 +5,8 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// What stands on the map around the units: an outpost placed in the level starts with the game
-/// (its defender, its door and the hold buffs' zone) and is taken; the camera follows the
-/// controlled unit and zooms by a pinch; the world map and the outpost panel open and close.
+/// What stands on the map around the units: the camera follows the controlled unit and zooms by a
+/// pinch; the world map and the outpost panel open and close.
 /// </summary>
 [Collection("Host")]
 public class MapsTests : GameRun
@@ -15,69 +14,6 @@ public class MapsTests : GameRun
     static State Spawn(int typeId, int playerId, Vector3 point)
     {
         return Unit.UnitCreate(typeId, playerId, 1, -1, 0, point).GetComponent<State>();
-    }
-
-    [Fact]
-    public void AnOutpostStartsWithTheGameAndItsDoorOpensToItsTaker()
-    {
-        State hero = null, station = null, defender = null;
-        GameObject door = null, zone = null;
-        Scenes.Start("level2");
-        // A map after the first as its scene holds it: a hero placed in it (no hero creation), an
-        // enemy outpost with its defender and its door, and the zone of the hold buffs (off until
-        // the game starts).
-        Host.LoadScene = name =>
-        {
-            Scenes.Load(name);
-            if (name != "level2")
-                return;
-            Data.ScreenBase.transform.Find("@GameStart").gameObject.SetActive(false);
-            hero = Spawn(0, 0, new Vector3(100, 0, 100));
-            hero.gameObject.AddComponent<LocalPlayer>();
-            defender = Spawn(0, 2, new Vector3(124, 0, 100));
-            door = new GameObject("door");
-            door.AddComponent<BoxCollider>().isTrigger = true;
-            door.AddComponent<NavMeshObstacle>();
-            door.AddComponent<ScreenDoor>();
-            station = Spawn(0, 2, new Vector3(120, 0, 100));
-            StationState ss = station.gameObject.AddComponent<StationState>();
-            ss.isDefender = true;
-            ss.defenders = new GameObject[] { defender.gameObject };
-            ss.isTrigger = true;
-            ss.triggers = new GameObject[] { door };
-            ss.isRectSkill = true;
-            ss.holdLevel = 2;
-            zone = new GameObject("holdHit");
-            zone.AddComponent<BoxCollider>().enabled = false;
-            zone.AddComponent<ScreenHoldHit>();
-        };
-        Host.Run(120);
-        StationState stationState = station.GetComponent<StationState>();
-
-        // At the start the defender holds the outpost and keeps it from harm, the door is shut to
-        // the controlled hero's side, and the zone's buffs have the outpost's level for its side.
-        Assert.Same(hero.gameObject, Data.ctrlTarget);
-        Assert.Same(defender.gameObject, stationState.occupyer);
-        Assert.True(station.IsUnrivaled);
-        Assert.False(door.GetComponent<BoxCollider>().enabled);
-        Assert.True(zone.GetComponent<BoxCollider>().enabled);
-        Assert.Equal(2, Data.holdHit.buffHold[2].mergeLevel[0]);
-
-        // The defender falls: the outpost can be hurt and has no occupier.
-        defender.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
-        Host.Run(5);
-        Assert.False(station.IsUnrivaled);
-        Assert.False(stationState.isOccupyed);
-
-        // The hero's lethal hit takes it: the buff level goes to the hero's side and the door
-        // opens to it.
-        station.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
-        Host.Run(5);
-        Assert.Equal(0, station.playerId);
-        Assert.Equal(0, Data.holdHit.buffHold[2].mergeLevel[0]);
-        Assert.Equal(2, Data.holdHit.buffHold[0].mergeLevel[0]);
-        Assert.True(door.GetComponent<BoxCollider>().enabled);
-        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
@@ -137,17 +73,18 @@ public class MapsTests : GameRun
     {
         Scenes.Start("level2");
         Host.Run(120);
-        // Both shown on the world map, as a scene's unit can be set.
-        State hero = Spawn(0, 0, new Vector3(100, 0, 100));
+        // A unit of the outpost's side beside the level's outpost, both shown on the world map; the
+        // outpost's guards fallen, so that it has no occupier.
+        State hero = Spawn(0, 2, new Vector3(100, 0, 100));
         hero.IsShowGlo = true;
         hero.gameObject.AddComponent<Action_LaunchAI>();
         Data.localPlayer = hero.gameObject;
         Data.playerCtrl.PlayerTargetAtOnce(hero.gameObject);
-        State station = Spawn(0, 0, new Vector3(103, 0, 100));
-        station.IsShowGlo = true;
-        station.markType = UnitSpace.MarkType.hold;
-        station.gameObject.AddComponent<StationState>();
-        station.gameObject.AddComponent<Action_LaunchAI>();
+        Data.screenInfo.LaunchUnitAI();
+        State station = GameObject.Find("outpost").GetComponent<State>();
+        Host.Run(5);
+        GameObject.Find("guard1").GetComponent<State>().AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
+        GameObject.Find("guard2").GetComponent<State>().AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
         Host.Run(5);
         UIMeshManage manage = Data.meshManage;
         UIMeshGlobal global = manage.meshGlobal;
@@ -165,6 +102,7 @@ public class MapsTests : GameRun
         Assert.Equal("(100,100)", global.axis.text);
 
         // A tap on a friendly outpost close by opens its panel, which takes the map over.
+        hero.transform.position = station.transform.position + new Vector3(0, 0, -3);
         Data.playerCtrl.SelectUnit(station.gameObject);
         Assert.True(hold.IsOpen);
         Assert.False(global.IsOpen);

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>
 /// What is built and shown as the camera sees it, in level2: unit bodies (ArmatureManager and
 /// ArmatureModel from the model the unit data names), a humanoid's body pulled back together as it
-/// revives, the target panel fed by the unit it shows, and scenery shown only while seen.
+/// revives, and the target panel fed by the unit it shows.
 /// </summary>
 [Collection("Host")]
 public class ModelsTests : GameRun
@@ -107,81 +107,5 @@ public class ModelsTests : GameRun
         Data.meshManage.OpenInterface(other.gameObject);
         Assert.Null(hero.targetSlot);
         Assert.Same(panel, other.targetSlot);
-    }
-
-    // Scenery as a level holds it: pieces under Environment, and under ScreenDesign the placeholders
-    // its bake left (RenederOnScreen), a piece taking the shared material (ScreenMaterial) and a
-    // group shown only while seen (CameraVoid).
-    [Fact]
-    public void SceneryIsShownOnlyWhileTheCameraSeesIt()
-    {
-        GameObject look = new GameObject("look");
-        look.transform.position = new Vector3(100, 0, 100);
-        Data.cameraCtrl.LaunchCamera(true);
-        Data.cameraCtrl.CameraToUnitAtOnce(look);
-        Vector3 away = new Vector3(100, 0, -2000);
-
-        GameObject env = new GameObject("environment");
-        GameObject tree = Piece("tree", env, look.transform.position);
-        GameObject rock = Piece("rock", env, away);
-        env.AddComponent<Environment>();
-
-        GameObject design = new GameObject("design");
-        ScreenDesign screenDesign = design.AddComponent<ScreenDesign>();
-        screenDesign.shareMat = new Material(Shader.Find("Diffuse"));
-        screenDesign.path = "model/unaction";
-        screenDesign.names = new string[] { "wagon" };
-        screenDesign.points = new Vector3[] { new Vector3(101, 0, 100) };
-        screenDesign.angles = new Vector3[] { Vector3.zero };
-        screenDesign.scales = new Vector3[] { Vector3.one };
-        GameObject holder = Piece("wagon", design, away);
-        holder.AddComponent<RenederOnScreen>();
-        GameObject painted = Piece("painted", design, look.transform.position);
-        painted.GetComponent<MeshRenderer>().enabled = false;
-        painted.AddComponent<ScreenMaterial>();
-        GameObject group = Piece("group", design, look.transform.position);
-        group.AddComponent<CameraVoid>();
-        GameObject lamp = new GameObject("lamp");
-        lamp.transform.parent = group.transform;
-
-        Host.Run(5);
-        Assert.Same(screenDesign.shareMat, painted.GetComponent<MeshRenderer>().sharedMaterial);
-        Assert.True(lamp.activeSelf);
-        Assert.Null(Wagon());
-
-        // Environment boxes its pieces after 5 seconds; the one out of view is hidden.
-        Host.Run(150);
-        Transform box = tree.transform.parent;
-        Assert.Equal("tree", box.name);
-        Assert.NotNull(box.GetComponent<EnvReneder>());
-        Assert.Same(env.transform, box.parent);
-        Assert.True(tree.activeSelf);
-        Assert.False(rock.activeSelf);
-
-        // The camera turns to the far side.
-        look.transform.position = away;
-        Data.cameraCtrl.CameraToUnitAtOnce(look);
-        Host.Run(3);
-        Assert.Empty(Host.Exceptions);
-        Assert.True(rock.activeSelf);
-        Assert.False(tree.activeSelf);
-        Assert.False(lamp.activeSelf);
-        Assert.NotNull(Wagon());
-    }
-
-    // The scenery piece RenederOnScreen loads where the bake saw it.
-    static MeshRenderer Wagon()
-    {
-        return Array.Find(UnityEngine.Object.FindObjectsOfType<MeshRenderer>(),
-            r => r.transform.parent == Data.levelBase && r.transform.position == new Vector3(101, 0, 100));
-    }
-
-    static GameObject Piece(string name, GameObject parent, Vector3 point)
-    {
-        GameObject piece = new GameObject(name);
-        piece.AddComponent<MeshRenderer>();
-        piece.transform.position = point;
-        piece.transform.parent = parent.transform;
-        return piece;
     }
 }

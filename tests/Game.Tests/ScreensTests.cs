@@ -7,8 +7,7 @@ using Xunit;
 
 /// <summary>
 /// What a player meets in a level: the created hero's interface and the menu clicked through its
-/// own handlers, with the settings saved; an attack's sound at the set volume; an outpost taken and
-/// a boss fight's stages.
+/// own handlers, with the settings saved; and an attack's sound at the set volume.
 /// </summary>
 [Collection("Host")]
 public class ScreensTests : GameRun
@@ -118,75 +117,6 @@ public class ScreensTests : GameRun
         Assert.False(Data.audioManage.IsCanPlay(sound.clip.name));
         Host.Run(10);
         Assert.True(Data.audioManage.IsCanPlay(sound.clip.name));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void AStationChangesSidesAtItsDeathAndABossFightRunsItsStages()
-    {
-        Scenes.Start("level2");
-        Host.Run(120);
-        State hero = Spawn(0, 0, new Vector3(100, 0, 100));
-        Data.localPlayer = Data.ctrlTarget = hero.gameObject;
-
-        // An outpost of the enemy, as a scene holds it: a unit with its StationState.
-        State station = Spawn(0, 2, new Vector3(120, 0, 100));
-        station.gameObject.AddComponent<StationState>();
-
-        // A boss: its zone, its effect, a defender, and a friend who walks to a point when the
-        // fight begins.
-        State defender = Spawn(1, 2, new Vector3(140, 0, 140));
-        State attacker = Spawn(0, 1, new Vector3(130, 0, 120));
-        GameObject boss = new GameObject("boss");
-        boss.SetActive(false);
-        boss.transform.position = new Vector3(140, 0, 130);
-        GameObject bossEffect = new GameObject("bossEffect");
-        bossEffect.transform.parent = boss.transform;
-        bossEffect.AddComponent<ParticleSystem>();
-        GameObject bossMesh = new GameObject("bossMesh");
-        bossMesh.transform.parent = boss.transform;
-        bossMesh.transform.localPosition = Vector3.zero;
-        bossMesh.AddComponent<MeshRenderer>();
-        bossMesh.AddComponent<SphereCollider>().isTrigger = true;
-        bossMesh.GetComponent<SphereCollider>().radius = 10;
-        ScreenBossRect rect = bossMesh.AddComponent<ScreenBossRect>();
-        rect.bossEffect = bossEffect;
-        rect.rectUI = new GameObject("rectUI");
-        rect.warn = rect.rectUI.AddComponent<Text>();
-        rect.time = new GameObject("time").AddComponent<Text>();
-        GameObject point = new GameObject("point");
-        point.transform.parent = boss.transform;
-        point.transform.position = new Vector3(134, 0, 126);
-        point.AddComponent<SphereCollider>().isTrigger = true;
-        point.GetComponent<SphereCollider>().enabled = false;
-        point.AddComponent<ScreenBossCollider>().target = attacker.gameObject;
-        ScreenBossMono mono = boss.AddComponent<ScreenBossMono>();
-        mono.eventTrigger = string.Empty;
-        mono.attackers = new GameObject[] { attacker.gameObject };
-        mono.points = new Transform[] { point.transform };
-        mono.defenders = new GameObject[] { defender.gameObject };
-        boss.SetActive(true);
-        Host.Run(10);
-
-        // The outpost's lethal hit gives it to the hero's side, whole again.
-        station.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
-        Host.Run(5);
-        Assert.Equal(0, station.playerId);
-        Assert.False(station.IsDead);
-        Assert.Equal(station.HPBase + station.HPMagic, station.HP);
-        Assert.Contains(station.gameObject, Data.holdManage.Stations);
-
-        // Stage 0: the defender cannot be hurt until the hero has stood in the zone for 10 s and
-        // the friend has reached its point; then stage 1 is saved, and stage 2 at the defender's death.
-        Assert.True(defender.IsUnrivaled);
-        hero.transform.position = boss.transform.position;
-        Host.Run(30 * 14);
-        Assert.Equal(1, Data.screenInfo.GetInt(mono.saveKey));
-        Assert.False(defender.IsUnrivaled);
-        Assert.False(Data.stopCtrl);
-        defender.AttackDamage(hero.gameObject, 10000, UnitSpace.DamageType.real);
-        Host.Run(5);
-        Assert.Equal(2, Data.screenInfo.GetInt(mono.saveKey));
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -6,8 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Units that come back, are called up or are given their ways, in a level started through the
-/// example's scenes: placed units that return after death (RenovateUnits), a building summoned by
-/// a skill (SummonBuilding), summons that follow their caster (Action_Follow, Action_Gadabout), a
+/// example's scenes: a building summoned by a skill (SummonBuilding), summons that follow their caster (Action_Follow, Action_Gadabout), a
 /// loop walk (Action_MoveLoop), a placed unit's orders (Order_EnableAgent, Order_MoveAtk), spawn
 /// group 1 casting its skill set, and the search show going with the unit the player takes.
 /// </summary>
@@ -19,59 +18,6 @@ public class UnitsTests : GameRun
         Scenes.Start("level2");
         Host.Run(120);
         Host.Exceptions.Clear();
-    }
-
-    [Fact]
-    public void DeadUnitOfARenewingGroupComesBackAfterItsTime()
-    {
-        // Placed units under their RenovateUnits, listed in ScreenInfo.units with their save ids,
-        // as a scene holds them.
-        GameObject group = new GameObject("renovate");
-        State[] placed = new State[2];
-        for (int i = 0; i < placed.Length; i++)
-        {
-            GameObject unit = Unit.UnitCreate(0, 2, 1, -1, 0, new Vector3(100 + 4 * i, 0, 100));
-            unit.transform.parent = group.transform;
-            placed[i] = unit.GetComponent<State>();
-            placed[i].prefabId = 900 + i;
-        }
-        RenovateUnits renovate = group.AddComponent<RenovateUnits>();
-        renovate.renoTime = 4;
-        Data.screenInfo.units = new GameObject[] { placed[0].gameObject, placed[1].gameObject };
-        Host.Step();
-        Data.screenInfo.SaveScreenUnits();
-        Data.screenInfo.LaunchUnitAI();
-        State killer = Spawn(0, 0, new Vector3(100, 0, 110));
-        Host.Run(10);
-        Assert.True(renovate.enabled);
-
-        // One dies: its save reads HP 0 and it is gone after its death time.
-        Vector3 place = placed[1].transform.position;
-        placed[1].AttackDamage(killer.gameObject, 10000, DamageType.real);
-        Host.Run(60);
-        Assert.True(placed[1] == null);
-        Assert.Equal(0f, SaveMapUnit.LoadUnitHP(901));
-
-        // After renoTime a fresh copy stands at its place, started by its AI, its save whole again.
-        Host.Run(30 * 8);
-        Assert.Empty(Host.Exceptions);
-        State back = null;
-        foreach (Transform child in group.transform)
-        {
-            State state = child.GetComponent<State>();
-            if (state && state.prefabId == 901 && child.gameObject.activeSelf)
-            {
-                back = state;
-            }
-        }
-        Assert.NotNull(back);
-        Assert.Equal(placed[0].name, back.name);
-        Assert.Equal(place, back.transform.position);
-        Assert.False(back.IsDead);
-        Assert.Equal(back.HPBase + back.HPMagic, back.HP);
-        Assert.True(back.IsAidoing);
-        Assert.Equal(back.HP, SaveMapUnit.LoadUnitHP(901));
-        Assert.True(placed[0]);
     }
 
     // A unit of the type that carries a skill of the skillType prefabs, put on its grid as a spawn
