@@ -238,16 +238,24 @@ public static class Scenes
         mono.attackers = new GameObject[] { attacker.gameObject };
         mono.points = new Transform[] { point.transform };
         mono.defenders = new GameObject[] { defender.gameObject };
+
+        // A boss of one fight, set up at GameStart by its saved stage.
+        GameObject once = Child(root, "bossOnce");
+        Child(once, "bossEffect").AddComponent<ParticleSystem>();
+        ScreenBossOnce bossOnce = once.AddComponent<ScreenBossOnce>();
+        bossOnce.attackers = new GameObject[0];
+        bossOnce.defenders = new GameObject[0];
+        once.AddComponent<ScreenBossOnceStart>();
     }
 
     // A renewing group of the enemy: units of a race (their fight values from the race tables) that
-    // come back where they stood 10 seconds after they fall.
+    // come back where they stood a minute (renoTime) after they fall.
     static void Renewing(GameObject root, ScreenInfo info, ScreenUnitType unitType)
     {
         GameObject group = Child(root, "renovate");
         Placed(group, info, unitType, 4, 2, 2, new Vector3(50, 0, 26), "renewing1");
         Placed(group, info, unitType, 4, 2, 2, new Vector3(53, 0, 26), "renewing2");
-        group.AddComponent<RenovateUnits>().renoTime = 10;
+        group.AddComponent<RenovateUnits>();
     }
 
     // The level's story: its story units (a messenger of the friendly side) and the player's unit,

@@ -112,7 +112,10 @@ public class LevelTests : GameRun
         rebel.AttackDamage(hero.gameObject, 10000, DamageType.real);
         Host.Run(60);
         Assert.True(rebel == null);
-        Host.Run(30 * 10);
+        // Back within a minute (renoTime), counted in steps of 2 s while its saved HP is 0.
+        Host.Run(30 * 30);
+        Assert.Null(GameObject.Find("renewing1"));
+        Host.Run(30 * 30);
         State back = Placed("renewing1");
         Assert.Equal(place, back.transform.position);
         Assert.Equal(back.HPBase, back.HP);
