@@ -2,7 +2,6 @@
 // scripts to find and register themselves. Only the objects and components the scripts look up; the
 // values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
 // by the scripts' own bake methods from the data under Resources/.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnitSpace;
@@ -12,6 +11,9 @@ public static class Scenes
     // The boot scene's name; "load" follows it, then the levels (Application.loadedLevel counts in
     // this order, and the first game level, Data.levelStart, is scene 2).
     public const string Boot = "begin";
+    // The port of the mail server on this machine that MailManager sends to (stubs/MailServer
+    // listens there).
+    public const int MailPort = 2525;
 
     // Readies the stand-in to start the game at level: the scene order, the scene loader, and the
     // boot scene's objects.
@@ -26,6 +28,16 @@ public static class Scenes
         new GameObject("GameResource").AddComponent<GameResource>();
         BeginGame begin = new GameObject("BeginGame").AddComponent<BeginGame>();
         begin.level = level;
+        // The mail sender (Space sends a test mail) and the log viewer, kept across loads.
+        GameObject mail = new GameObject("MailManager");
+        MailManager mailManager = mail.AddComponent<MailManager>();
+        mailManager.server = "127.0.0.1";
+        mailManager.port = MailPort;
+        Object.DontDestroyOnLoad(mail);
+        GameObject reporter = new GameObject("Reporter");
+        reporter.AddComponent<Reporter>();
+        reporter.AddComponent<ReporterGUI>();
+        Object.DontDestroyOnLoad(reporter);
     }
 
     // Application.LoadLevel/LoadLevelAsync: the objects of the scene loaded.
@@ -144,7 +156,7 @@ public static class Scenes
     // ScreenInfo.units (its prefabId is its place there), its AI launched with the others.
     static State Placed(GameObject parent, ScreenInfo info, ScreenUnitType unitType, int typeId, int playerId, int level, Vector3 point, string name)
     {
-        GameObject unit = (GameObject)UnityEngine.Object.Instantiate(unitType.unitType[typeId]);
+        GameObject unit = (GameObject)Object.Instantiate(unitType.unitType[typeId]);
         unit.name = name;
         unit.transform.parent = parent.transform;
         unit.transform.position = point;
@@ -429,9 +441,9 @@ public static class Scenes
         return set;
     }
 
-    // What the level's parts hold now (the input file's "report"): the outposts, the door, the
-    // boss's stage, the renewing group, the story unit and the controlled unit, each unit with its
-    // point on the screen.
+    // What the level's parts hold now (the input file's "report"): the outposts and their doors, the
+    // hold buffs, the boss's stage, the renewing group, the story unit and the controlled unit, each
+    // unit with its point on the screen.
     public static void Report()
     {
         if (!Data.holdManage)
@@ -439,36 +451,37 @@ public static class Scenes
         foreach (GameObject station in Data.holdManage.Stations)
         {
             StationState ss = station.GetComponent<StationState>();
-            Console.WriteLine("   outpost: " + Seen(station) + ", occupier " + (ss.occupyer ? Seen(ss.occupyer) : "none")
-                + ", hold skill " + ss.holdSkillName + " on " + Owner(station.GetComponent<State>().stateGroup.transform.Find(ss.holdSkillName))
-                + ", HP " + Mathf.Round(station.GetComponent<State>().HP) + ", can't be hurt " + station.GetComponent<State>().IsUnrivaled);
+            State state = station.GetComponent<State>();
+            Transform skill = state.stateGroup.transform.Find(ss.holdSkillName);
+            GameObject owner = skill ? skill.GetComponent<SkillInfo>().owner : null;
+            Print("outpost: " + Seen(station) + ", HP " + Mathf.Round(state.HP) + ", can't be hurt " + state.IsUnrivaled
+                + ", occupier " + (ss.occupyer ? ss.occupyer.name : "none")
+                + ", hold skill " + ss.holdSkillName + " on " + (owner ? owner.name : "nobody"));
             foreach (GameObject door in ss.triggers)
-                Console.WriteLine("   door: way " + (door.GetComponent<BoxCollider>().enabled ? "open to" : "shut to") + " the controlled unit, "
-                    + (door.GetComponent<NavMeshObstacle>().enabled ? "closed" : "open"));
+                Print("door: way " + (door.GetComponent<BoxCollider>().enabled ? "open to" : "shut to")
+                    + " the controlled unit, " + (door.GetComponent<NavMeshObstacle>().enabled ? "closed" : "open"));
         }
-        if (Data.holdHit)
-            for (int i = 0; i < Data.holdHit.buffHold.Length; i++)
-                Console.WriteLine("   hold buffs of player " + i + ": levels " + string.Join("/", Data.holdHit.buffHold[i].buffsLevel)
-                    + " (" + string.Join("/", Data.holdBuffs) + "), on " + Data.holdHit.buffHold[i].buffUnits.FindAll(u => u).Count + " units");
-        Console.WriteLine("   boss: stage " + Data.screenInfo.GetInt("boss") + (GameObject.Find("boss") ? "" : ", gone") + (Data.stopCtrl ? ", control stopped" : ""));
-        foreach (Transform unit in GameObject.Find("renovate").transform)
-            if (unit.GetComponent<State>() && unit.gameObject.activeSelf)
-                Console.WriteLine("   renewing: " + Seen(unit.gameObject) + ", HP " + Mathf.Round(unit.GetComponent<State>().HP) + (unit.GetComponent<State>().IsDead ? ", dead" : ""));
-        if (Data.storyInfo)
-            Console.WriteLine("   story unit messenger: " + (Data.storyInfo.PickUpStoryUnit("messenger") ? Seen(Data.storyInfo.PickUpStoryUnit("messenger")) : "none"));
+        for (int i = 0; Data.holdHit && i < Data.holdHit.buffHold.Length; i++)
+            Print("hold buffs of player " + i + ": levels " + string.Join("/", Data.holdHit.buffHold[i].buffsLevel)
+                + " (" + string.Join("/", Data.holdBuffs) + ")");
+        Print("boss: stage " + Data.screenInfo.GetInt("boss") + (GameObject.Find("boss") ? "" : ", gone")
+            + (Data.stopCtrl ? ", control stopped" : ""));
+        foreach (State unit in GameObject.Find("renovate").GetComponentsInChildren<State>())
+            Print("renewing: " + Seen(unit.gameObject) + ", HP " + Mathf.Round(unit.HP) + (unit.IsDead ? ", dead" : ""));
+        GameObject story = Data.storyInfo.PickUpStoryUnit("messenger");
+        Print("story unit messenger: " + (story ? Seen(story) : "none"));
         if (Data.ctrlTarget)
         {
             State hero = Data.ctrlTarget.GetComponent<State>();
-            Console.WriteLine("   controlled: " + Seen(hero.gameObject) + ", HP " + Mathf.Round(hero.HP) + ", atk " + hero.atk
+            Print("controlled: " + Seen(hero.gameObject) + ", HP " + Mathf.Round(hero.HP) + ", atk " + hero.atk
                 + ", buffs " + string.Join(" ", System.Array.ConvertAll(System.Array.FindAll(hero.buffList, b => b), b => b.name))
                 + ", pools' HP " + Data.meshManage.poolSlot.GetComponent<UIPoolData>().poolHPMax);
         }
     }
 
-    static string Owner(Transform skill)
+    static void Print(string line)
     {
-        GameObject owner = skill ? skill.GetComponent<SkillInfo>().owner : null;
-        return owner ? owner.name : "nobody";
+        System.Console.WriteLine("   " + line);
     }
 
     // A unit's name, side, place and point on the screen.
