@@ -190,7 +190,9 @@ public class StationState : MonoBehaviour
         if (occupyFirst == 1)
         {
             int unitId = Data.screenInfo.GetInt(holdKey);
-            if (Data.screenInfo.units[unitId])
+            // The hold key keeps a placed unit's index; a hero (a prefabId below 0) or an extra unit
+            // is none of the placed units, and is cleared as one that no longer exists.
+            if (unitId >= 0 && unitId < Data.screenInfo.units.Length && Data.screenInfo.units[unitId])
             {
                 UnitOccupy(Data.screenInfo.units[unitId]);
             }

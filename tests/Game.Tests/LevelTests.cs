@@ -68,6 +68,23 @@ public class LevelTests : GameRun
     }
 
     [Fact]
+    public void ANewRunAfterTheHeroHeldTheOutpostStartsItWithNoOccupier()
+    {
+        State hero = CreateHero(0, 0);
+        StationState station = GameObject.Find("outpost").GetComponent<StationState>();
+        station.UnitGiveUp();
+        station.UnitOccupy(hero.gameObject);
+
+        // The saved occupier, the hero, is none of the level's placed units: it is cleared.
+        Host.Reset();
+        Scenes.Start("level2");
+        Host.Run(400);
+        Assert.Empty(Host.Exceptions);
+        Assert.False(GameObject.Find("outpost").GetComponent<StationState>().isOccupyed);
+        Assert.Equal(0, Data.screenInfo.GetInt("occupy" + GameObject.Find("outpost").GetComponent<State>().prefabId));
+    }
+
+    [Fact]
     public void TheBossFightRunsItsStagesAndItsKnightsDoomBringsASoldierForth()
     {
         State hero = CreateHero(0, 0);
