@@ -2,6 +2,7 @@
 // scripts to find and register themselves. Only the objects and components the scripts look up; the
 // values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
 // by the scripts' own bake methods from the data under Resources/.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnitSpace;
@@ -167,7 +168,7 @@ public static class Scenes
         state.birthLoc = point;
         state.returnLoc = point;
         state.prefabId = info.units.Length;
-        info.units = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(info.units, unit));
+        info.units = info.units.Append(unit).ToArray();
         unit.AddComponent<ScreenUnitFrame>();
         return state;
     }
