@@ -2,6 +2,7 @@
 // scripts to find and register themselves. Only the objects and components the scripts look up; the
 // values a scene would have baked in the editor (unit templates, spawn groups, tables) are baked here
 // by the scripts' own bake methods from the data under Resources/.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -104,6 +105,7 @@ public static class Scenes
         show.showCollider = Child(search, "showCollider");
         show.showCollider.AddComponent<SphereCollider>().isTrigger = true;
         show.showCollider.AddComponent<RaderCollider>();
+        Radar(show);
 
         // Player 0 is the local player, 1 a friend, 2 the enemy that the spawn groups field.
         PlayerTeam team = Child(root, "playerTeam").AddComponent<PlayerTeam>();
@@ -119,7 +121,7 @@ public static class Scenes
         GameObject tables = Child(root, "tables");
         tables.AddComponent<ScreenHeroUp>().HeroUpXp();
         tables.AddComponent<ScreenHeroDevote>().HeroDevote();
-        tables.AddComponent<ScreenUnitAbility>().mono = new Action_AISkill[0];
+        Abilities(tables);
         tables.AddComponent<ScreenGoods>().SellItemsXml();
         tables.AddComponent<ScreenHoldManage>();
         // The cache of models that the humanoid bodies (the hero's) are cloned from.
@@ -133,6 +135,7 @@ public static class Scenes
         unitType.filePath = "xmlFile/UnitData";
         unitType.UnitTypeCreate();
 
+        Placed(root, info, unitType);
         Groups(root, info, name);
         BlackHoles(root, unitType, name);
         Tables(tables);
@@ -222,7 +225,7 @@ public static class Scenes
     static void Boss(GameObject root, ScreenInfo info, ScreenUnitType unitType)
     {
         GameObject boss = Child(root, "boss");
-        boss.transform.position = new Vector3(48, 0, 8);
+        boss.transform.position = new Vector3(60, 0, 4);
         Child(boss, "bossEffect").AddComponent<ParticleSystem>();
         GameObject mesh = Child(boss, "bossMesh");
         mesh.transform.localPosition = Vector3.zero;
@@ -236,12 +239,16 @@ public static class Scenes
         rect.warn = Child(rect.rectUI, "warn").AddComponent<Text>();
         rect.time = Child(rect.rectUI, "time").AddComponent<Text>();
 
-        State attacker = Placed(root, info, unitType, 0, 1, 1, new Vector3(42, 0, 2), "bossFriend");
-        State defender = Placed(root, info, unitType, 2, 2, 3, new Vector3(51, 0, 11), "bossKnight");
-        // When it falls, its doom brings a soldier forth where it stood.
-        defender.GetComponent<ScreenUnitFrame>().SkillBaseData(Skills("DoomBirth"));
+        State attacker = Placed(root, info, unitType, 0, 1, 1, new Vector3(54, 0, -2), "bossFriend");
+        State defender = Placed(root, info, unitType, 2, 2, 3, new Vector3(63, 0, 7), "bossKnight");
+        // Its skill AI, started with the level's units: when it falls, its doom brings a soldier
+        // forth where it stood.
+        Action_AISkill doom = defender.gameObject.AddComponent<Action_AISkill>();
+        doom.skillList = new string[] { "DoomBirth" };
+        doom.skillLevel = new int[1];
+        doom.skillJPro = new int[] { 100 };
         GameObject point = Child(boss, "point");
-        point.transform.position = new Vector3(49, 0, 10);
+        point.transform.position = new Vector3(61, 0, 6);
         SphereCollider reach = point.AddComponent<SphereCollider>();
         reach.isTrigger = true;
         reach.enabled = false;
@@ -330,6 +337,78 @@ public static class Scenes
         return piece;
     }
 
+    // The radar's reach: a unit within it gets its mark, shown on the radar within Data.raderShow and
+    // as an arrow on its edge beyond.
+    static void Radar(ScreenSearchShow show)
+    {
+        show.showCollider.GetComponent<SphereCollider>().radius = 2 * Data.raderShow;
+    }
+
+    // Units placed in the level (ScreenInfo.units, numbered by prefabId before the spawn groups),
+    // each with a behaviour of its own as a scene holds them; they wake with the hero's creation.
+    static void Placed(GameObject root, ScreenInfo info, ScreenUnitType unitType)
+    {
+        GameObject placed = Child(root, "placed");
+        List<GameObject> units = new List<GameObject>(info.units);
+        // An enemy soldier patrols north and south, east of the spawn groups.
+        Action_Patrol patrol = Place(placed, unitType, units, 0, 2, new Vector3(46, 0, 14)).AddComponent<Action_Patrol>();
+        patrol.waypoints = new Vector3[] { new Vector3(46, 0, 14), new Vector3(46, 0, 2) };
+        patrol.standTime = 1;
+        // Two friendly soldiers led as heroes' units beside its way: when the nearer one locks it,
+        // the other joins.
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject group = Place(placed, unitType, units, 0, 1, new Vector3(47 + i, 0, 8));
+            group.GetComponent<State>().ctrlType = CtrlType.hero_ctrl;
+            group.transform.Find("trigger").gameObject.AddComponent<AI_GroupAtk>();
+        }
+        // A friendly archer walks its loop west of the groups, a soldier follows it, another wanders.
+        GameObject loop = Place(placed, unitType, units, 1, 1, new Vector3(18, 0, 30));
+        Action_MoveLoop moveLoop = loop.AddComponent<Action_MoveLoop>();
+        moveLoop.waypoints = new Vector3[] { new Vector3(18, 0, 30), new Vector3(24, 0, 36), new Vector3(12, 0, 36) };
+        moveLoop.standTime = 1;
+        GameObject follow = Place(placed, unitType, units, 0, 1, new Vector3(14, 0, 28));
+        follow.AddComponent<Action_Gadabout>();
+        follow.AddComponent<Action_Follow>().target = loop.transform;
+        Place(placed, unitType, units, 0, 1, new Vector3(10, 0, 18)).AddComponent<Action_Gadabout>();
+        // East of the groups a friendly knight, beside two enemy soldiers, draws onto itself those
+        // near it when it strikes; the one with Action_HatredNo is not drawn.
+        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(42, 0, 20));
+        knight.AddComponent<Action_Hatred>().hateLevel = 2;
+        knight.transform.Find("trigger").gameObject.AddComponent<AI_Hatred>();
+        Place(placed, unitType, units, 0, 2, new Vector3(43, 0, 20.5f));
+        Place(placed, unitType, units, 0, 2, new Vector3(41, 0, 20.5f)).AddComponent<Action_HatredNo>();
+        // A friendly archer in reach of the enemy group, whose every hit kills, its arrows too.
+        Place(placed, unitType, units, 1, 1, new Vector3(38, 0, 23)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();
+        // A friendly guard turns to face east (AI_Turn).
+        GameObject guard = Place(placed, unitType, units, 0, 1, new Vector3(22, 0, 8));
+        guard.GetComponent<State>().turnAngle = 90;
+        guard.AddComponent<MoveThenTurn>();
+        info.units = units.ToArray();
+    }
+
+    // A copy of the unit template of type for player at a point, as a scene holds it.
+    static GameObject Place(GameObject parent, ScreenUnitType unitType, List<GameObject> units, int type, int player, Vector3 at)
+    {
+        GameObject template = unitType.unitType[type];
+        template.SetActive(false);
+        GameObject unit = (GameObject)Object.Instantiate(template, at, Quaternion.identity);
+        template.SetActive(true);
+        unit.name = template.name;
+        unit.transform.parent = parent.transform;
+        unit.SetActive(true);
+        Rigidbody body = unit.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.isKinematic = true;
+        State state = unit.GetComponent<State>();
+        state.typeId = type;
+        state.playerId = player;
+        state.birthLoc = state.returnLoc = at;
+        state.prefabId = units.Count;
+        units.Add(unit);
+        return unit;
+    }
+
     // The spawn groups of the level's MeshUnit data: each group a mesh whose vertices are its spawn
     // points, shown (and so started) when the camera sees it.
     static void Groups(GameObject root, ScreenInfo info, string name)
@@ -341,6 +420,7 @@ public static class Scenes
         xml.equip = Child(groups, "equip").transform;
         Child(xml.equip.gameObject, "物品掉落_0").AddComponent<ScreenDorpItem>().DorpList();
         Child(xml.equip.gameObject, "武器掉落_0").AddComponent<ScreenDorpWeapon>().DorpList();
+        Drops(xml.equip);
         xml.xmlData = Child(groups, "data").transform;
         ScreenMeshUnitIndex index = groups.AddComponent<ScreenMeshUnitIndex>();
         index.screenInfo = info;
@@ -364,18 +444,19 @@ public static class Scenes
             meshUnit.finishEvent = string.Empty;
             meshUnit.saveEvent = string.Empty;
             group.AddComponent<ScreenMeshUnitShow>();
-            if (i == 0)
-            {
-                // Group 1's skill set, one a kind of its data: in a fight each unit may cast a fire
-                // ball every 2 seconds, one time in two.
-                ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
-                skill.isUnitSkill = true;
-                skill.fightSkill = new FightSkill[] { FireBall(), FireBall() };
-            }
+            GroupSkills(group, i);
             meshUnit.MeshVertsToWorld();
         }
         xml.UnitFightFormXml(xml.xmlData);
         index.SaveKey();
+    }
+
+    // The level's drop odds (out of 99) for the item and the weapon of each killed unit of the
+    // spawn groups.
+    static void Drops(Transform equip)
+    {
+        equip.Find("物品掉落_0").GetComponent<ScreenDorpItem>().odds = 66;
+        equip.Find("武器掉落_0").GetComponent<ScreenDorpWeapon>().odds = 66;
     }
 
     // The refilling zones of the level's BlackHole data: each a mesh whose vertices are its spawn
@@ -402,22 +483,59 @@ public static class Scenes
         zone.layers = new string[] { "Default" };
         hole.AddComponent<ScreenBlackHoleShow>();
         zone.MeshVertsToWorld();
+        HoleSkills(hole);
         xml.UnitFightFormXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
     }
 
-    // A skill set of the skills named, each at level 0, cast (if active) in a fight.
-    static FightSkill Skills(params string[] skills)
+    // The skill sets of the level's units, one a kind of unit of the spawn group's or zone's data.
+    // Group 1, the enemy's beside the birth point, casts fire balls; the enemy's refilling zone,
+    // away from the birth point, carries every unit active (cast in a fight, every 2 seconds one
+    // time in two) and every unit passive.
+    static void GroupSkills(GameObject group, int index)
     {
-        FightSkill fight = new FightSkill();
-        fight.interval = 1;
-        fight.assign = new FightAssign[skills.Length];
-        for (int i = 0; i < skills.Length; i++)
+        if (index == 0)
         {
-            fight.assign[i] = new FightAssign();
-            fight.assign[i].skill = skills[i];
+            ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
+            skill.isUnitSkill = true;
+            skill.fightSkill = new FightSkill[] { Skills("FireBall"), Skills("FireBall") };
         }
-        return fight;
+    }
+
+    // The zone's set, the same for each kind its data may name (two at most here).
+    static void HoleSkills(GameObject hole)
+    {
+        ScreenBlackHoleSkill skill = hole.AddComponent<ScreenBlackHoleSkill>();
+        skill.isUnitSkill = true;
+        FightSkill all = Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "AirExplosion", "FireRain",
+            "FireStone", "FireDash", "SummonNone", "SummonBuilding", "RegainHPOnce", "RegainMPOnce", "RegainAPOnce",
+            "RegainAllOnce", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth", "FightSupply",
+            "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar");
+        skill.fightSkill = new FightSkill[] { all, all };
+    }
+
+    // The AI skill templates that a unit gets by its ability index (a doom-born unit, a saved extra
+    // unit); index 0 is no ability.
+    static void Abilities(GameObject tables)
+    {
+        GameObject abilities = Child(tables, "abilities");
+        ScreenUnitAbility ability = abilities.AddComponent<ScreenUnitAbility>();
+        Ability(abilities);
+        Ability(abilities, "FireBall", "Stune");
+        ability.DataList();
+    }
+
+    static void Ability(GameObject abilities, params string[] names)
+    {
+        Action_AISkill ai = Child(abilities, abilities.transform.childCount.ToString()).AddComponent<Action_AISkill>();
+        ai.interval = 1;
+        ai.skillList = names;
+        ai.skillLevel = new int[names.Length];
+        ai.skillJPro = new int[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            ai.skillJPro[i] = 100;
+        }
     }
 
     // The gold the local player starts the level with, to spend in the shop.
@@ -426,15 +544,19 @@ public static class Scenes
         team.playerSet[0].gold = 600;
     }
 
-    static FightSkill FireBall()
+    // A skill set: each skill at level 0, tried with the same chance.
+    static FightSkill Skills(params string[] names)
     {
         FightSkill fight = new FightSkill();
         fight.chance = 50;
         fight.interval = 2;
-        FightAssign assign = new FightAssign();
-        assign.skill = "FireBall";
-        assign.chance = 100;
-        fight.assign = new FightAssign[] { assign };
+        fight.assign = new FightAssign[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            fight.assign[i] = new FightAssign();
+            fight.assign[i].skill = names[i];
+            fight.assign[i].chance = 100;
+        }
         return fight;
     }
 
