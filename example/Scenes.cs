@@ -144,7 +144,7 @@ public static class Scenes
         Renewing(root, info, unitType);
         Story(root, info, unitType);
         DpsDummy(root, info, unitType);
-        Scenery(root, cam);
+        Scenery(root);
         root.SetActive(true);
     }
 
@@ -300,9 +300,9 @@ public static class Scenes
 
     // The level's scenery, switched on as the level starts (ScreenLaunch): pieces boxed and shown
     // while seen (Environment), the placeholders of ScreenDesign (RenederOnScreen), a piece taking its
-    // shared material (ScreenMaterial) and a group shown only while seen (CameraVoid); the stars on
-    // the camera and the screen fade.
-    static void Scenery(GameObject root, GameObject cam)
+    // shared material (ScreenMaterial) and a group shown only while seen (CameraVoid); the screen
+    // fade.
+    static void Scenery(GameObject root)
     {
         GameObject scenery = Child(root, "scenery");
         scenery.SetActive(false);
@@ -325,7 +325,6 @@ public static class Scenes
         GameObject lamps = Piece(design, "lamps", new Vector3(30, 0, 14));
         Child(lamps, "lamp");
         lamps.AddComponent<CameraVoid>();
-        cam.AddComponent<CreateStars>();
         root.AddComponent<ScreenGradual>();
     }
 
