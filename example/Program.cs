@@ -20,6 +20,8 @@
 //   60 click back 640 360         a click on a UI object at a screen point (the full-screen
 //                                 background "back" takes a tap on the ground, or on a world
 //                                 object that takes clicks there, such as a dropped item)
+//   65 tap @guard1                a screen point given as "@name": where the level's object of that
+//                                 name is seen at that frame
 //   70 drag spell/panel 640 300   a press on a UI object, a drag to the screen point and the
 //                                 release there, dropped on the background "back" (the ground)
 //   80 drag itemSlot/#0 640 300 45
@@ -31,6 +33,7 @@
 //   95 print mark_global          prints the game UI's object at that path, or every active object
 //                                 of that name: where it is, and what its camera, text, line or agent
 //                                 holds
+//   96 report                     prints what the level's parts hold (Scenes.Report)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -181,6 +184,10 @@ public static class Program
                 break;
             case "print":
                 Print(e[0], e[2]);
+                break;
+            case "report":
+                Console.WriteLine("-- frame " + e[0] + ":");
+                Scenes.Report();
                 break;
             default:
                 Console.WriteLine("input: unknown event " + e[1]);
@@ -353,8 +360,20 @@ public static class Program
         return names.Count > 0 ? string.Join(" ", names) : "none";
     }
 
+    // A screen point "x y", or "@name": the point where the named object of the level is seen now.
     static Vector2 Point(string text)
     {
+        if (text.StartsWith("@"))
+        {
+            GameObject seen = GameObject.Find(text.Substring(1));
+            if (!seen || !Camera.main)
+            {
+                Console.WriteLine("input: no object seen " + text);
+                return Vector2.zero;
+            }
+            Vector3 point = Camera.main.WorldToScreenPoint(seen.transform.position);
+            return new Vector2(point.x, point.y);
+        }
         string[] xy = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
     }
