@@ -21,7 +21,8 @@
 //                                 background "back" takes a tap on the ground, or on a world
 //                                 object that takes clicks there, such as a dropped item)
 //   65 tap @guard1                a screen point given as "@name": where the level's object of that
-//                                 name is seen at that frame
+//                                 name is seen at that frame (of several units, a living one, the
+//                                 nearest to the controlled unit); with none, the line is left out
 //   70 drag spell/panel 640 300   a press on a UI object, a drag to the screen point and the
 //                                 release there, dropped on the background "back" (the ground)
 //   80 drag itemSlot/#0 640 300 45
@@ -77,7 +78,7 @@ public static class Program
                 {
                     Feed(e);
                 }
-                else if (at == frame - 1 && e[1] == "tap")
+                else if (at == frame - 1 && e[1] == "tap" && !Unseen(e))
                 {
                     Input.AddTouch(0, Point(e[2]), TouchPhase.Ended);
                 }
@@ -145,6 +146,10 @@ public static class Program
 
     static void Feed(string[] e)
     {
+        if (Unseen(e))
+        {
+            return;
+        }
         switch (e[1])
         {
             case "key":
@@ -272,6 +277,43 @@ public static class Program
         return found;
     }
 
+    // The level's active object of that name; of several units, a living one before a fallen one,
+    // then the one nearest the controlled unit.
+    static GameObject Seen(string name)
+    {
+        State seen = null;
+        foreach (State unit in UnityEngine.Object.FindObjectsOfType<State>())
+        {
+            if (unit.name == name && unit.gameObject.activeInHierarchy && (!seen || Before(unit, seen)))
+            {
+                seen = unit;
+            }
+        }
+        return seen ? seen.gameObject : GameObject.Find(name);
+    }
+
+    static bool Before(State unit, State other)
+    {
+        if (unit.IsDead != other.IsDead)
+        {
+            return other.IsDead;
+        }
+        Vector3 from = Data.ctrlTarget ? Data.ctrlTarget.transform.position : Vector3.zero;
+        return Vector3.Distance(unit.transform.position, from) < Vector3.Distance(other.transform.position, from);
+    }
+
+    // An input line whose "@name" no object answers now is left out.
+    static bool Unseen(string[] e)
+    {
+        int name = e.Length > 2 ? e[2].IndexOf('@') : -1;
+        if (name < 0 || (Camera.main && Seen(e[2].Substring(name + 1))))
+        {
+            return false;
+        }
+        Console.WriteLine("input: no object seen " + e[2].Substring(name) + ", the line is left out");
+        return true;
+    }
+
     // A drag line: "<path> x y [hold]".
     static int Hold(string[] e)
     {
@@ -329,7 +371,7 @@ public static class Program
             Console.WriteLine("   " + hero.name + ": items " + Names(hero.itemOnGrid ? Array.ConvertAll(hero.itemOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
                 + ", weapons " + Names(hero.weaponOnGrid ? Array.ConvertAll(hero.weaponOnGrid.skillInfos, i => i ? i.gameObject : null) : null)
                 + ", parts " + Names(hero.partsOnGrid ? hero.partsOnGrid.partsList : null)
-                + ", gold " + Unit.playerTeam.playerSet[hero.playerId].gold + (hero.soulCore ? ", XP " + hero.soulCore.XP : string.Empty));
+                + ", gold " + Unit.playerTeam.playerSet[hero.playerId].gold + ", devote " + Unit.playerTeam.playerSet[hero.playerId].devote + (hero.soulCore ? ", XP " + hero.soulCore.XP : string.Empty));
         }
         if (Data.meshManage && Data.meshManage.meshTarget)
         {
@@ -365,13 +407,8 @@ public static class Program
     {
         if (text.StartsWith("@"))
         {
-            GameObject seen = GameObject.Find(text.Substring(1));
-            if (!seen || !Camera.main)
-            {
-                Console.WriteLine("input: no object seen " + text);
-                return Vector2.zero;
-            }
-            Vector3 point = Camera.main.WorldToScreenPoint(seen.transform.position);
+            GameObject seen = Seen(text.Substring(1));
+            Vector3 point = seen ? Camera.main.WorldToScreenPoint(seen.transform.position) : Vector3.zero;
             return new Vector2(point.x, point.y);
         }
         string[] xy = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
