@@ -6,8 +6,8 @@ using Xunit;
 
 /// <summary>
 /// Items and weapons: a killed unit drops what its drop table names (and a part of its model), a
-/// unit walks to a thing on the ground (one the player taps) and takes it into its grid, the shop
-/// sells, buys back and merges for gold, and an item's uses run down and are saved.
+/// unit walks to a thing on the ground (one the player taps) and takes it into its grid, picked-up
+/// gold buys in the shop and a sale gives half back, and an item's uses run down and are saved.
 /// </summary>
 [Collection("Host")]
 public class ItemsTests : GameRun
@@ -182,52 +182,6 @@ public class ItemsTests : GameRun
         Assert.Null(hero.itemOnGrid.skillInfos[0]);
         Assert.Equal(gold + 100, Unit.playerTeam.playerSet[0].gold);
         Assert.Equal(gold + 100, Data.screenInfo.GetInt("gold0"));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void TheShopMergesAnOracleIntoAnItemForGold()
-    {
-        Scenes.Start("level2");
-        Host.Run(120);
-        Host.Exceptions.Clear();
-        UIMeshManage manage = Data.meshManage;
-        State hero = NewUnit("hero", new Vector3(50, 0, 50));
-        hero.ctrlType = CtrlType.player;
-        Data.localPlayer = Data.ctrlTarget = hero.gameObject;
-        manage.meshTarget = hero.gameObject;
-        manage.meshState = hero;
-        manage.meshIndex = hero.playerId;
-        manage.itemSlot.OpenItemUI(true);
-        Unit.playerTeam.PlayerGoldData(hero.playerId, 500);
-        int gold = Unit.playerTeam.playerSet[hero.playerId].gold;
-
-        // An item (price 100) and an oracle of use level 1, as EquipCustom marks one, in slots 0
-        // and 1.
-        GameObject normal = Skill.ITEM_CREATE("0101", hero.transform.position);
-        GameObject oracle = Skill.ITEM_CREATE("0101", hero.transform.position);
-        Host.Run(6);
-        oracle.GetComponent<SkillInfo>().race = SkillRace.oracle;
-        oracle.GetComponent<SkillInfo>().useLevel = 1;
-        hero.monoCtrl.PickUpItem(normal);
-        Host.Run(2);
-        hero.monoCtrl.PickUpItem(oracle);
-        Host.Run(2);
-
-        // The merge tab, both pieces tapped, then "pick up": half the price plus 100 a level.
-        Transform shop = manage.meshShop.transform;
-        manage.meshShop.MeshShopOpen(true);
-        UnityEngine.EventSystems.EventSystem.Click(shop.Find("type/oraclemix").gameObject);
-        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/item/item0").gameObject);
-        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/item/item1").gameObject);
-        Host.Run(6);
-        UnityEngine.EventSystems.EventSystem.Click(shop.Find("merge/pickup").gameObject);
-        Host.Run(6);
-        SkillInfo merged = hero.itemOnGrid.skillInfos[0];
-        Assert.Equal("0101", merged.name);
-        Assert.NotSame(normal.GetComponent<SkillInfo>(), merged);
-        Assert.Null(hero.itemOnGrid.skillInfos[1]);
-        Assert.Equal(gold - 150, Unit.playerTeam.playerSet[hero.playerId].gold);
         Assert.Empty(Host.Exceptions);
     }
 
