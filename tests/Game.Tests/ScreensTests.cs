@@ -77,14 +77,6 @@ public class ScreensTests : GameRun
         Assert.Empty(Host.Exceptions);
     }
 
-    // A unit of the type as a spawn group makes it, in a started level.
-    static State Spawn(int typeId, int playerId, Vector3 point)
-    {
-        GameObject unit = Unit.UnitCreate(typeId, playerId, 1, -1, 0, point);
-        unit.AddComponent<Action_LaunchAI>();
-        return unit.GetComponent<State>();
-    }
-
     [Fact]
     public void AnAttackSeenOnScreenSoundsAtTheSetVolumeOnceIn025Seconds()
     {
