@@ -143,6 +143,34 @@ public class ShopTests : GameRun
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void AnActiveOracleIsBoughtAtItsLevelAndMergesItsSkillIntoAnItem()
+    {
+        State hero = CreateHero(0, 0);
+        OpenShop();
+        Buy("item", 1);
+        // The active stone rolls a design of use level 3: a level-1 hero is refused it.
+        Buy("itemmix", 2);
+        Assert.Null(hero.itemOnGrid.skillInfos[1]);
+        hero.soulCore.RewardHeroXp(350);
+        Click("shop/buy");
+        Host.Run(10);
+        SkillInfo stone = hero.itemOnGrid.skillInfos[1];
+        Assert.Equal("Active Oracle Stone", stone.SkillTypeName());
+        Assert.Equal(3, stone.useLevel);
+        EquipDesign design = Skill.SkillAddsToEquip(stone.adds)[0];
+        Assert.Equal(EquipType.active, design.type);
+
+        Click("shop/type/oraclemix");
+        Click("shop/merge/item/item0");
+        Click("shop/merge/item/item1");
+        Click("shop/merge/pickup");
+        SkillInfo ring = hero.itemOnGrid.skillInfos[0];
+        Assert.Equal(stone.adds, ring.adds);
+        Assert.Equal(((EquipActive)design.index).ToString(), ring.skillActive.name);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // A slot held until its thing is picked up, then dragged to the ground beside the hero.
     static void DragToGround(string slot, State hero)
     {
