@@ -505,7 +505,7 @@ public class UIHeroCreate : MonoBehaviour {
 				switch(mono.index){
 				case 0:majorId = 4;break;
 				case 1:majorId = 3;break;
-				case 2:majorId = 5;break;
+				case 2:majorId = 6;break;
 				}break;}
 			case Career.adviser:{
 				switch(mono.index){

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>
 /// The passives a created hero's career and major give it (SoulCore.CareerBase): the valiant's
 /// majors, the anger its hits give back and its frontal block; the general's command and
-/// intellect, the ideaMan's politics; and a mirror (MirrorImage, SummonUnit) that runs out of time.
+/// intellect, the ideaMan's strategy row, the adviser's politics; and a mirror (MirrorImage, SummonUnit) that runs out of time.
 /// </summary>
 [Collection("Host")]
 public class MajorsTests : GameRun
@@ -109,12 +109,18 @@ public class MajorsTests : GameRun
     }
 
     [Fact]
-    public void IdeaMansPoliticsHealsFriendsAround()
+    public void IdeaMansThirdRowIsStrategy()
     {
-        // The ideaMan's third row: once a second, 0.3 politicsSum HP to each friend in search range.
-        State hero = CreateHero(2, 2);
+        Assert.Equal(Major.strategy, CreateHero(2, 2).soulCore.major);
+    }
+
+    [Fact]
+    public void AdvisersPoliticsHealsFriendsAround()
+    {
+        // The adviser's first row: once a second, 0.3 politicsSum HP to each friend in search range.
+        State hero = CreateHero(3, 0);
         Assert.Equal(Major.politics, hero.soulCore.major);
-        // The ideaMan starts with no politics: ten points from a book.
+        // Ten more points from a book.
         hero.soulCore.AddBookValue(PropertyType.politics, 10);
         State friend = Beside(hero, 0);
         friend.IsHPRestore = false;
