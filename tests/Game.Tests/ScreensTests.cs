@@ -43,6 +43,13 @@ public class ScreensTests : GameRun
         Assert.True(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
         // The role's model stands, told with UnitOrder.OrderAnimatorPlay's default speed.
         Assert.True(Data.levelBase.Find("role").GetComponentInChildren<Order_PlayAnimator>());
+        // A skill's text on the role screen; a click on its head brings the hero's text back.
+        Text roleInfo = seco.meshRole.info.GetComponent<Text>();
+        string heroInfo = roleInfo.text;
+        Click("seco/role/skill/skill0");
+        Assert.NotEqual(heroInfo, roleInfo.text);
+        Click("seco/role/head");
+        Assert.Equal(heroInfo, roleInfo.text);
         Click("seco/type/mainUI_soul");
         Assert.False(seco.meshRole.transform.Find("fight").gameObject.activeSelf);
         Assert.True(Data.levelBase.Find("soulPref"));
@@ -74,6 +81,22 @@ public class ScreensTests : GameRun
         Assert.Equal(Data.LoadUIText("UIText", "info17"), tips.text);
         Host.Run(100);
         Assert.Equal(string.Empty, tips.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheSoulsGatherWhileTheHeroIsCreated()
+    {
+        Scenes.Start("level2");
+        Host.Run(200);
+        Click("heroCreate/choose/prefab(Clone)");
+        Host.Run(60);
+        Click("heroCreate/choose/prefab(Clone)");
+        Host.Run(190);
+        // Each soul has gathered: it hides and its fire plays.
+        Transform fire = Data.levelScript.Find("heroCreate(Clone)/fireSoul");
+        Assert.False(fire.Find("SoulFloat0").gameObject.activeSelf);
+        Assert.True(fire.Find("SoulFire0").GetComponent<ParticleSystem>().isPlaying);
         Assert.Empty(Host.Exceptions);
     }
 
