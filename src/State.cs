@@ -1217,14 +1217,13 @@ public class State : MonoBehaviour
     }
 
     /// <summary>
-    /// The target panel redraws at once, so a refresh still waiting is stopped.
+    /// Asks for the target panel's HP and MP refresh, as SoulCore.UITargeXPUpdate does for XP.
     /// </summary>
     public void UITargeStateUpdate()
     {
-        UITargetState waiting = GetComponent<UITargetState>();
-        if (waiting)
+        if (targetSlot && !GetComponent<UITargetState>())
         {
-            waiting.IsStop();
+            gameObject.AddComponent<UITargetState>();
         }
     }
 

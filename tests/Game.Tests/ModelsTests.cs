@@ -93,6 +93,8 @@ public class ModelsTests : GameRun
         State hero = Data.localPlayer.GetComponent<State>();
         UITargetSlot panel = Data.meshManage.targetSlot;
         Assert.Same(panel, hero.targetSlot);
+        // Filled as the panel opened.
+        Assert.Equal(Mathf.FloorToInt(hero.HP) + "/" + Mathf.FloorToInt(hero.HPBase + hero.HPMagic), panel.hptext.text);
 
         hero.soulCore.RewardHeroXp(Data.heroUp.LevelXP(hero.soulCore.level) + 10);
         hero.HP -= 1;
