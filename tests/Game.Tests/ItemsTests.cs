@@ -190,7 +190,7 @@ public class ItemsTests : GameRun
     {
         State hero = NewUnit("hero", Vector3.zero);
         hero.ctrlType = CtrlType.player;
-        // A potion of three uses, picked up where the hero stands.
+        // A potion of two uses, picked up where the hero stands.
         GameObject potion = Skill.ITEM_CREATE("0102", Vector3.zero);
         Host.Run(6);
         hero.monoCtrl.PickUpItem(potion);
@@ -201,11 +201,10 @@ public class ItemsTests : GameRun
         // A cast of the item fires its spellToItem, as SkillInfo.SpellSkillEffect does.
         TriggerCtrl trigger = potion.GetComponent<TriggerCtrl>();
         trigger.TriggerMethod(trigger.spellToItem);
-        Assert.Equal(2, info.useTime);
-        Assert.Equal(2, PlayerPrefsA.GetIntArray(SaveKey.itemTime + "0")[0]);
+        Assert.Equal(1, info.useTime);
+        Assert.Equal(1, PlayerPrefsA.GetIntArray(SaveKey.itemTime + "0")[0]);
 
         // The last use empties the slot and the potion goes.
-        trigger.TriggerMethod(trigger.spellToItem);
         trigger.TriggerMethod(trigger.spellToItem);
         Host.Run(10);
         Assert.Null(hero.itemOnGrid.skillInfos[0]);

@@ -63,6 +63,10 @@ public class ShopTests : GameRun
         Click("shop/scroll/view/goods(Clone)/#1");
         Assert.StartsWith("Iron Sword", Text("shop/describe"));
         Click("shop/buy");
+        // The steel sword is of level 2: the level-1 hero is refused it.
+        Click("shop/scroll/view/goods(Clone)/#2");
+        Click("shop/buy");
+        Assert.Equal("Your level is too low for this.", Text("tips"));
         Host.Run(10);
 
         Assert.Equal("0103", hero.itemOnGrid.skillInfos[0].name);
@@ -138,8 +142,8 @@ public class ShopTests : GameRun
         Click("shop/sell/item/1");
         Click("shop/sell");
         Assert.Null(hero.itemOnGrid.skillInfos[1]);
-        // Bread: 20 gold for three uses, sold for half of 60.
-        Assert.Equal(gold - 150 - 20 + 30, Unit.playerTeam.playerSet[0].gold);
+        // Bread: 20 gold for two uses, sold for half of 40.
+        Assert.Equal(gold - 150 - 20 + 20, Unit.playerTeam.playerSet[0].gold);
         Assert.Empty(Host.Exceptions);
     }
 
