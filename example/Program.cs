@@ -32,8 +32,8 @@
 //                                 mark, its arrows' effects), what lies on the ground, the
 //                                 controlled unit's grids, gold and XP, and the target panel's buffs
 //   95 print mark_global          prints the game UI's object at that path, or every active object
-//                                 of that name: where it is, and what its camera, text, line or agent
-//                                 holds
+//                                 of that name: where it is, and what its camera, text, line, agent
+//                                 or particle system holds
 //   96 report                     prints what the level's parts hold (Scenes.Report)
 using System;
 using System.Collections.Generic;
@@ -242,6 +242,11 @@ public static class Program
             if (line)
             {
                 text += ", a line " + line.startWidth + " wide";
+            }
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles)
+            {
+                text += ", particles " + (particles.isPlaying ? "playing" : "stopped");
             }
             NavMeshAgent agent = go.GetComponent<NavMeshAgent>();
             if (agent && agent.hasPath)

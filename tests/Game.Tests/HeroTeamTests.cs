@@ -45,6 +45,9 @@ public class HeroTeamTests : GameRun
 
         EventSystem.Click(create.gameObject);
         Host.Run(200);
+        // The first hero's career is taken: a click on it shows the tip and the list stays.
+        Choose(0);
+        Assert.Equal("Valiant: a front-line fighter. This career already has a hero.", Data.meshManage.tips.GetComponent<UnityEngine.UI.Text>().text);
         Choose(1);
         Host.Run(60);
         Choose(0);
@@ -138,6 +141,11 @@ public class HeroTeamTests : GameRun
         float hp = enemy.HP;
         EventSystem.Click(slot.transform.Find("icon").gameObject);
         Assert.True(Data.meshManage.meshSpell.IsOpen);
+        // A click on the spell panel's cancel ends the aim with no cast.
+        EventSystem.Click(Data.gameUI.transform.Find("spell/cancel").gameObject);
+        Assert.False(Data.meshManage.meshSpell.IsOpen);
+        Assert.False(chargeHorse.coolDelay.OnCoolDelay);
+        EventSystem.Click(slot.transform.Find("icon").gameObject);
         GameObject panel = Data.gameUI.transform.Find("spell/panel").gameObject;
         EventSystem.Drag(panel, panel, Camera.main.WorldToScreenPoint(enemy.transform.position));
         Assert.False(Data.meshManage.meshSpell.IsOpen);
