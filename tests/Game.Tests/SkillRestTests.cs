@@ -102,6 +102,25 @@ public class SkillRestTests : GameRun
         Assert.True(hero.MP < 1000);
     }
 
+    // A general pays its skills with MP: ChargeHorn costs 30 at level 0; with less the cast is
+    // refused with the tip.
+    [Fact]
+    public void ACastSpendsItsMPAndTooLittleRefusesIt()
+    {
+        State hero = CreateHero(1, "ChargeHorn");
+        SkillInfo skill = hero.skillOnGrid.skillInfos[0];
+        hero.MP = 10;
+        hero.monoCtrl.Spell(skill);
+        Host.Run(30);
+        Assert.False(skill.coolDelay.OnCoolDelay);
+        Assert.Equal("<color=#ff0000>Cannot cast: needs 30 MP.</color>", Data.gameUI.transform.Find("tips").GetComponent<UnityEngine.UI.Text>().text);
+        hero.MP = 100;
+        hero.monoCtrl.Spell(skill);
+        Host.Run(30);
+        Assert.True(skill.coolDelay.OnCoolDelay);
+        Assert.InRange(hero.MP, 70, 72);
+    }
+
     // Career 0 spends AP, career 1 MP; the HP pool is slot 1, the AP or MP one slot 0. Level 0
     // of a pool gives 5 in 100 of its 2000 HP, or 10 in 100 of its 200 AP or 1000 MP.
     [Theory]

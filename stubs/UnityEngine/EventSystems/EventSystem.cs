@@ -13,12 +13,13 @@ namespace UnityEngine.EventSystems
         }
 
         // Press and release over target at position: pointer down, pointer up, then the click when
-        // the object that took the press also takes the click. Over a UI object that takes no click
-        // (the full-screen background), a world object under the point that takes one is hit first,
-        // as the main camera's PhysicsRaycaster finds it.
+        // the object that took the press also takes the click. A UI object that takes the press or the
+        // click keeps the pointer; over one that takes neither (the full-screen background), a world
+        // object under the point that takes a click is hit first, as the main camera's
+        // PhysicsRaycaster finds it.
         public static void Click(GameObject target, Vector2 position)
         {
-            if (Handler<IPointerClickHandler>(target) == null)
+            if (Handler<IPointerClickHandler>(target) == null && Handler<IPointerDownHandler>(target) == null)
             {
                 target = WorldClick(position) ?? target;
             }
