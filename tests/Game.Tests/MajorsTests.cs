@@ -136,7 +136,9 @@ public class MajorsTests : GameRun
         Host.Run(5);
         hero.IsHPRestore = hero.IsMPRestore = false;
         hero.HPBase = hero.MPBase = 5000;
-        hero.HP = hero.MP = 10;
+        // MP enough for the twelve casts' cost, so what they give back leaves HP and MP equal.
+        hero.HP = 10;
+        hero.MP = 10 + 12 * skill.skillActive.GetComponent<SpellParms>().levelParms[skill.parms].mp;
         // One in four casts gives back twice strategySum of each.
         for (int i = 0; i < 12; i++)
         {
