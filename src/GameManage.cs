@@ -38,11 +38,12 @@ public class GameManage : MonoBehaviour
             screenInfo.ScreenLaunch();
         }
 
-        // The level is playing from here on (ScreenStart cleared the flag while it loaded), and
-        // the loading overlay fades out.
+        // The level is playing from here on (ScreenStart cleared the flag while it loaded), the
+        // loading overlay fades out and the "load" scene's loading bar goes.
         Data.isLeveling = true;
         foreach (LoadingImage loading in FindObjectsOfType<LoadingImage>())
             loading.FadeOut();
+        Destroy(Data.loadingUI);
         isGameStart = true;
         SendGamesStart();
 
