@@ -1,12 +1,9 @@
 // The stand-in for the Unity engine: Time, advanced by the host's fixed step.
-using System.Diagnostics;
-
 namespace UnityEngine
 {
     public static class Time
     {
         static double now;
-        static readonly Stopwatch clock = Stopwatch.StartNew();
 
         public static float time
         {
@@ -20,9 +17,10 @@ namespace UnityEngine
 
         public static int frameCount { get; private set; }
 
+        // Real time follows the frames run, at the loop's 30 frames a second.
         public static float realtimeSinceStartup
         {
-            get { return (float)clock.Elapsed.TotalSeconds; }
+            get { return frameCount / 30f; }
         }
 
         internal static void Advance(float step)
