@@ -28,12 +28,15 @@
 //   80 drag itemSlot/#0 640 300 45
 //                                 the same with the press held 45 frames first (a long press
 //                                 takes an item or weapon up to move it)
+//   85 pinch 200 500 10           two fingers touch across the screen's middle 200 px apart,
+//                                 move apart to 500 px over 10 frames and lift a frame later
+//                                 (the camera comes nearer; fingers that close take it away)
 //   90 show                       prints the units (what each does, its own behaviours, its radar
 //                                 mark, its arrows' effects), what lies on the ground, the
 //                                 controlled unit's grids, gold and XP, and the target panel's buffs
 //   95 print mark_global          prints the game UI's object at that path, or every active object
-//                                 of that name: where it is, and what its camera, text, line or agent
-//                                 holds
+//                                 of that name: where it is, and what its camera (and its distance
+//                                 from the unit it follows), text, line, particles or agent holds
 //   96 report                     prints what the level's parts hold (Scenes.Report)
 using System;
 using System.Collections.Generic;
@@ -85,6 +88,10 @@ public static class Program
                 else if (e[1] == "drag" && at + Hold(e) == frame)
                 {
                     Drop(e, true);
+                }
+                else if (e[1] == "pinch" && at < frame && frame <= at + Spread(e, 2) + 1)
+                {
+                    Pinch(e, frame - at);
                 }
             }
             Host.Step();
@@ -164,6 +171,9 @@ public static class Program
             case "mouse":
                 Input.Click(Point(e[2]));
                 break;
+            case "pinch":
+                Pinch(e, 0);
+                break;
             case "drag":
                 GameObject from = Hold(e) > 0 ? Find(e[2].Split(' ')[0]) : null;
                 if (Hold(e) == 0)
@@ -232,6 +242,16 @@ public static class Program
             {
                 Rect r = cam.pixelRect;
                 text += ", camera " + (cam.enabled ? "on" : "off") + " in the screen's rectangle (" + r.x + ", " + r.y + ", " + r.width + ", " + r.height + ")";
+            }
+            CameraCtrl follow = go.GetComponent<CameraCtrl>();
+            if (follow)
+            {
+                text += ", " + follow.distance + " from the unit it follows";
+            }
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles)
+            {
+                text += ", particles of colour " + particles.startColor;
             }
             Text label = go.GetComponent<Text>();
             if (label)
@@ -319,6 +339,23 @@ public static class Program
     {
         string[] words = e[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         return words.Length > 3 ? int.Parse(words[3], CultureInfo.InvariantCulture) : 0;
+    }
+
+    // A pinch line: "<from> <to> <frames>", its word at that index.
+    static int Spread(string[] e, int index)
+    {
+        return int.Parse(e[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[index], CultureInfo.InvariantCulture);
+    }
+
+    // The pinch's two fingers at its step: they touch from apart, move to be to apart over its
+    // frames, and lift the frame after.
+    static void Pinch(string[] e, int step)
+    {
+        int frames = Spread(e, 2);
+        TouchPhase phase = step == 0 ? TouchPhase.Began : step > frames ? TouchPhase.Ended : TouchPhase.Moved;
+        float spread = Mathf.Lerp(Spread(e, 0), Spread(e, 1), (float)step / frames);
+        Input.AddTouch(0, new Vector2(Screen.width / 2 - spread / 2, Screen.height / 2), phase);
+        Input.AddTouch(1, new Vector2(Screen.width / 2 + spread / 2, Screen.height / 2), phase);
     }
 
     // The drag to the screen point and the release there over the background (its press held or not).
