@@ -70,6 +70,30 @@ public class HeroTests : GameRun
     }
 
     [Fact]
+    public void ATapOnTheHeroHoldsItAndItStrikesAnEnemyThatComesOntoIt()
+    {
+        State hero = CreateHero(0, 0);
+        Vector3 place = hero.transform.position;
+        EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, Camera.main.WorldToScreenPoint(place));
+        Host.Run(5);
+        Assert.True(hero.IsHold);
+        State enemy = Spawn(0, 2, place);
+        Host.Run(30);
+        Assert.Equal(enemy.gameObject, hero.target);
+        Assert.Equal(place, hero.transform.position);
+    }
+
+    [Fact]
+    public void ATappedUnitShowsItsRingInTheColourOfItsRelation()
+    {
+        CreateHero(0, 0);
+        State guard = GameObject.Find("guard1").GetComponent<State>();
+        EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, Camera.main.WorldToScreenPoint(guard.transform.position));
+        Host.Run(1);
+        Assert.Equal(Color.red, guard.transform.Find("selectUnit/ring").GetComponent<ParticleSystem>().startColor);
+    }
+
+    [Fact]
     public void XpAndSkillXpAreSavedAndComeBackWithTheHero()
     {
         CreateHeroAndRunAgain();

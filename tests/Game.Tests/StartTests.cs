@@ -24,6 +24,8 @@ public class StartTests : GameRun
         // GameStart ran ScreenInfo's steps: the map is marked saved for this level.
         Assert.Equal(1, SaveKey.MapSaveGet());
         Assert.Equal("level2", PlayerPrefs.GetString(Data.levelSave));
+        // The level's start took the "load" scene's loading bar away.
+        Assert.False(Data.loadingUI);
 
         // A new run asked for another level starts where the save says.
         Host.Reset();
@@ -41,5 +43,25 @@ public class StartTests : GameRun
         File.Delete(input);
         Assert.Equal((int)UnitSpace.Career.ideaMan, PlayerPrefs.GetInt("heroCareer0"));
         Assert.Equal(3, PlayerPrefs.GetInt(SaveKey.major + "0"));
+    }
+
+    [Fact]
+    public void APinchOfTheInputFileBringsTheCameraNearer()
+    {
+        string input = Path.GetTempFileName();
+        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#1", "260 click heroCreate/choose/#1", "700 pinch 200 300 5" });
+        Program.Main(new[] { "level2", "720", input });
+        File.Delete(input);
+        Assert.InRange(Data.cameraCtrl.distance, 8.5f, 12.5f);
+    }
+
+    [Fact]
+    public void ThePlayTimeCountsASecondForEach30Frames()
+    {
+        Scenes.Start("level2");
+        Host.Run(100);
+        int start = PlayerPrefs.GetInt("gameTime");
+        Host.Run(300);
+        Assert.InRange(PlayerPrefs.GetInt("gameTime") - start, 9, 10);
     }
 }
