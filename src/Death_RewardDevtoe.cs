@@ -9,13 +9,10 @@ public class Death_RewardDevtoe : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Credits the killer's player with this unit's contribution; a unit with no killer (or one
-	/// already gone) gives none, as it gives no XP (Action_Death.DeathReward).
+	/// Credits the killer's player with this unit's contribution; throws if the unit has no killer.
 	/// </summary>
 	void RewardDevtoeTrigger () {
 		State unitState = transform.parent.GetComponent<State>();
-		if(!unitState.killer)
-			return;
 		State playerState = unitState.killer.GetComponent<State>();
 		Unit.playerTeam.PlayerDevoteData (playerState.playerId, Unit.UnitDevoteCount (unitState));		
 	}

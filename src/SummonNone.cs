@@ -181,11 +181,9 @@ public class SummonNoneMono : MonoBehaviour {
         // effect is raised to the caster's damage point height.
         Vector3 birthPoint = Data.UnitForwardPoint(state.gameObject, range);
         Skill.EffectOnPoint(new Vector3(birthPoint.x, state.damagePoint.position.y, birthPoint.z), "summonBirth");
-        // Fewer points come back where units crowd (the last group's may still stand there); the
-        // others are born at the birth point, as FlagSoldier's are.
         Vector3[] points = Data.ApplyForPoints(birthPoint, 1, count);
         for (int i = 0; i < count; i++) {
-            summons[i] = Unit.SummonNormal(typeName, state.playerId, i < points.Length ? points[i] : birthPoint, state.transform.eulerAngles.y, delay);
+            summons[i] = Unit.SummonNormal(typeName, state.playerId, points[i], state.transform.eulerAngles.y, delay);
             Unit.SummonedAddFixed(summons[i], hp, atk, 1, 125, 200);
         }
     }

@@ -173,8 +173,10 @@ public class MajorsTests : GameRun
         Assert.True(mirror.IsNoSpell && mirror.IsNoItem && !mirror.isHoldCorpse);
         Assert.True(caster.IsCloaking);
         Host.Run((int)(mirror.summonTime * 30) + 10);
-        // The cast's own NullReferenceException (see SkillAreaTests), and nothing else.
-        Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
+        // The cast's own NullReferenceException (see SkillAreaTests) and the devote reward's at
+        // the mirror's death, which has no killer, and nothing else.
+        Assert.Equal(2, Host.Exceptions.Count);
+        Assert.All(Host.Exceptions, e => Assert.IsType<NullReferenceException>(e));
         Assert.False(caster.IsCloaking);
         Assert.True(enemy.movSpd < movSpd);
     }

@@ -169,7 +169,8 @@ public class SkillRestTests : GameRun
         // a ghost of its side, 60 HP and 20 attack at level 0, sent to strike it.
         enemy.transform.position = new Vector3(115, 0, 100);
         Host.Run(150);
-        Assert.Empty(Host.Exceptions);
+        // The archer's own death has no killer, so its devote reward throws, and nothing else.
+        Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
         Assert.True(archer.IsDead);
         State ghost = null;
         foreach (State unit in enemy.GetComponentsInChildren<State>())
