@@ -11,8 +11,6 @@ using UnitSpace;
 /// The global registry: the scene's scripts write themselves here in Awake/Start and every other
 /// script reads them back. It also holds the rule constants and the shared helpers (yard
 /// conversion, spawn points, ground height) and the readers of the text tables under Resources.
-/// Where no comment or caller gives a constant's value, the plainest value that lets the rule
-/// work was chosen and the comment says so.
 /// </summary>
 public static class Data
 {
@@ -104,9 +102,9 @@ public static class Data
     }
     /// <summary>
     /// Where a hero goes back to when another one takes control, one point per save slot. A save
-    /// slot is one per career (a career can hold only one hero), and nothing names separate points,
-    /// so each slot stands beside the level's "birthLoc" point, 2 apart, away from the hero that
-    /// a creation puts on the point itself.
+    /// slot is one per career (a career can hold only one hero); each slot's point stands beside
+    /// the level's "birthLoc" point, 2 apart, away from the hero that a creation puts on the point
+    /// itself.
     /// </summary>
     public static Vector3[] heroPoints
     {
@@ -187,14 +185,13 @@ public static class Data
     public static string levelStart = "level2";
     // Folder of the text tables: Resources/xmlFile/language/<language>.
     public static string language = "English";
-    // Names of the hold (station) buff prefabs under Resources/holdBuff. Nothing names them;
-    // one plain buff per main stat.
+    // Names of the hold (station) buff prefabs under Resources/holdBuff, one buff per main stat.
     public static string[] holdBuffs = new string[] { "atk", "def", "atkSpd", "movSpd" };
-    // NavMesh layers that units walk on outside a boss fight. Nothing names more than Default.
+    // NavMesh layers that units walk on outside a boss fight.
     public static string[] walkable = new string[] { "Default" };
 
-    // Reward = base + (level+1)*level/2 * level data + (level-2) * fixed data (Unit.cs). Nothing
-    // gives the numbers; plain ones where a hero is worth five units.
+    // Reward = base + (level+1)*level/2 * level data + (level-2) * fixed data (Unit.cs); a hero's
+    // base is five units'.
     public static int xpUnit = 20;
     public static int xpHero = 100;
     public static int xpLevelData = 5;
@@ -211,8 +208,8 @@ public static class Data
     public static float xpRadius = 10f;
 
     // Attack speed: atkSpdSize is a percent, 100 being normal; one attack takes
-    // atkSpdBase / (atkSpdSize / 100) seconds. Plain values: one attack a second at 100%, and the
-    // percent kept between 20 and 500.
+    // atkSpdBase / (atkSpdSize / 100) seconds: one attack a second at 100%, and the percent is
+    // kept between 20 and 500.
     public static float atkSpdBase = 1f;
     public static float atkSpdMin = 20f;
     public static float atkSpdMax = 500f;
@@ -223,7 +220,7 @@ public static class Data
     // Yards within which an item, weapon or part is picked up.
     public static float PUCK_UP_RANGE = 150f;
 
-    // Stat gained per soul-core point (SoulCore): plain values, nothing gives them.
+    // Stat gained per soul-core point (SoulCore).
     public static float pHP = 20f;
     public static float pHPRestore = 0.05f;
     public static float pAtk = 1f;

@@ -2,7 +2,7 @@ namespace UnitSpace
 {
 	/// <summary>
 	/// Names are the bone transform names of a humanoid model, and the value indexes its bone
-	/// arrays of 14. Only the bones named in code are listed; the models add theirs.
+	/// arrays of 14, of which these three are named.
 	/// </summary>
 	public enum PartType
 	{
