@@ -73,6 +73,21 @@ public abstract class GameRun : IDisposable
         return skill;
     }
 
+    // The summoned units of the player with that name under the level.
+    protected static int Summoned(int playerId, string unitName)
+    {
+        int count = 0;
+        foreach (Transform child in Data.levelBase)
+        {
+            State state = child.GetComponent<State>();
+            if (state && state.IsSummoned && state.playerId == playerId && state.unitName == unitName)
+            {
+                count++;
+            }
+        }
+        return count;
+    }
+
     // A unit of the level's data beside the hero.
     protected static State Beside(State hero, int playerId)
     {

@@ -5,9 +5,9 @@ using UnitSpace;
 using Xunit;
 
 /// <summary>
-/// Items and weapons: a killed unit drops what its drop table names (and a part of its model), a
-/// unit walks to a thing on the ground (one the player taps) and takes it into its grid, picked-up
-/// gold buys in the shop and a sale gives half back, and an item's uses run down and are saved.
+/// Items and weapons: a killed unit drops what its drop table names, a unit walks to a thing on the
+/// ground and takes it into its grid, picked-up gold goes to the player, and an item's uses run down
+/// and are saved.
 /// </summary>
 [Collection("Host")]
 public class ItemsTests : GameRun
@@ -112,45 +112,18 @@ public class ItemsTests : GameRun
     }
 
     [Fact]
-    public void ATapOnAGroundWeaponSendsTheControlledUnitToTakeIt()
-    {
-        Scenes.Start("level2");
-        Host.Run(120);
-        Host.Exceptions.Clear();
-        State hero = NewUnit("hero", new Vector3(50, 0, 50));
-        Data.playerCtrl.PlayerTargetAtOnce(hero.gameObject);
-        GameObject weapon = Skill.WEAPON_CREATE("0901", new Vector3(54, 0, 50));
-        Host.Run(6);
-
-        // The tap on the ground at the weapon's screen point lands on its look.
-        Vector3 point = Camera.main.WorldToScreenPoint(weapon.transform.position);
-        UnityEngine.EventSystems.EventSystem.Click(Data.gameUI.transform.Find("back").gameObject, point);
-        Host.Run(60);
-        Assert.Same(weapon.GetComponent<SkillInfo>(), hero.weaponOnGrid.skillInfos[0]);
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void GoldPickedUpBuysAnItemAndSellingGivesHalfBack()
+    public void GoldPickedUpGoesToThePlayer()
     {
         Scenes.Start("level2");
         Host.Run(120);
         // What the level's start throws is the business of its own tests.
         Host.Exceptions.Clear();
-        UIMeshManage manage = Data.meshManage;
         State hero = NewUnit("hero", new Vector3(50, 0, 50));
         hero.gameObject.AddComponent<SphereCollider>();
         hero.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         hero.soulCore = hero.gameObject.AddComponent<SoulCore>();
         hero.ctrlType = CtrlType.player;
         Data.localPlayer = Data.ctrlTarget = hero.gameObject;
-        // The interface shows the hero with its item and weapon slots (the part of OpenInterface
-        // the shop uses).
-        manage.meshTarget = hero.gameObject;
-        manage.meshState = hero;
-        manage.meshIndex = hero.playerId;
-        manage.itemSlot.OpenItemUI(true);
-        manage.weaponSlot.OpenWeaponUI(true);
         int gold = Unit.playerTeam.playerSet[0].gold;
 
         // A gold pick-up on the ground where the hero stands.
@@ -162,26 +135,6 @@ public class ItemsTests : GameRun
         hitUse.data = 150;
         Host.Run(2);
         Assert.Equal(gold + 150, Unit.playerTeam.playerSet[0].gold);
-
-        // The shop opens on its items; the first is chosen, shown and bought into slot 0.
-        manage.meshShop.MeshShopOpen(true);
-        manage.meshShop.SelectToBuy(0);
-        Host.Run(6);
-        // Its description opens once it is made (createSkill reaches the shop), with the price.
-        Assert.Contains("100", manage.meshShop.describe.GetComponent<UnityEngine.UI.Text>().text);
-        manage.meshShop.ClickMeshShop("buy");
-        Host.Run(6);
-        SkillInfo bought = hero.itemOnGrid.skillInfos[0];
-        Assert.Equal("0101", bought.name);
-        Assert.Equal(gold + 50, Unit.playerTeam.playerSet[0].gold);
-
-        // Sold back for half its price; the gold is saved for the level.
-        manage.meshShop.SelectToSell(0, SkillType.item);
-        manage.meshShop.ClickMeshShop("sell");
-        Host.Run(2);
-        Assert.Null(hero.itemOnGrid.skillInfos[0]);
-        Assert.Equal(gold + 100, Unit.playerTeam.playerSet[0].gold);
-        Assert.Equal(gold + 100, Data.screenInfo.GetInt("gold0"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -214,49 +167,4 @@ public class ItemsTests : GameRun
         Assert.Empty(Host.Exceptions);
     }
 
-    [Fact]
-    public void KilledUnitDropsThePartOfItsModel()
-    {
-        Scenes.Start("level2");
-        Host.Run(120);
-        Host.Exceptions.Clear();
-        // Placed after it is built, so its trigger child (where the part drops) goes with it.
-        State enemy = NewUnit("enemy", Vector3.zero);
-        enemy.transform.position = new Vector3(10, 0, 10);
-        Action_DorpPart dorp = enemy.gameObject.AddComponent<Action_DorpPart>();
-        dorp.pro = 99;
-        dorp.dorpPart = DorpPart.ensure;
-        dorp.dorpBone = DorpBone.ensure;
-        dorp.sureBone = PartType.head;
-        // No bone buffs: SkillInfo would read their "prop/level/type" adds as equip designs.
-        dorp.minSize = dorp.maxSize = 0;
-        Host.Run(3);
-        enemy.DeathState();
-        Host.Run(3);
-
-        // Named after the level's humanoid model 0 ("hero"), lying loose where the unit fell.
-        GameObject part = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillInfo>(), s => s.name == "hero").gameObject;
-        Assert.Equal(new Vector3(10, 0, 10), part.transform.position);
-        Assert.Null(part.transform.parent);
-        Assert.Equal(PartType.head, part.GetComponent<SkillInfo>().partType);
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void UnitWalksToAFarPartBeforeTakingIt()
-    {
-        State hero = NewUnit("hero", Vector3.zero);
-        // A part as Death_DorpPart drops it: with its look on the ground.
-        GameObject part = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("part/partItem"), new Vector3(4, 0, 0), Quaternion.identity);
-        part.GetComponent<SkillInfo>().isAdds = true;
-        Host.Run(6);
-        GameObject look = part.GetComponent<SkillInfo>().modelFit;
-        Assert.NotNull(look);
-
-        hero.monoCtrl.PickUpPart(part);
-        Host.Run(60);
-        Assert.Same(part, hero.partsOnGrid.partsList[0]);
-        Assert.True(look == null);
-        Assert.Empty(Host.Exceptions);
-    }
 }

@@ -173,8 +173,9 @@ public class MajorsTests : GameRun
         Assert.True(mirror.IsNoSpell && mirror.IsNoItem && !mirror.isHoldCorpse);
         Assert.True(caster.IsCloaking);
         Host.Run((int)(mirror.summonTime * 30) + 10);
-        // The cast's own NullReferenceException (see SkillAreaTests) and the devote reward's at
-        // the mirror's death, which has no killer, and nothing else.
+        // The skill stops its caster, which clears AI_Spell's skill before AI_Spell reads it again,
+        // and the mirror's death has no killer for its devote reward: two NullReferenceExceptions,
+        // and nothing else.
         Assert.Equal(2, Host.Exceptions.Count);
         Assert.All(Host.Exceptions, e => Assert.IsType<NullReferenceException>(e));
         Assert.False(caster.IsCloaking);

@@ -112,27 +112,4 @@ public class SkillAreaTests : GameRun
         Assert.True(enemy.IsStunned);
         Assert.True(hp - enemy.HP > 50);
     }
-
-    // The caster vanishes, leaving a mirror that the enemies attacking it turn on.
-    [Fact]
-    public void PuzzleLeavesAMirrorForItsAttackers()
-    {
-        State caster = SkillsTests.NewUnit(0, 100, 0, 0, "PuzzleAttack");
-        State enemy = SkillsTests.NewUnit(2, 101, 0, 0);
-        Data.cameraCtrl.LaunchCamera(true);
-        Data.cameraCtrl.CameraToUnitAtOnce(caster.gameObject);
-        caster.onScreen.ResetOnScreen();
-        SkillsTests.Settle();
-        enemy.monoCtrl.AttackUnit(caster.gameObject);
-        Host.Run(10);
-
-        caster.monoCtrl.Spell(caster.skillOnGrid.skillInfos[0]);
-        Host.Run(30);
-        // The skill stops its caster, which clears AI_Spell's skill before AI_Spell reads it
-        // again: the same NullReferenceException Unity would log, and nothing else.
-        Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
-        Assert.True(caster.IsCloaking);
-        Assert.NotSame(caster.gameObject, enemy.target);
-        Assert.True(enemy.target.GetComponent<State>().IsSummoned);
-    }
 }

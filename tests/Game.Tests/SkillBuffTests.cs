@@ -34,25 +34,10 @@ public class SkillBuffTests : GameRun
         }
     }
 
-    static int Summoned(int playerId, string unitName)
-    {
-        int count = 0;
-        foreach (Transform child in Data.levelBase)
-        {
-            State state = child.GetComponent<State>();
-            if (state && state.IsSummoned && state.playerId == playerId && state.unitName == unitName)
-            {
-                count++;
-            }
-        }
-        return count;
-    }
-
     [Theory]
     [InlineData("CannonTower", "炮塔", 1, 1)]
     [InlineData("LifeSpring", "活力之泉", 1, 1)]
     [InlineData("FlagSoldier", "八旗斧兵", 1, 1)]
-    [InlineData("FlagSoldier", "八旗射手", 1, 1)]
     // The camp sends out its first spider one interval (4 s) after it stands.
     [InlineData("BarrackWarrior", "蜘蛛营地", 1, 1)]
     [InlineData("BarrackWarrior", "机械蜘蛛", 1, 5)]

@@ -53,18 +53,6 @@ public class SkillRestTests : GameRun
         return unit.GetComponent<State>();
     }
 
-    static int Summoned(int playerId, string unitName)
-    {
-        int count = 0;
-        foreach (Transform child in Data.levelBase)
-        {
-            State state = child.GetComponent<State>();
-            if (state && state.IsSummoned && state.playerId == playerId && state.unitName == unitName)
-                count++;
-        }
-        return count;
-    }
-
     [Fact]
     public void HeroTrainsAGeneralAtThePoint()
     {

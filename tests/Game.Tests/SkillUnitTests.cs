@@ -34,11 +34,8 @@ public class SkillUnitTests : GameRun
         State caster = SkillsTests.NewUnit(0, 100, 0, 0, skill);
         State enemy = SkillsTests.NewUnit(2, 101, 0, 0);
         SkillsTests.Settle();
-        SkillInfo info = caster.skillOnGrid.skillInfos[0];
         float hp = enemy.HP;
-        info.spellTarget = enemy.gameObject;
-        info.spellPoint = enemy.transform.position;
-        caster.monoCtrl.SpellEffect(info);
+        SkillInfo info = Cast(caster, enemy);
         Host.Run(frames);
         Assert.Empty(Host.Exceptions);
         Assert.True(info.coolDelay.OnCoolDelay);
