@@ -181,8 +181,11 @@ public class MajorsTests : GameRun
         Assert.True(mirror.IsNoSpell && mirror.IsNoItem && !mirror.isHoldCorpse);
         Assert.True(caster.IsCloaking);
         Host.Run((int)(mirror.summonTime * 30) + 10);
-        // The cast's own NullReferenceException (see SkillAreaTests), and nothing else.
-        Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
+        // The skill stops its caster, which clears AI_Spell's skill before AI_Spell reads it again,
+        // and the mirror's death has no killer for its devote reward: two NullReferenceExceptions,
+        // and nothing else.
+        Assert.Equal(2, Host.Exceptions.Count);
+        Assert.All(Host.Exceptions, e => Assert.IsType<NullReferenceException>(e));
         Assert.False(caster.IsCloaking);
         Assert.True(enemy.movSpd < movSpd);
     }

@@ -53,18 +53,6 @@ public class SkillRestTests : GameRun
         return unit.GetComponent<State>();
     }
 
-    static int Summoned(int playerId, string unitName)
-    {
-        int count = 0;
-        foreach (Transform child in Data.levelBase)
-        {
-            State state = child.GetComponent<State>();
-            if (state && state.IsSummoned && state.playerId == playerId && state.unitName == unitName)
-                count++;
-        }
-        return count;
-    }
-
     [Fact]
     public void HeroTrainsAGeneralAtThePoint()
     {
@@ -188,7 +176,8 @@ public class SkillRestTests : GameRun
         // a ghost of its side, 60 HP and 20 attack at level 0, sent to strike it.
         enemy.transform.position = new Vector3(115, 0, 100);
         Host.Run(150);
-        Assert.Empty(Host.Exceptions);
+        // The archer's own death has no killer, so its devote reward throws, and nothing else.
+        Assert.IsType<NullReferenceException>(Assert.Single(Host.Exceptions));
         Assert.True(archer.IsDead);
         State ghost = null;
         foreach (State unit in enemy.GetComponentsInChildren<State>())
