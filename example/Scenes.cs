@@ -288,7 +288,8 @@ public static class Scenes
     }
 
     // A renewing group of the enemy: units of a race (their fight values from the race tables) that
-    // come back where they stood a minute (renoTime) after they fall.
+    // come back where they stood once renoTime (60 s) has been counted while their saved HP is none,
+    // the seconds before the AI's launch first saves it too (about 51 s after they fall).
     static void Renewing(GameObject root, ScreenInfo info, ScreenUnitType unitType)
     {
         GameObject group = Child(root, "renovate");
@@ -371,11 +372,12 @@ public static class Scenes
         Action_Patrol patrol = Place(placed, unitType, units, 0, 2, new Vector3(46, 0, 14)).AddComponent<Action_Patrol>();
         patrol.waypoints = new Vector3[] { new Vector3(46, 0, 14), new Vector3(46, 0, 2) };
         patrol.standTime = 1;
-        // Two friendly soldiers led as heroes' units beside its way: when the nearer one locks it,
-        // the other joins.
+        // Two friendly soldiers led as heroes' units stand at its south end, where it stops on them
+        // (they don't chase, and a soldier strikes only a unit on its own point): when one locks
+        // it, the other joins.
         for (int i = 0; i < 2; i++)
         {
-            GameObject group = Place(placed, unitType, units, 0, 1, new Vector3(47 + i, 0, 8));
+            GameObject group = Place(placed, unitType, units, 0, 1, new Vector3(46, 0, 2));
             group.GetComponent<State>().ctrlType = CtrlType.hero_ctrl;
             group.transform.Find("trigger").gameObject.AddComponent<AI_GroupAtk>();
         }
@@ -388,15 +390,20 @@ public static class Scenes
         follow.AddComponent<Action_Gadabout>();
         follow.AddComponent<Action_Follow>().target = loop.transform;
         Place(placed, unitType, units, 0, 1, new Vector3(10, 0, 18)).AddComponent<Action_Gadabout>();
-        // East of the groups a friendly knight, beside two enemy soldiers, draws onto itself those
-        // near it when it strikes; the one with Action_HatredNo is not drawn.
-        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(42, 0, 20));
+        // South-east of the hero point two enemy soldiers each fight a friendly soldier nearer to
+        // them than the friendly knight between them; the knight, when it strikes, draws onto
+        // itself those near it, but not the one with Action_HatredNo.
+        Place(placed, unitType, units, 0, 1, new Vector3(38, 0, 6));
+        Place(placed, unitType, units, 0, 2, new Vector3(39, 0, 6));
+        GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(40, 0, 7));
         knight.AddComponent<Action_Hatred>().hateLevel = 2;
         knight.transform.Find("trigger").gameObject.AddComponent<AI_Hatred>();
-        Place(placed, unitType, units, 0, 2, new Vector3(43, 0, 20.5f));
-        Place(placed, unitType, units, 0, 2, new Vector3(41, 0, 20.5f)).AddComponent<Action_HatredNo>();
-        // A friendly archer in reach of the enemy group, whose every hit kills, its arrows too.
-        Place(placed, unitType, units, 1, 1, new Vector3(38, 0, 23)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();
+        Place(placed, unitType, units, 0, 2, new Vector3(41, 0, 6)).AddComponent<Action_HatredNo>();
+        Place(placed, unitType, units, 0, 1, new Vector3(42, 0, 6));
+        // South-west of the hero point a friendly archer in view, whose every hit kills, its arrows
+        // too, and an enemy soldier in its reach.
+        Place(placed, unitType, units, 1, 1, new Vector3(26, 0, 9)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();
+        Place(placed, unitType, units, 0, 2, new Vector3(26, 0, 5));
         // A friendly guard turns to face east (AI_Turn).
         GameObject guard = Place(placed, unitType, units, 0, 1, new Vector3(22, 0, 8));
         guard.GetComponent<State>().turnAngle = 90;
@@ -506,16 +513,16 @@ public static class Scenes
     }
 
     // The skill sets of the level's units, one a kind of unit of the spawn group's or zone's data.
-    // Group 1, the enemy's beside the birth point, casts fire balls; the enemy's refilling zone,
-    // away from the birth point, carries every unit active (cast in a fight, every 2 seconds one
-    // time in two) and every unit passive.
+    // Group 1, the enemy's beside the birth point, casts fire balls, and its archers shoot extra
+    // arrows (MultipleArrow); the enemy's refilling zone, away from the birth point, carries every
+    // unit active (cast in a fight, every 2 seconds one time in two) and every other unit passive.
     static void GroupSkills(GameObject group, int index)
     {
         if (index == 0)
         {
             ScreenMeshUnitSkill skill = group.AddComponent<ScreenMeshUnitSkill>();
             skill.isUnitSkill = true;
-            skill.fightSkill = new FightSkill[] { Skills("FireBall"), Skills("FireBall") };
+            skill.fightSkill = new FightSkill[] { Skills("FireBall"), Skills("FireBall", "MultipleArrow") };
         }
     }
 
@@ -527,7 +534,7 @@ public static class Scenes
         FightSkill all = Skills("FireBall", "Smash", "StromHemmer", "FightGas", "SellBlood", "AirExplosion", "FireRain",
             "FireStone", "FireDash", "SummonNone", "SummonBuilding", "RegainHPOnce", "RegainMPOnce", "RegainAPOnce",
             "RegainAllOnce", "Stune", "IceArmor", "SpurtingAtk", "BreakDefend", "DoomBirth", "FightSupply",
-            "MultipleArrow", "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar");
+            "BoomTrack", "Catapult", "AnimalPower", "SkillSpeed", "MagicStar");
         skill.fightSkill = new FightSkill[] { all, all };
     }
 
@@ -589,8 +596,8 @@ public static class Scenes
     }
 
     // What the level's parts hold now (the input file's "report"): the outposts and their doors, the
-    // hold buffs, the boss's stage, the renewing group, the story unit and the controlled unit, each
-    // unit with its point on the screen.
+    // hold buffs, the boss's stage, the renewing group and the controlled unit, each unit with its
+    // point on the screen.
     public static void Report()
     {
         if (!Data.holdManage)
@@ -615,8 +622,6 @@ public static class Scenes
             + (Data.stopCtrl ? ", control stopped" : ""));
         foreach (State unit in GameObject.Find("renovate").GetComponentsInChildren<State>())
             Print("renewing: " + Seen(unit.gameObject) + ", HP " + Mathf.Round(unit.HP) + (unit.IsDead ? ", dead" : ""));
-        GameObject story = Data.storyInfo.PickUpStoryUnit("messenger");
-        Print("story unit messenger: " + (story ? Seen(story) : "none"));
         if (Data.ctrlTarget)
         {
             State hero = Data.ctrlTarget.GetComponent<State>();

@@ -76,6 +76,18 @@ public class LevelUnitsTests : GameRun
         GameObject loop = Placed("Action_MoveLoop");
         GameObject follow = Placed("Action_Follow");
         GameObject guard = Placed("MoveThenTurn");
+        // Both heroes' units at the patrol's south end go for it: the one that locked it and the one
+        // it called.
+        int group = 0;
+        foreach (GameObject unit in Data.screenInfo.units)
+        {
+            if (unit && unit.transform.Find("trigger").GetComponent<AI_GroupAtk>())
+            {
+                Assert.Same(patrol, unit.GetComponent<State>().target);
+                group++;
+            }
+        }
+        Assert.Equal(2, group);
         float patrolWay = 0, loopWay = 0;
         for (int i = 0; i < 30; i++)
         {
@@ -91,18 +103,6 @@ public class LevelUnitsTests : GameRun
         Assert.True(loopWay > 2, "loop went " + loopWay);
         Assert.Equal(loop.transform, follow.GetComponent<Action_Follow>().target);
         Assert.True(follow.GetComponent<State>().returnLoc != new Vector3(14, 0, 28));
-        // Both heroes' units beside the patrol's way go for it: the one that locked it and the one
-        // it called.
-        int group = 0;
-        foreach (GameObject unit in Data.screenInfo.units)
-        {
-            if (unit && unit.transform.Find("trigger").GetComponent<AI_GroupAtk>())
-            {
-                Assert.Same(patrol, unit.GetComponent<State>().target);
-                group++;
-            }
-        }
-        Assert.Equal(2, group);
         // The guard has turned to face east.
         Assert.Equal(90, guard.transform.eulerAngles.y, 0);
     }
