@@ -39,6 +39,15 @@ public class ShopTests : GameRun
         Click("shop/buy");
     }
 
+    // The oracle merge of the first two item slots: the item, then the stone put into it.
+    static void MergeOracle()
+    {
+        Click("shop/type/oraclemix");
+        Click("shop/merge/item/item0");
+        Click("shop/merge/item/item1");
+        Click("shop/merge/pickup");
+    }
+
     static string Text(string path)
     {
         return Data.gameUI.transform.Find(path).GetComponent<Text>().text;
@@ -126,10 +135,7 @@ public class ShopTests : GameRun
         int gold = Unit.playerTeam.playerSet[0].gold;
 
         // Ring and stone: half the ring's 100, 100 for the stone's level, no fee for parts.
-        Click("shop/type/oraclemix");
-        Click("shop/merge/item/item0");
-        Click("shop/merge/item/item1");
-        Click("shop/merge/pickup");
+        MergeOracle();
         SkillInfo ring = hero.itemOnGrid.skillInfos[0];
         Assert.Equal("1/0/0", ring.adds);
         Assert.Null(hero.itemOnGrid.skillInfos[1]);
@@ -165,10 +171,7 @@ public class ShopTests : GameRun
         EquipDesign design = Skill.SkillAddsToEquip(stone.adds)[0];
         Assert.Equal(EquipType.active, design.type);
 
-        Click("shop/type/oraclemix");
-        Click("shop/merge/item/item0");
-        Click("shop/merge/item/item1");
-        Click("shop/merge/pickup");
+        MergeOracle();
         SkillInfo ring = hero.itemOnGrid.skillInfos[0];
         Assert.Equal(stone.adds, ring.adds);
         Assert.Equal(((EquipActive)design.index).ToString(), ring.skillActive.name);
