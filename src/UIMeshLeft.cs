@@ -77,10 +77,6 @@ public class UIMeshLeft : MonoBehaviour
 						if (skillCount > 0) {
 								list.Add ("skillCount");
 						}
-						// The level's goods (ScreenGoods) are the shop on offer.
-						if (Data.goods) {
-								list.Add ("shopping");
-						}
 						result = new string[list.Count];
 						list.CopyTo (result);
 				}

@@ -10,7 +10,8 @@ public class UIMeshLeftOrder : MonoBehaviour, IPointerClickHandler, IPointerEnte
 
 		public void OnPointerClick (PointerEventData eventData)
 		{
-				// order names must match those from UIMeshLeft.OrderUpdate.
+				// order names must match those from OrderUpdate; "shopping" is never produced
+				// there.
 				switch (order) {
 				case "levelCount":
 						if (Data.meshManage.meshState.soulCore) {

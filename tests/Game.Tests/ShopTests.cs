@@ -5,7 +5,7 @@ using UnitSpace;
 using Xunit;
 
 /// <summary>
-/// Items, weapons and the shop from the start: a created hero opens the shop from the left column,
+/// Items, weapons and the shop from the start: a created hero opens the shop from its target panel,
 /// buys an item and a weapon of its own type (named as the tables give them), uses the item, merges
 /// a stone into an item and sells one; drops an item and a weapon on the ground and takes them back
 /// by a tap.
@@ -25,10 +25,10 @@ public class ShopTests : GameRun
         Host.Run(6);
     }
 
-    // The left column's shop order (a new hero's second, after its skill point).
+    // The shop group of the target panel, shown for one's own hero.
     static void OpenShop()
     {
-        EventSystem.Click(Data.gameUI.transform.Find("left").GetChild(2).gameObject);
+        EventSystem.Click(Data.gameUI.transform.Find("target/shop").gameObject);
     }
 
     // Buys the n-th good of the shop's tab (good 0 is the row's hidden template).
@@ -54,13 +54,16 @@ public class ShopTests : GameRun
     }
 
     [Fact]
-    public void TheLeftColumnsShopSellsAnItemAndAWeaponOfTheHerosType()
+    public void TheTargetPanelsShopSellsAnItemAndAWeaponOfTheHerosType()
     {
         State hero = CreateHero(0, 0);
         int gold = Unit.playerTeam.playerSet[0].gold;
-        UIMeshLeftOrder order = Data.gameUI.transform.Find("left").GetChild(2).GetComponent<UIMeshLeftOrder>();
-        Assert.Equal("shopping", order.order);
-        EventSystem.Click(order.gameObject);
+        // An enemy's panel hides the shop group: a tap there opens nothing.
+        Data.meshManage.OpenInterface(Beside(hero, 2).gameObject);
+        OpenShop();
+        Assert.False(Data.meshManage.meshShop.IsOpne);
+        Data.meshManage.OpenInterface(hero.gameObject);
+        OpenShop();
         Assert.True(Data.meshManage.meshShop.IsOpne);
 
         Click("shop/scroll/view/goods(Clone)/#3");

@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Hero skills as the game hands them out: the shop's items that carry one as an equip design
-/// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot:
+/// (itemType 05xx actives, 06xx passives), bought by a created hero and cast from its item slot at
+/// a cost in the pool of its career:
 /// SweetDew's rain (through the stand-in's particle collisions), WishesMachetes' evasion,
 /// ImmuneShield's purge of a debuff, and a passive design (NiceFight) that works while the item is
 /// carried. The refilling zone's soldier carries its passives, and a unit born of its DoomBirth
@@ -59,6 +60,29 @@ public class SkillGivenTests : GameRun
         Assert.Empty(Host.Exceptions);
         Assert.NotNull(hero.triggerCtrl.GetComponent<WishesMachetesMono>());
         Assert.Equal(miss + 100, hero.miss);
+    }
+
+    // A book costs whoever casts it, in the pool its career pays with: WishesMachetes' 30 of a
+    // valiant's AP, KnifeShadow's 30 of a general's MP; with less the cast is refused with the tip.
+    [Theory]
+    [InlineData(0, "0511", "AP")]
+    [InlineData(1, "0512", "MP")]
+    public void ABookCostsItsCasterInThePoolOfItsCareer(int career, string book, string pool)
+    {
+        State hero = CreateHero(career, 0);
+        SkillInfo skill = Buy(hero, book);
+        hero.AP = hero.MP = 10;
+        hero.monoCtrl.Spell(skill);
+        Host.Run(30);
+        Assert.False(skill.coolDelay.OnCoolDelay);
+        Assert.Equal("<color=#ff0000>Cannot cast: needs 30 " + pool + ".</color>", Data.gameUI.transform.Find("tips").GetComponent<UnityEngine.UI.Text>().text);
+
+        hero.AP = hero.MP = 100;
+        hero.monoCtrl.Spell(skill);
+        Host.Run(30);
+        Assert.True(skill.coolDelay.OnCoolDelay);
+        Assert.InRange(pool == "AP" ? hero.AP : hero.MP, 70, 72);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
