@@ -348,8 +348,8 @@ public static class Program
         return int.Parse(e[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[index], CultureInfo.InvariantCulture);
     }
 
-    // The pinch's two fingers at its step: they touch from apart, move to be to apart over its
-    // frames, and lift the frame after.
+    // The pinch's two fingers at its step: they touch <from> px apart, move to be <to> px apart over
+    // <frames> frames, and lift the frame after.
     static void Pinch(string[] e, int step)
     {
         int frames = Spread(e, 2);

@@ -391,15 +391,15 @@ public static class Scenes
         follow.AddComponent<Action_Follow>().target = loop.transform;
         Place(placed, unitType, units, 0, 1, new Vector3(10, 0, 18)).AddComponent<Action_Gadabout>();
         // South-east of the hero point two enemy soldiers each fight a friendly soldier nearer to
-        // them than the friendly knight between them; the knight, when it strikes, draws onto
-        // itself those near it, but not the one with Action_HatredNo.
+        // them than the friendly knight beside them; the knight, when it strikes, draws onto itself
+        // those near it, but not the one with Action_HatredNo, which fights in its reach.
         Place(placed, unitType, units, 0, 1, new Vector3(38, 0, 6));
         Place(placed, unitType, units, 0, 2, new Vector3(39, 0, 6));
         GameObject knight = Place(placed, unitType, units, 2, 1, new Vector3(40, 0, 7));
         knight.AddComponent<Action_Hatred>().hateLevel = 2;
         knight.transform.Find("trigger").gameObject.AddComponent<AI_Hatred>();
-        Place(placed, unitType, units, 0, 2, new Vector3(41, 0, 6)).AddComponent<Action_HatredNo>();
-        Place(placed, unitType, units, 0, 1, new Vector3(42, 0, 6));
+        Place(placed, unitType, units, 0, 2, new Vector3(40, 0, 4.7f)).AddComponent<Action_HatredNo>();
+        Place(placed, unitType, units, 0, 1, new Vector3(39, 0, 4.7f));
         // South-west of the hero point a friendly archer in view, whose every hit kills, its arrows
         // too, and an enemy soldier in its reach.
         Place(placed, unitType, units, 1, 1, new Vector3(26, 0, 9)).transform.Find("trigger").gameObject.AddComponent<Action_AtkKiller>();

@@ -1173,10 +1173,6 @@ public class State : MonoBehaviour
         if (!selectCircle)
         {
             Object prefab = Resources.Load("unit/selectUnit");
-            if (!prefab)
-            {
-                return;
-            }
             selectCircle = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);
             selectCircle.name = "selectUnit";
             selectCircle.transform.parent = transform;

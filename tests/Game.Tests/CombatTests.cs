@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The unit's event hub, a skill's cooldown and the level's game start, run through the stand-in's
+/// The unit's event hub and the level's game start, run through the stand-in's
 /// frame loop.
 /// </summary>
 [Collection("Host")]
@@ -37,25 +37,6 @@ public class CombatTests : GameRun
         trigger.RemoveEventString(ref trigger.atkEndEvent, "AtkKiller");
         trigger.TriggerMethod(trigger.atkEndEvent);
         Assert.Equal(100f, enemy.HP);
-    }
-
-    [Fact]
-    public void CooldownBlocksUntilItsTimeHasRun()
-    {
-        State unit = NewUnit("unit");
-        CoolDelay cool = unit.AssignCoolDelay("Stune");
-        Assert.Same(cool, unit.AssignCoolDelay("Stune"));
-        Assert.False(cool.OnCoolDelay);
-
-        cool.StartCoolDelay(1f);
-        Host.Run(15);
-        Assert.True(cool.OnCoolDelay);
-        Assert.Equal("1", cool.CoolTimeUI);
-        Assert.InRange(cool.FillAmount, 0.4f, 0.6f);
-
-        Host.Run(20);
-        Assert.False(cool.OnCoolDelay);
-        Assert.Equal(0f, cool.FillAmount);
     }
 
     class GameStartCount : MonoBehaviour

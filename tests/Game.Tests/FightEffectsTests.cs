@@ -16,8 +16,6 @@ public class FightEffectsTests : GameRun
     {
         Scenes.Start("level2");
         Host.Run(120);
-        // Faults of the start itself are the start's tests' business.
-        Host.Exceptions.Clear();
     }
 
     // A hero with a humanoid body, built as Start_CreateHero builds a saved one, from the hero's

@@ -14,8 +14,6 @@ public class FightTests : GameRun
     {
         Scenes.Start("level2");
         Host.Run(120);
-        // Faults of the start itself are the start's tests' business; these check the fight.
-        Host.Exceptions.Clear();
     }
 
     [Fact]

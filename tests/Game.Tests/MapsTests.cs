@@ -37,34 +37,24 @@ public class MapsTests : GameRun
         Assert.True(unit.transform.position.x > 104);
         Assert.True(Vector3.Distance(unit.transform.position + back, cam.transform.position) < 0.2f);
 
-        // Two fingers spread 400 px wider: each frame until they lift it comes 2 nearer, down to
-        // the least distance; the pinch is marked until 0.1 s after they lift.
-        Input.AddTouch(0, new Vector2(500, 300), TouchPhase.Began);
-        Input.AddTouch(1, new Vector2(700, 300), TouchPhase.Began);
+        // Two fingers drawn 400 px together: each frame until they lift it goes 2 farther, up to the
+        // greatest distance; the pinch is marked until 0.1 s after they lift.
+        Input.AddTouch(0, new Vector2(300, 300), TouchPhase.Began);
+        Input.AddTouch(1, new Vector2(900, 300), TouchPhase.Began);
         Host.Step();
         Assert.True(Data.ON_STRETCH);
-        Input.AddTouch(0, new Vector2(300, 300), TouchPhase.Moved);
-        Input.AddTouch(1, new Vector2(900, 300), TouchPhase.Moved);
+        Input.AddTouch(0, new Vector2(500, 300), TouchPhase.Moved);
+        Input.AddTouch(1, new Vector2(700, 300), TouchPhase.Moved);
         Host.Step();
-        Assert.Equal(11f, cam.distance, 3);
-        Host.Run(3);
-        Assert.Equal(Data.camMinHeight, cam.distance);
-        Assert.Equal(unit.transform.position.y + Data.camMinHeight * Mathf.Sin(65 * Mathf.Deg2Rad), cam.transform.position.y, 2);
-        Input.AddTouch(0, new Vector2(300, 300), TouchPhase.Ended);
-        Input.AddTouch(1, new Vector2(900, 300), TouchPhase.Ended);
+        Assert.Equal(15f, cam.distance, 3);
+        Host.Run(10);
+        Assert.Equal(Data.camMaxHeight, cam.distance);
+        Input.AddTouch(0, new Vector2(500, 300), TouchPhase.Ended);
+        Input.AddTouch(1, new Vector2(700, 300), TouchPhase.Ended);
         Host.Step();
         Assert.True(Data.ON_STRETCH);
         Host.Run(4);
         Assert.False(Data.ON_STRETCH);
-
-        // Drawn together again, it goes back out to the greatest distance.
-        Input.AddTouch(0, new Vector2(300, 300), TouchPhase.Began);
-        Input.AddTouch(1, new Vector2(900, 300), TouchPhase.Began);
-        Host.Step();
-        Input.AddTouch(0, new Vector2(500, 300), TouchPhase.Moved);
-        Input.AddTouch(1, new Vector2(700, 300), TouchPhase.Moved);
-        Host.Run(10);
-        Assert.Equal(Data.camMaxHeight, cam.distance);
         Assert.Empty(Host.Exceptions);
     }
 

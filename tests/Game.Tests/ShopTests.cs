@@ -120,6 +120,14 @@ public class ShopTests : GameRun
         Host.Run(60);
         Assert.Equal(510, hero.HP);
         Assert.Equal(1, hero.itemOnGrid.skillInfos[0].useTime);
+        Assert.Equal(1, PlayerPrefsA.GetIntArray(SaveKey.itemTime + "0")[0]);
+
+        // Its last use, once cooled down, empties the slot.
+        Host.Run(300);
+        Click("itemSlot/0/icon");
+        Host.Run(60);
+        Assert.Null(hero.itemOnGrid.skillInfos[0]);
+        Assert.Equal("null", PlayerPrefsA.GetStringArray(SaveKey.itemList + "0")[0]);
         Assert.Empty(Host.Exceptions);
     }
 

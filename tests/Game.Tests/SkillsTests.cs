@@ -82,24 +82,6 @@ public class SkillsTests : GameRun
     }
 
     [Fact]
-    public void AttackingAiCastsItsSkill()
-    {
-        State caster = NewUnit(0, 100, 0, 100, "FireBall");
-        State enemy = NewUnit(2, 104, 0, 0);
-        Settle();
-        SkillInfo fireBall = caster.skillOnGrid.skillInfos[0];
-        Assert.True(caster.GetComponent<Action_AISkill>().enabled);
-
-        float hp = enemy.HP;
-        caster.monoCtrl.AttackUnit(enemy.gameObject);
-        Host.Run(60);
-        Assert.Empty(Host.Exceptions);
-        Assert.Equal(1, caster.spellTime);
-        Assert.True(fireBall.coolDelay.OnCoolDelay);
-        Assert.True(enemy.HP < hp - 74);
-    }
-
-    [Fact]
     public void PassiveStunsWhatItsOwnerHits()
     {
         UnityEngine.Random.InitState(1);

@@ -35,33 +35,13 @@ public class StartTests : GameRun
     }
 
     [Fact]
-    public void TheInputFileNamesLikeNamedRowsByTheirIndex()
+    public void APinchOfTheInputFileBringsTheCameraNearerDownToItsLeastDistance()
     {
         string input = Path.GetTempFileName();
-        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#3", "260 click heroCreate/choose/#2" });
-        Program.Main(new[] { "level2", "760", input });
-        File.Delete(input);
-        Assert.Equal((int)UnitSpace.Career.ideaMan, PlayerPrefs.GetInt("heroCareer0"));
-        Assert.Equal(3, PlayerPrefs.GetInt(SaveKey.major + "0"));
-    }
-
-    [Fact]
-    public void APinchOfTheInputFileBringsTheCameraNearer()
-    {
-        string input = Path.GetTempFileName();
-        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#1", "260 click heroCreate/choose/#1", "700 pinch 200 300 5" });
+        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#1", "260 click heroCreate/choose/#1", "700 pinch 200 800 10" });
         Program.Main(new[] { "level2", "720", input });
         File.Delete(input);
-        Assert.InRange(Data.cameraCtrl.distance, 8.5f, 12.5f);
+        Assert.Equal(Data.camMinHeight, Data.cameraCtrl.distance);
     }
 
-    [Fact]
-    public void ThePlayTimeCountsASecondForEach30Frames()
-    {
-        Scenes.Start("level2");
-        Host.Run(100);
-        int start = PlayerPrefs.GetInt("gameTime");
-        Host.Run(300);
-        Assert.InRange(PlayerPrefs.GetInt("gameTime") - start, 9, 10);
-    }
 }

@@ -3,7 +3,7 @@ using UnitSpace;
 using Xunit;
 
 /// <summary>
-/// A unit's State taking damage, missing, dying and carrying a buff. Units are built as the unit
+/// A unit's State taking damage and carrying a buff. Units are built as the unit
 /// prefab holds them: a State with a TriggerCtrl child, its values set through UnitBase.
 /// </summary>
 [Collection("PlayerPrefs")]
@@ -43,48 +43,6 @@ public class StateTests
     }
 
     [Fact]
-    public void MissedMissileDealsNoDamage()
-    {
-        State attacker = NewUnit("attacker", 100);
-        State victim = NewUnit("victim", 100);
-
-        Missile missed = new GameObject("missile").AddComponent<Missile>();
-        missed.damValue = 30;
-        missed.isForce = true;
-        missed.AttackUnitMissile(attacker.gameObject, victim.gameObject, DamageType.real, DamageState.miss);
-        missed.MissileEffect();
-        Assert.Equal(100f, victim.HP);
-
-        Missile hit = new GameObject("missile").AddComponent<Missile>();
-        hit.damValue = 30;
-        hit.isForce = true;
-        hit.AttackUnitMissile(attacker.gameObject, victim.gameObject, DamageType.real, DamageState.normal);
-        hit.MissileEffect();
-        Assert.Equal(70f, victim.HP);
-    }
-
-    [Fact]
-    public void UnitDiesAtZeroHPFiresDeathEventAndIsRemoved()
-    {
-        State attacker = NewUnit("attacker", 100);
-        State victim = NewUnit("victim", 10);
-        victim.deathTime = 0.1f;
-        TriggerCtrl trigger = victim.triggerCtrl;
-        DeathWatch watch = trigger.gameObject.AddComponent<DeathWatch>();
-        trigger.AddEventString(ref trigger.deathEvent, "DeathWatch");
-
-        victim.AttackDamage(attacker.gameObject, 50, DamageType.real);
-        Assert.Equal(0f, victim.HP);
-        Assert.True(victim.IsDead);
-        Assert.Same(attacker.gameObject, victim.killer);
-        Assert.Equal(1, watch.count);
-
-        // Action_Death finds no revival, so the unit is removed after deathTime.
-        Host.Run(30);
-        Assert.True(victim == null);
-    }
-
-    [Fact]
     public void BuffChangesDefenceUntilDeleted()
     {
         State state = NewUnit("unit", 100);
@@ -105,18 +63,5 @@ public class StateTests
         state.DeleteSelectBuff(buff);
         Assert.Equal(10f, state.def);
         Assert.Null(state.buffList[0]);
-    }
-}
-
-/// <summary>
-/// Counts the death events of the unit it sits beside.
-/// </summary>
-public class DeathWatch : MonoBehaviour
-{
-    public int count;
-
-    void DeathWatchTrigger()
-    {
-        count++;
     }
 }

@@ -17,7 +17,6 @@ public class UnitsTests : GameRun
     {
         Scenes.Start("level2");
         Host.Run(120);
-        Host.Exceptions.Clear();
     }
 
     // A unit of the type that carries a skill of the skillType prefabs, put on its grid as a spawn
