@@ -40,8 +40,9 @@ public abstract class GameRun : IDisposable
     }
 
     // A new run of level2 with no save, its hero created with the career and the major's row
-    // clicked in the creation; the lists start with a slot template.
-    protected static State CreateHero(int career, int major)
+    // clicked in the creation, the given frames run after the major's click; the lists start with
+    // a slot template.
+    protected static State CreateHero(int career, int major, int frames = 500)
     {
         Host.Reset();
         File.Delete(Host.PrefsPath);
@@ -51,7 +52,7 @@ public abstract class GameRun : IDisposable
         EventSystem.Click(choose.GetChild(career + 1).gameObject);
         Host.Run(60);
         EventSystem.Click(choose.GetChild(major + 1).gameObject);
-        Host.Run(500);
+        Host.Run(frames);
         return Data.localPlayer.GetComponent<State>();
     }
 

@@ -110,14 +110,8 @@ public class LevelUnitsTests : GameRun
     [Fact]
     public void TheKnightsStrikeDrawsTheEnemiesInItsReachButTheOneWithHatredNo()
     {
-        // A valiant made as units.txt makes it, whose hand-over starts the level's units.
-        Scenes.Start("level2");
-        Host.Run(200);
-        Transform choose = Data.gameUI.transform.Find("heroCreate/choose");
-        EventSystem.Click(choose.GetChild(1).gameObject);
-        Host.Run(60);
-        EventSystem.Click(choose.GetChild(1).gameObject);
-        Host.Run(160);
+        // A valiant made as units.txt makes it, whose hand-over starts the level's units; frame 420.
+        CreateHero(0, 0, 160);
         State knight = Placed("AI_Hatred").GetComponent<State>();
         State kept = Placed("Action_HatredNo").GetComponent<State>();
         Assert.Contains(kept.transform, knight.search.RangeEnemy);
