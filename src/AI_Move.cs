@@ -178,7 +178,7 @@ public class AI_Move : MonoBehaviour
 			break;
 		}
 
-		if (updateSpd != state.movSpd)
+		if (updateSpd != state.movSpdData)
 			updateSpd = state.movSpdData;
 
 		if (!state.agent.enabled)
