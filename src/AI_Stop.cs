@@ -63,7 +63,10 @@ public class AI_Stop : MonoBehaviour
             if (!state.IsOutcast)
                 MoveAttackBirth();
             else
+            {
+                returnTime = Time.time;
                 ReadyToSleep();
+            }
         }
     }
     //移至最近的出生点
