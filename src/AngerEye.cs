@@ -314,6 +314,7 @@ public class AngerEyeMono : MonoBehaviour
         {
             skillSource = new GameObject[source_.Count];
             source_.CopyTo(skillSource);
+            oldParms = -1;
             ResetCurSourceData(curSource, curSource.GetComponent<AngerEye>());
         }
         else
