@@ -147,6 +147,8 @@ public class AnimalPowerMono : MonoBehaviour
                 {
                     curSource = skill;
                     curParms = mono.curParms;
+                    skillInfo = skill.transform.parent.GetComponent<SkillInfo>();
+                    border = skillInfo.BorderIndex(skill);
                 }
             }
         }
