@@ -159,15 +159,23 @@ public class ArmChangeBuff : MonoBehaviour {
     /// </summary>
     private int oldPlayerId;
     private int playerId;
+    private bool started;
     //-------------------------------------
     public int PlayerId {
         set {
+            bool renew = started && value != playerId;
             playerId = value;
+            if (renew) {
+                State targetState = GetComponent<BuffInfo>().target.GetComponent<State>();
+                UnitBuff.OwnerChange(targetState, playerId);
+                targetState.monoCtrl.Stop();
+            }
         }
     }
     private void Start() {
         BuffInfo buffInfo = GetComponent<BuffInfo>();
         BuffStartTargetTrigger(buffInfo);
+        started = true;
         // Registers the name "RemoveArmChangeUnit"; the handler method is that name followed by
         // "Trigger", so a rename must change both.
         buffInfo.AddRemoveTargetEvent("RemoveArmChangeUnit");
