@@ -107,6 +107,7 @@ public class ArmatureManager : MonoBehaviour {
 		{
 			if (createList[i] == unit)
 			{
+				Destroy(unit.GetComponent<ArmatureMark>());
 				createList.RemoveAt(i);
 				break;
 			}
