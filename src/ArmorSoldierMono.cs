@@ -60,6 +60,7 @@ public class ArmorSoldierMono : MonoBehaviour {
 		// earlier one stays.
 		if (!curSource||mono.curParms>curParms) {
 			curSource=source;
+			curParms=mono.curParms;
 			ResetCurSourceData(curSource,mono);
 			
 		}
