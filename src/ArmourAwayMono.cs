@@ -42,6 +42,7 @@ public class ArmourAwayMono : MonoBehaviour {
 		// Only a strictly higher level takes over the current source.
 		if (!curSource||mono.curParms>curParms) {
 			curSource=source;
+			curParms=mono.curParms;
 			ResetCurSourceData(curSource,mono);
 			
 		}
