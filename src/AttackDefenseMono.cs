@@ -81,6 +81,7 @@ public class AttackDefenseMono : MonoBehaviour {
 		// A tie keeps the current source; only a higher level replaces it.
 		if (!curSource||mono.curParms>curParms) {
 			curSource=source;
+			curParms=mono.curParms;
 			ResetCurSourceData(curSource,mono);
 
 		}
