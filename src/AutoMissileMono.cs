@@ -85,10 +85,10 @@ public class AutoMissileMono : MonoBehaviour {
     }
     public void AddSource(GameObject source,AutoMissile mono) {
         // A source replaces the current one only if none is set or its level is strictly higher;
-        // curParms is never updated here, so the comparison is against the value left by
-        // RemoveSource.
+        // the winning source's level is stored in curParms for later comparisons.
         if (!curSource || mono.curParms > curParms) {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource,mono);
         }
         // A source already in the list is not added twice, but may still have refreshed the values
