@@ -103,6 +103,7 @@ public class BreakDefendMono : MonoBehaviour
         if (!curSource || mono.curParms > curParms)
         {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
 
