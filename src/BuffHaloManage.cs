@@ -94,6 +94,7 @@ public class BuffHaloManage : MonoBehaviour
             haveOver = true;
         }
         BuffHaloUnit removeBuffHalo = removeBuff.GetComponent<BuffHaloUnit>();
+        GameObject strongest = null;
         System.Collections.Generic.List<GameObject> list = new System.Collections.Generic.List<GameObject>();
         foreach (GameObject halo in buffsHalo)
         {
@@ -103,20 +104,23 @@ public class BuffHaloManage : MonoBehaviour
                 if (!haveOver)
                 {
                     BuffHaloUnit newBuffHalo = halo.GetComponent<BuffHaloUnit>();
-                    // The first remaining buff with the same key takes over, by list order rather
-                    // than by value.
-                    if (newBuffHalo.BuffKey == removeBuffHalo.BuffKey)
+                    // The strongest remaining buff with the same key takes over; on equal
+                    // values the first in list order is kept.
+                    if ((newBuffHalo.BuffKey == removeBuffHalo.BuffKey) &&
+                        (!strongest || halo.GetComponent<BuffInfo>().data > strongest.GetComponent<BuffInfo>().data))
                     {
-                        state.AddUnitBuff(halo);
-                        SkillMagic skillMagic = halo.GetComponent<SkillMagic>();
-                        if (skillMagic)
-                        {
-                            skillMagic.AddTargetMagic(gameObject);
-                        }
-                        
-                        haveOver = true;
+                        strongest = halo;
                     }
                 }
+            }
+        }
+        if (strongest)
+        {
+            state.AddUnitBuff(strongest);
+            SkillMagic skillMagic = strongest.GetComponent<SkillMagic>();
+            if (skillMagic)
+            {
+                skillMagic.AddTargetMagic(gameObject);
             }
         }
         // Null and the removed buff are dropped here.
