@@ -96,7 +96,7 @@ public class CameraCtrl : MonoBehaviour
                 }
                 if (fingerCount == 2)
                 {
-                    // Set while two fingers are down; staDis is only taken here, at touch start.
+                    // Set while two fingers are down; staDis is taken here at touch start and then updated each frame.
                     Data.ON_STRETCH = true;
                     staDis = Vector2.Distance(loc[0], loc[1]);
                 }
@@ -139,10 +139,11 @@ public class CameraCtrl : MonoBehaviour
         if (fingerCount == 2)
         {
             endDis = Vector2.Distance(loc[0], loc[1]);
-            // space is measured from the touch start, not the last frame, so the distance keeps
-            // changing while the pinch is held; 100 px closer adds 0.5 every frame.
+            // space is measured from the last frame, so the distance only changes while the
+            // fingers move; 100 px closer adds 0.5 in total.
             float space = staDis - endDis;
             distance += space * 0.005f;
+            staDis = endDis;
             // Clamped to Data.camMinHeight..camMaxHeight.
             if (distance < Data.camMinHeight)
             {

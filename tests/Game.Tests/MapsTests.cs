@@ -37,8 +37,8 @@ public class MapsTests : GameRun
         Assert.True(unit.transform.position.x > 104);
         Assert.True(Vector3.Distance(unit.transform.position + back, cam.transform.position) < 0.2f);
 
-        // Two fingers drawn 400 px together: each frame until they lift it goes 2 farther, up to the
-        // greatest distance; the pinch is marked until 0.1 s after they lift.
+        // Two fingers drawn 400 px together take it 2 farther, and no farther while they are held
+        // still; the pinch is marked until 0.1 s after they lift.
         Input.AddTouch(0, new Vector2(300, 300), TouchPhase.Began);
         Input.AddTouch(1, new Vector2(900, 300), TouchPhase.Began);
         Host.Step();
@@ -48,13 +48,21 @@ public class MapsTests : GameRun
         Host.Step();
         Assert.Equal(15f, cam.distance, 3);
         Host.Run(10);
-        Assert.Equal(Data.camMaxHeight, cam.distance);
+        Assert.Equal(15f, cam.distance, 3);
         Input.AddTouch(0, new Vector2(500, 300), TouchPhase.Ended);
         Input.AddTouch(1, new Vector2(700, 300), TouchPhase.Ended);
         Host.Step();
         Assert.True(Data.ON_STRETCH);
         Host.Run(4);
         Assert.False(Data.ON_STRETCH);
+        // A second pinch drawn 1280 px together stops at the greatest distance.
+        Input.AddTouch(0, new Vector2(0, 300), TouchPhase.Began);
+        Input.AddTouch(1, new Vector2(1280, 300), TouchPhase.Began);
+        Host.Step();
+        Input.AddTouch(0, new Vector2(640, 300), TouchPhase.Moved);
+        Input.AddTouch(1, new Vector2(640, 300), TouchPhase.Moved);
+        Host.Step();
+        Assert.Equal(Data.camMaxHeight, cam.distance);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -38,7 +38,7 @@ public class StartTests : GameRun
     public void APinchOfTheInputFileBringsTheCameraNearerDownToItsLeastDistance()
     {
         string input = Path.GetTempFileName();
-        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#1", "260 click heroCreate/choose/#1", "700 pinch 200 800 10" });
+        File.WriteAllLines(input, new[] { "200 click heroCreate/choose/#1", "260 click heroCreate/choose/#1", "700 pinch 100 1200 10" });
         Program.Main(new[] { "level2", "720", input });
         File.Delete(input);
         Assert.Equal(Data.camMinHeight, Data.cameraCtrl.distance);
