@@ -114,6 +114,7 @@ public class ColliderBoxFrame : MonoBehaviour
 		// Count n gives the first call, then n-1 more, each after intervalTime.
 		callTime = time;
 		intervalTime = interval;
+		runTime = Time.time;
 	}
 	
 	void OnTriggerEnter (Collider other)
