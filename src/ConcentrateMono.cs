@@ -131,6 +131,7 @@ public class ConcentrateMono : MonoBehaviour {
                 skillInfo.BorderUISet(border,string.Empty);
             }
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
         foreach (GameObject skill in skillSource) {
