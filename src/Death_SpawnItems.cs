@@ -20,9 +20,9 @@ public class Death_SpawnItems : MonoBehaviour {
 
 		if (maxCount < 1) return; //生成概率过低失效
 
-		// The int Range excludes its max, so counts run from minCount to maxCount-2; maxCount 1
-		// gives Range(min,0).
-		int count = UnityEngine.Random.Range(minCount,maxCount-1); //整形边界问题，不包含Max
+		// The int Range excludes its max, so counts run from minCount to maxCount; maxCount 1
+		// gives Range(min,2).
+		int count = UnityEngine.Random.Range(minCount,maxCount+1); //整形边界问题，不包含Max
 		int[] items = Data.RandomInt (count, itemList);
 		// One drop point per item; items and points must both have count entries.
 		Vector3[] points = Data.ItemDorpPoint (count, transform.position);

@@ -50,6 +50,23 @@ public class LevelUnitsTests : GameRun
     }
 
     [Fact]
+    public void ADeathDropsOneToThreePickUpsAsTheLevelsDataSays()
+    {
+        CreateHero(0, 0);
+        // defaultUnit's Death_SpawnItems gives minCount 1 and maxCount 3: twenty deaths, each made
+        // certain, drop more than twenty pick-ups.
+        State unit = Data.meshStart.meshUnit[0].units[0].GetComponent<State>();
+        Death_SpawnItems spawn = unit.triggerCtrl.GetComponent<Death_SpawnItems>();
+        spawn.odds = 99;
+        int before = UnityEngine.Object.FindObjectsOfType<SkillHitUse>().Length;
+        for (int i = 0; i < 20; i++)
+            spawn.SendMessage("SpawnItemTrigger");
+        Host.Run(2);
+        Assert.Empty(Host.Exceptions);
+        Assert.True(UnityEngine.Object.FindObjectsOfType<SkillHitUse>().Length - before > 20);
+    }
+
+    [Fact]
     public void ATapOnADroppedPartPutsItOnTheHerosPartGrid()
     {
         State hero = CreateHero(0, 0);
