@@ -56,6 +56,7 @@ public class DelayRestoreMono : MonoBehaviour {
         // A source replaces the current one only if none is set or its level is strictly higher.
         if (!curSource || mono.curParms > curParms) {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource,mono);
         }
         foreach (GameObject skill in skillSource) {
