@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnitSpace;
@@ -33,8 +34,8 @@ public class EquipPropertyXml : MonoBehaviour
 			foreach (XmlElement childNode in item.ChildNodes)
 			{
 				// Each child's text becomes one dataList entry in document order. float.Parse
-				// follows the current culture.
-				buffInfo.dataList[num] = float.Parse(childNode.InnerText);
+				// uses the invariant culture.
+				buffInfo.dataList[num] = float.Parse(childNode.InnerText, CultureInfo.InvariantCulture);
 				num++;
 			}
 			// Only these eight properties get a skill effect. Others keep the BuffInfo default.
