@@ -130,10 +130,9 @@ public class FireballRoll : MonoBehaviour {
 			curParms = subjoinParms;
 		}else//如果非附加赋值则为通用赋值
 		{
-			curParms=transform.parent.GetComponent<SkillInfo>().parms;
+			curParms=Mathf.Min(transform.parent.GetComponent<SkillInfo>().parms,maxParms);
 		}
-		// This skill does not clamp curParms to maxParms, so a level above 4 indexes past the
-		// lists.
+		// The general level is clamped to maxParms so it stays within the lists.
 		range=rangeList[curParms];
 		data=dataList[curParms];
 		delayTime=delayTimeList[curParms];
