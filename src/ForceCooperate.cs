@@ -68,8 +68,8 @@ public class ForceCooperate : MonoBehaviour
             // stacking.
             if (!mono)
 				mono = targetState.triggerCtrl.gameObject.AddComponent<ForceCooperateMono>();
-			// The raw table value goes in; the skill addition computed above is not used.
-			mono.BaseData(unit, time, data);
+			// The table value plus the skill addition computed above goes in.
+			mono.BaseData(unit, time, damageData);
 		}
 	}
 
