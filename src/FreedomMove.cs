@@ -20,6 +20,7 @@ public class FreedomMove : MonoBehaviour {
 	void Start () {
 		distance = Vector3.Distance(staLoc, endLoc);
 		delayTime = distance / moveSpeed;
+		runTime = Time.time;
 		data = new GameObject("StartCam", new System.Type[] {typeof(Camera)});
 		cameraT = data.transform;
 		cameraT.position = staLoc;
