@@ -193,6 +193,7 @@ public class GraspSituationMono : MonoBehaviour
             if (curSource)
                 skillInfo.BorderUISet(border, string.Empty);
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         } 
         foreach (var _source in skillSource)
