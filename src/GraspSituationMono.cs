@@ -34,24 +34,24 @@ public class GraspSituationMono : MonoBehaviour {
         CheakEnemy ();
 
         if ( Time.time > ( interval + time ) ) {
-            foreach ( GameObject unit in inRangeEnemy ) {
+            for ( int i = 0; i < inRangeEnemy.Length; i++ ) {
+                GameObject unit = inRangeEnemy[ i ];
                 if ( unit ) {
-                    // The meter is indexed by count, not by the foreach position, so it follows
-                    // the shared cursor.
+                    // The meter is indexed by the slot of the unit being checked.
                     if ( unit.GetComponent< State >().IsDead ||
                         Vector3.Distance( transform.position , unit.transform.position ) > range  ) {
-                        inRangeEnemy[ count ] = null;
-                        startTimes[count] = 0.0f;
+                        inRangeEnemy[ i ] = null;
+                        startTimes[i] = 0.0f;
                     } else {
-                        startTimes[count] += rate;
-                        if ( startTimes[count] > maxRate ) {
+                        startTimes[i] += rate;
+                        if ( startTimes[i] > maxRate ) {
                             GraspSituationEffect( unit );
-                            inRangeEnemy[ count ] = null;
-                            startTimes[count] = 0.0f;
+                            inRangeEnemy[ i ] = null;
+                            startTimes[i] = 0.0f;
                         }
                     }
                 } else {
-                    startTimes[count] = 0.0f;
+                    startTimes[i] = 0.0f;
                 }
                 // Wraps the cursor to keep it inside the ring.
                 if ( ++count > inRangeEnemy.Length - 1 ) {
