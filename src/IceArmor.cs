@@ -99,7 +99,7 @@ public class IceArmor : MonoBehaviour {
 		// highest.
 		if(parmsPre != curParms){
 			SkillInfo skill = transform.parent.GetComponent<SkillInfo>();
-			IceArmorMono iceMono = skill.owner.GetComponent<State>().triggerCtrl.GetComponent<IceArmorMono>();
+			IceArmorMono iceMono = skill.owner != null ? skill.owner.GetComponent<State>().triggerCtrl.GetComponent<IceArmorMono>() : null;
 			if(iceMono){
 				iceMono.AddSource(gameObject, this);
 			}
