@@ -91,10 +91,10 @@ public class ImmortalLift : MonoBehaviour
             curParms = subjoinParms;
         else
             curParms = transform.parent.GetComponent<SkillInfo>().parms;
-        // The clamp lets curParms equal maxParms, one past the last index: a level of 5 with five
-        // entries would read lastList[5] and throw.
-        if (curParms > maxParms)
-            curParms = maxParms;
+        // The clamp keeps curParms at or below the last index, so a level of 5 with five
+        // entries reads lastList[4].
+        if (curParms >= maxParms)
+            curParms = maxParms - 1;
         last = lastList[curParms];
         atkSpd = atkSpdList[curParms];
         cool = coolList[curParms];
