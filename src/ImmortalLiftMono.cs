@@ -170,6 +170,7 @@ public class ImmortalLiftMono : MonoBehaviour
             if (curSource)
                 skillInfo.BorderUISet(border, string.Empty);
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
         foreach (var _source in skillSource)
