@@ -22,6 +22,10 @@ public class ItemOverlay : MonoBehaviour {
 			if (buyerState.itemOnGrid.skillInfos [j]&&buyerState.itemOnGrid.skillInfos [j].gameObject.name == itemName) {
 				SkillInfo skillInfo = buyerState.itemOnGrid.skillInfos [j];
 				skillInfo.useTime += GetComponent<SkillInfo> ().useTime;
+				if (!skillInfo.skillActive.activeSelf) {
+					skillInfo.skillActive.SetActive(true);
+				}
+				skillInfo.BorderUISet(2, skillInfo.useTime.ToString());
                 string saveName = buyerState.saveListId.ToString();
 				int[] useTimeTemp = PlayerPrefsA.GetIntArray ("useTime" + saveName);
 				// The saved array is indexed by grid slot and must be at least as long as the
