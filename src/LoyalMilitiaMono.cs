@@ -125,6 +125,7 @@ public class LoyalMilitiaMono : MonoBehaviour
             if (curSource)
                 skillInfo.BorderUISet(border, string.Empty);
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
         foreach (var _source in skillSource)
