@@ -86,7 +86,7 @@ public class MagicStar : MonoBehaviour {
 		// highest.
 		if(parmsPre != curParms){
 			SkillInfo info = transform.parent.GetComponent<SkillInfo>();
-			MagicStarMono starMono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<MagicStarMono>();
+			MagicStarMono starMono = info.owner ? info.owner.GetComponent<State>().triggerCtrl.GetComponent<MagicStarMono>() : null;
 			if(starMono){
 				starMono.AddSource(gameObject, this);
 			}
