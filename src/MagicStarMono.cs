@@ -91,7 +91,7 @@ public class MagicStarMono : MonoBehaviour {
 
 	public void RemoveSource(GameObject source){
 		System.Collections.Generic.List<GameObject> sourceList = new System.Collections.Generic.List<GameObject>();
-		if(source == curSource){
+		if(source == curSource || !curSource){
 			curSource = null;
 			// Resetting curParms to -1 lets any remaining source, even one at level 0, win the
 			// scan below.
