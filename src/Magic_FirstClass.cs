@@ -229,7 +229,10 @@ public class StuneMono : MonoBehaviour // 眩晕<——　被击目标添加眩�
             skillList.CopyTo(skillSource);
             // curSource here is the highest-curParms survivor chosen in the loop, because the list
             // is non-empty.
-            ResetCurSourceData(curSource, curSource.GetComponent<Stune>());
+            skillInfo = curSource.transform.parent.GetComponent<SkillInfo>();
+            border = skillInfo.BorderIndex(curSource);
+            stune = curSource.GetComponent<Stune>();
+            ResetCurSourceData(curSource, stune);
 
         }
         else
