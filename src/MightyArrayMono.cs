@@ -80,11 +80,12 @@ public class MightyArrayMono : MonoBehaviour //魔軍戰陣被動監視
 
     public void AddSource(GameObject source, MightyArray mono)
     {
-        // curParms is never set here, so it stays as RemoveSource left it; before any removal it
-        // is 0 and a level-0 source cannot replace a current one.
+        // curParms records the level of the current source; a source of equal or lower level
+        // cannot replace it.
         if (!curSource || mono.curParms > curParms)
         {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
 
