@@ -65,8 +65,8 @@ public class MissileMove:MonoBehaviour
         }
         else 
         {
-            // The Vector2 becomes (x, y, 0), so the point's z ends up in y.
-            thisT.position = trackPoint;
+            // The Vector2's y holds the point's z, so it goes back into z; height is kept.
+            thisT.position = new Vector3(trackPoint.x, thisT.position.y, trackPoint.y);
             Missile missile = GetComponent<Missile>();
             missile.MissileEffect();
         }
