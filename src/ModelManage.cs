@@ -67,7 +67,7 @@ public class ModelManage : MonoBehaviour
 	public RuntimeAnimatorController AnimatorCtrl(string info){
 		int id=System.Array.IndexOf(genericModel,info);
 		if(!genericList[id]){
-			genericList[id]=(GameObject)Instantiate(Resources.Load("model/genericl/"+genericModel[id]));
+			genericList[id]=(GameObject)Instantiate(Resources.Load("model/generic/"+genericModel[id]));
 			genericList[id].name=genericModel[id];
 			genericList[id].transform.parent=transform;
 			genericList[id].gameObject.SetActive(false);
