@@ -17,7 +17,7 @@ public class ModelOnScreen : MonoBehaviour
             model = (GameObject)Instantiate(obj);
             model.name = "model";
             model.transform.parent = Data.levelBase;
-            model.transform.localPosition = Vector3.zero;
+            model.transform.position = transform.position;
         }
     }
     private void OnBecameInvisible() 
