@@ -58,8 +58,8 @@ public class MonoCtrl : MonoBehaviour
         return true;
     }
     /// <summary>
-    /// This fills the slots with GameObject names rather than type names, so afterwards every
-    /// IndexOf by "AI_..." returns -1 unless the object happens to carry that name.
+    /// This fills the slots with type names, so afterwards every IndexOf by "AI_..." finds the
+    /// matching behaviour.
     /// </summary>
     public void AllMonoOrder()
     {
@@ -68,7 +68,7 @@ public class MonoCtrl : MonoBehaviour
             monoOrder = new string[mono.Length];
             for (int i = 0; i < mono.Length; i++)
             {
-                monoOrder[i] = mono[i].name;
+                monoOrder[i] = mono[i].GetType().Name;
             }
         }
     }
@@ -117,7 +117,7 @@ public class MonoCtrl : MonoBehaviour
     }
     /// <summary>
     /// When no behaviours are recorded yet, the new one is not added. The whole order array is
-    /// rebuilt from GameObject names, which replaces any type-name entries.
+    /// rebuilt from type names.
     /// </summary>
     public void AddMonoBehaviour(MonoBehaviour newMono)
     {
@@ -138,7 +138,7 @@ public class MonoCtrl : MonoBehaviour
         for (int i = 0; i < x; i++)
         {
             mono[i] = monoTemp[i];
-            monoOrder[i] = mono[i].name;
+            monoOrder[i] = mono[i].GetType().Name;
         }
     }
     /// <summary>
@@ -348,7 +348,13 @@ public class MonoCtrl : MonoBehaviour
         }
         Unit.ResetAgentPath(state.gameObject);
         state.target = null;
-        ActiveMono(Array.IndexOf(monoOrder, "AI_Stop"));
+        int id = Array.IndexOf(monoOrder, "AI_Stop");
+        if (id == -1)
+        {
+            StopAllMono();
+            return;
+        }
+        ActiveMono(id);
     }
     /// <summary>
     /// 原地待命 将ai改成Hold类型
@@ -479,6 +485,11 @@ public class MonoCtrl : MonoBehaviour
         MoveToLoc(state.targetLoc);
 
         int id = Array.IndexOf(monoOrder, "AI_MoveAttack");
+        if (id == -1)
+        {
+            Stop();
+            return;
+        }
         AI_MoveAttack ai_MoveAttack = (AI_MoveAttack)mono[id];
         ai_MoveAttack.enabled = true;
     }
@@ -544,6 +555,11 @@ public class MonoCtrl : MonoBehaviour
         // must be assigned, otherwise the unit stops.
         moveAI.SupporType = "AI_Move";
         int id = Array.IndexOf(monoOrder, "AI_Move");
+        if (id == -1)
+        {
+            Stop();
+            return;
+        }
         foreach (var item in mono)
         {
             if (item != mono[id] && item.enabled)
@@ -616,7 +632,6 @@ public class MonoCtrl : MonoBehaviour
                 {
                     mono[j].enabled = false;
                 }
-                b++;
             }
             else
             {
@@ -624,6 +639,7 @@ public class MonoCtrl : MonoBehaviour
                 {
                     mono[j].enabled = true;
                 }
+                b++;
                 if (monoOrder[j] == "AI_Move")
                 {
                     AI_Move ai_Move = (AI_Move)mono[j];
@@ -631,8 +647,8 @@ public class MonoCtrl : MonoBehaviour
                 }
             }
         }
-        // b counts disabled slots. Fewer disabled slots than orders triggers Stop: with 5 slots
-        // and 3 orders all found, b is 2, which is less than 3, so Stop runs.
+        // b counts enabled slots. Fewer enabled slots than orders means an order was not found,
+        // and Stop runs.
         if (b < orders.Length)
         {
             Stop();
