@@ -29,7 +29,7 @@ public class MoveThenTurn : MonoBehaviour
         }
         // The turn order is sent again on every frame while the unit is stopped, until IsTurn is
         // set.
-        if (state.IsStop)
+        if (state.IsStop && !state.IsTurn)
         {
             state.monoCtrl.TurnToAngle(state.turnAngle);
         }

@@ -92,7 +92,7 @@ public class LevelUnitsTests : GameRun
         GameObject patrol = Placed("Action_Patrol");
         GameObject loop = Placed("Action_MoveLoop");
         GameObject follow = Placed("Action_Follow");
-        GameObject guard = Placed("MoveThenTurn");
+        GameObject guard = Array.Find(Data.screenInfo.units, u => u && u.transform.position == new Vector3(22, 0, 8));
         // Both heroes' units at the patrol's south end go for it: the one that locked it and the one
         // it called.
         int group = 0;
@@ -120,8 +120,10 @@ public class LevelUnitsTests : GameRun
         Assert.True(loopWay > 2, "loop went " + loopWay);
         Assert.Equal(loop.transform, follow.GetComponent<Action_Follow>().target);
         Assert.True(follow.GetComponent<State>().returnLoc != new Vector3(14, 0, 28));
-        // The guard has turned to face east.
+        // The guard has turned to face east, and its MoveThenTurn is gone with the attack block it set.
         Assert.Equal(90, guard.transform.eulerAngles.y, 0);
+        Assert.Null(guard.GetComponent<MoveThenTurn>());
+        Assert.False(guard.GetComponent<State>().IsNoAtk);
     }
 
     [Fact]
