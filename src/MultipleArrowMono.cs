@@ -55,7 +55,8 @@ public class MultipleArrowMono : MonoBehaviour {
 		multipleList = System.Linq.Enumerable.ToList<Transform>(fitUnits);
 		multipleList = System.Linq.Enumerable.ToList<Transform>(System.Linq.Enumerable.Intersect<Transform>(multipleList, multipleTargets));
 		// If the kept targets already fill count, no new units are added.
-		if (multipleList.Count == count) {
+		if (multipleList.Count >= count) {
+			multipleList.RemoveRange(count, multipleList.Count - count);
 			fitUnits = new Transform[multipleList.Count];
 			multipleList.CopyTo(fitUnits);
 			return fitUnits;
@@ -82,6 +83,7 @@ public class MultipleArrowMono : MonoBehaviour {
 		// not applied.
 		if (!curSource || mono.curParms > curParms) {
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		// A source already in the list is not added twice.
