@@ -93,11 +93,11 @@ public class NiceFightMono : MonoBehaviour //英姿勃發被動監視
 
     public void AddSource(GameObject source, NiceFight mono)
     {
-        // curParms is not updated on add, so this compares against 0 or the level last set by
-        // RemoveSource.
+        // curParms is updated on add, so this compares against the level of the current source.
         if (!curSource || mono.curParms > curParms)
         {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
 
