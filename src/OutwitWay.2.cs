@@ -46,8 +46,8 @@ public class OutwitWayMono : MonoBehaviour
     }
 
     /// <summary>
-    /// Recomputes totals from the current targets on every cast, so a recast replaces the old sums
-    /// rather than adding to them.
+    /// Adds what the current targets report on every cast to the totals; targets already held by
+    /// this caster report only their change, so earlier targets keep their share.
     /// </summary>
     public void BaseData(GameObject source, GameObject[] fitUnits, float atk, float atkSpd, float delay)
     {
@@ -87,10 +87,10 @@ public class OutwitWayMono : MonoBehaviour
             parentState.AddUnitBuff(atkSpdBuff);
         } else {
             buffInfo = atkBuff.GetComponent<BuffInfo>();
-            buffInfo.data = allAtk;
+            buffInfo.data += allAtk;
             parentState.ResetBuffEffect(buffInfo);
             buffInfo = atkSpdBuff.GetComponent<BuffInfo>();
-            buffInfo.data = atkSpd * allNum;
+            buffInfo.data += atkSpd * allNum;
             parentState.ResetBuffEffect(buffInfo);
         }
 
@@ -140,10 +140,15 @@ public class OutwitWayUnit : MonoBehaviour
     {
         // If a different caster already held this target, that caster's totals are reduced first
         // so the stats are not counted twice.
+        float oldAtkCount = 0;
         if (speller && speller != unit ){
             State outwitState = speller.GetComponent<State>();
             OutwitWayMono outwitWay = outwitState.triggerCtrl.GetComponent<OutwitWayMono>();
             outwitWay.RemoveOutwit(atkCount, atkSpdCount);
+        } else if (speller) {
+            // Same caster again: its old speed share is taken back and only the attack change is returned.
+            oldAtkCount = atkCount;
+            speller.GetComponent<State>().triggerCtrl.GetComponent<OutwitWayMono>().RemoveOutwit(0, atkSpdCount);
         }
 
         BuffInfo buffInfo;
@@ -182,8 +187,8 @@ public class OutwitWayUnit : MonoBehaviour
         atkCount = Mathf.CeilToInt(state.atkBase*atkData*0.01f);
         atkSpdCount = atkSpdData;
 
-        // Returns what the caster gains, which must match atkCount later passed to RemoveOutwit.
-        return atkCount;
+        // Returns what the caster gains on this cast; its total from this target equals atkCount later passed to RemoveOutwit.
+        return atkCount - oldAtkCount;
     }
 
     /// <summary>
