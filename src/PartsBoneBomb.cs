@@ -17,7 +17,7 @@ public class PartsBoneBomb : MonoBehaviour
 	int bombIndex;
 	GameObject unit,soulFire,source;	
 	public void BaseData(GameObject target,GameObject message){
-		BaseData(target,gameObject,0);
+		BaseData(target,message,0);
 	}
 	public void BaseData(GameObject target,GameObject message,int count){
 		unit=target;
@@ -68,7 +68,7 @@ public class PartsBoneBomb : MonoBehaviour
 		if(isBackLoc){
 			float rate=(Time.time-runTime)/locTime;
 			for(int i=0;i<bombModels.Length;i++){
-				bombModels[i].position=Vector3.Lerp(bombBacksLoc[i],bombModelsLoc[i],rate);
+				if(bombModels[i])bombModels[i].position=Vector3.Lerp(bombBacksLoc[i],bombModelsLoc[i],rate);
 			}
 			// Position is restored first, and rotation only after that finishes.
 			if(rate>1){
@@ -80,7 +80,7 @@ public class PartsBoneBomb : MonoBehaviour
 		if(isBackRot){
 			float rate=(Time.time-runTime)/rotTime;
 			for(int i=0;i<bombModels.Length;i++){
-				bombModels[i].eulerAngles=Vector3.Lerp(bombBacksRot[i],bombModelsRot[i],rate);
+				if(bombModels[i])bombModels[i].eulerAngles=Vector3.Lerp(bombBacksRot[i],bombModelsRot[i],rate);
 			}
 			// Once rotation passes full rate the pull-back is done and this component removes
 			// itself.
@@ -117,6 +117,7 @@ public class PartsBoneBomb : MonoBehaviour
 		// Physics is removed so the Lerp in Update alone moves the pieces.
 		soulFire=Skill.EffectUnit(unit,"electricBall","chest");
 		for(int i=0;i<bombModels.Length;i++){			
+			if(!bombModels[i])continue;
 			MeshCollider mc= bombModels[i].GetComponent<MeshCollider>();
 			Rigidbody rb=bombModels[i].GetComponent<Rigidbody>();
 			if(rb)Destroy(rb);
@@ -128,11 +129,11 @@ public class PartsBoneBomb : MonoBehaviour
 		int size=bombModels.Length;
 		bombBacksLoc=new Vector3[size];
 		for(int i=0;i<size;i++){
-			bombBacksLoc[i]=bombModels[i].position;
+			if(bombModels[i])bombBacksLoc[i]=bombModels[i].position;
 		}
 		bombBacksRot=new Vector3[size];
 		for(int i=0;i<size;i++){
-			bombBacksRot[i]=bombModels[i].eulerAngles;
+			if(bombModels[i])bombBacksRot[i]=bombModels[i].eulerAngles;
 		}
 		runTime=Time.time;
 		isBackLoc=true;
