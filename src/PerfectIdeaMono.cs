@@ -104,11 +104,11 @@ public class PerfectIdeaMono : MonoBehaviour //睿勇過人被動監視
 
     public void AddSource(GameObject source, PerfectIdea mono)
     {
-        // curParms is not updated on add, so this compares against 0 or the last level set by
-        // RemoveSource.
+        // curParms holds the level of the active source, so only a higher level replaces it.
         if (!curSource || mono.curParms > curParms)
         {
             curSource = source;
+            curParms = mono.curParms;
             ResetCurSourceData(curSource, mono);
         }
 
