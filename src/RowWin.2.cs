@@ -173,6 +173,7 @@ public class RowWinMono : MonoBehaviour
 			skillInfo = source.transform.parent.GetComponent<SkillInfo>();
 			border = skillInfo.BorderIndex(source);
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		// A source already in the list is not added again.
