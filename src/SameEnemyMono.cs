@@ -54,7 +54,7 @@ public class SameEnemyMono : MonoBehaviour
 			{
 				index = time;
 			}
-			// The buffs and the border text are only rewritten when the count changes.
+			// Here the buffs and the border text are only rewritten when the count changes.
 			if (count != index)
 			{
 				count = index;
@@ -112,6 +112,12 @@ public class SameEnemyMono : MonoBehaviour
 		atk = mono.Atk;
 		restore = mono.Restore();
 		time = mono.Time;
+		var atkInfo = atkBuff.GetComponent<BuffInfo>();
+		atkInfo.data = atk * count;
+		state.ResetBuffEffect(atkInfo);
+		var restoreInfo = restoreBuff.GetComponent<BuffInfo>();
+		restoreInfo.data = restore * count;
+		state.ResetBuffEffect(restoreInfo);
 		var fitMono = fitUnits.GetComponent<FittingUnits>();
 		// The fitting object scans again using the current source's range.
 		fitMono.BaseData(state, range);
@@ -125,6 +131,7 @@ public class SameEnemyMono : MonoBehaviour
 				skillInfo.BorderUISet(border, string.Empty);
 			}
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		foreach (var unit in skillSource)
