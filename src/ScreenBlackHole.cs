@@ -54,7 +54,7 @@ public class ScreenBlackHole : MonoBehaviour
     {
         if (!this.enabled)
         {
-            // The first wave waits interval seconds after the zone opens.
+            // runTime is set, but with onReady false the first wave starts at once.
             runTime = Time.time + interval;
             onReady = false;
             this.enabled = true;
@@ -162,7 +162,7 @@ public class ScreenBlackHole : MonoBehaviour
         }
 
         //单位大小缩放调节
-        units[index].transform.localScale *= 1 + unitFight[point].scale * 0.01f;
+        units[index].transform.localScale *= 1 + (isRange ? scale : unitFight[point].scale) * 0.01f;
 
         units[index].GetComponent<NavMeshAgent>().walkableMask = walkMask;
         units[index].transform.parent = screenUnit.transform;
