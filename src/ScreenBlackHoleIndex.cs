@@ -16,7 +16,9 @@ public class ScreenBlackHoleIndex : MonoBehaviour
             string strName = transs[i].name;
             int index = strName.IndexOf('_');
 
-            // A name with no '_' gives index -1, and Substring then throws.
+            // A name with no '_' gives index -1 and is left as it is.
+            if (index < 0)
+                continue;
             strName = strName.Substring(index,strName.Length-index);
 
             // Numbers start at 1, so "a_x" becomes "1_x".
