@@ -76,12 +76,19 @@ public class ScreenBossMono : MonoBehaviour
         {
             // attackers and points are paired by index, so points needs at least as many entries
             // as attackers.
+            if (!attackers[i]) { atkCount++; continue; }
             UnitOrder.OrderMoveToLoc(attackers[i], points[i].position, 0.25f);
         }
 
         for (int i = 0; i < points.Length; i++)
         {
             points[i].GetComponent<SphereCollider>().enabled = true;
+        }
+
+        if (atkCount == attackers.Length)
+        {
+            Data.stopCtrl = false;
+            BossRectToFight();
         }
     }
 
