@@ -24,6 +24,8 @@ public class ScreenDoor : MonoBehaviour
 		if(UnitBuff.RelationState(Data.ctrlTarget, state) == UnitSpace.RelaType.enemy)
 		{
 			boxCollider.enabled = false;
+			num = 0;
+			obstacle.enabled = true;
 		}
 		else
 		{
