@@ -324,7 +324,7 @@ public class ScreenInfo : MonoBehaviour
 	public void SaveExtraUnit(State state)
 	{
 		extraUnits.Add(state.gameObject);
-		
+		extraCount++;
 
 		#region UnitCreateSave
 		UnitSpace.ExtraSave save = new UnitSpace.ExtraSave();
