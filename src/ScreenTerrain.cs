@@ -14,8 +14,8 @@ public class ScreenTerrain : MonoBehaviour {
 		float bsX,bsZ;
 		if(leftDown.x == 0 && leftDown.y == 0){
 			Bounds b = baseTerrain.renderer.bounds;
-			bsX = b.max.x;
-			bsZ = b.max.z;
+			bsX = b.size.x;
+			bsZ = b.size.z;
 		}
 		else{
 			bsX = leftDown.x;
