@@ -701,7 +701,7 @@ public class Skill : MonoBehaviour {
 			state.triggerCtrl.TriggerMethod (state.triggerCtrl.pickUpWeapon);		//触发拾取奇遇
 		}
 		TriggerCtrl CTriger = skillInfo.GetComponent <TriggerCtrl> ();
-		if (CTriger && CTriger.pickUpWeapon.Length > 0) {
+		if (CTriger && CTriger.pickUpWeapon.Length > 0 && CTriger.weaponManaged != skillInfo.gameObject) {
 			CTriger.TriggerMethod (CTriger.pickUpWeapon);
 		}
 		WEAPON_SAVE_DATA (state);
@@ -949,7 +949,8 @@ public class Skill : MonoBehaviour {
 			int startIndex = info.Name.IndexOf ("_");
 			int lastIndex = info.Name.IndexOf (".");
 			if (info.Name.Substring (0, startIndex) == infoId + "") {
-				return Resources.Load ("skillType/" + info.Name.Substring (0, lastIndex));
+				string subFolder = info.DirectoryName.Substring (folder.FullName.Length).Replace ('\\', '/');
+				return Resources.Load ("skillType" + subFolder + "/" + info.Name.Substring (0, lastIndex));
 			}
 		}
 		return null;
