@@ -1208,7 +1208,7 @@ public class SkillInfo : MonoBehaviour
             {
                 key += "|";
             }
-            key = key + data[i].type + "/" + data[i].index + "/" + data[i].level;
+            key = key + (int)data[i].type + "/" + data[i].index + "/" + data[i].level;
         }
 
         return key;
