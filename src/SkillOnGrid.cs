@@ -50,7 +50,7 @@ public class SkillOnGrid : MonoBehaviour {
 	/// </summary>
 	public SkillInfo GetSpellAbilityInfo(string name){
 		foreach(SkillInfo skill in skillInfos){
-			if(skill.name == name){
+			if(skill != null && skill.name == name){
 				return skill;
 			}
 		}
