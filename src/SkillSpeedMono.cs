@@ -73,6 +73,7 @@ public class SkillSpeedMono : MonoBehaviour {
 			skillInfo = source.transform.parent.GetComponent<SkillInfo>();
 			border = skillInfo.BorderIndex(source);
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		foreach (GameObject skill in skillSource)
