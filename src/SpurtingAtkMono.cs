@@ -52,6 +52,7 @@ public class SpurtingAtkMono : MonoBehaviour {
 		// The highest-level source supplies the values; others are only recorded.
 		if (!curSource || mono.curParms > curParms) {
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		foreach (GameObject skill in skillSource)
