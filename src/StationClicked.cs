@@ -28,6 +28,11 @@ public class StationClicked : MonoBehaviour
         //回收判断
         for (int i = 0; i < clickers.Length; i++)
         {
+            if (!clickers[i])
+            {
+                RemoveUnit(clickers[i]);
+                continue;
+            }
             State state = clickers[i].GetComponent<State>();
             // A unit that stopped or was sent elsewhere is dropped from tracking instead of being
             // pulled back.
