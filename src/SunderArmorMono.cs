@@ -117,6 +117,7 @@ public class SunderArmorMono : MonoBehaviour
 			skillInfo = source.transform.parent.GetComponent<SkillInfo>();
 			border = skillInfo.BorderIndex(source);
 			curSource = source;
+			curParms = mono.curParms;
 			ResetCurSourceData(curSource, mono);
 		}
 		foreach (var unit in skillSource)
