@@ -69,6 +69,13 @@ public class TotalLoseMono : MonoBehaviour {
 		buff.DelayBuffTiming(unit, delay);		// Buff 褪去
 		
 		// 承受者
+		if(targetBuff != null){
+			for(int i=0; i<targetBuff.Length; i++){
+				if(targetBuff[i]){
+					targetBuff[i].AddComponent<AutoDestroyTime>();
+				}
+			}
+		}
 		targetBuff = new GameObject[units.Length];
 		for(int i=0; i<units.Length; i++){
 			if(targetBuff[i]){
