@@ -126,6 +126,7 @@ public class UIMeshCore : MonoBehaviour
             DeleteCopyPref();
             TipsManage("null");
             isSelect = false;
+            isRotate = false;
         }
     }
 
