@@ -199,7 +199,9 @@ public class UIMeshGlobal : MonoBehaviour
 				GameObject gObj = new GameObject ("delete");
 				gObj.transform.parent = Data.levelBase;
 				for (int i = 0; i < this.globalMarks.Length; i++) {
-						this.globalMarks [i].transform.parent = gObj.transform;
+						if (this.globalMarks [i] != null) {
+								this.globalMarks [i].transform.parent = gObj.transform;
+						}
 						// Clears the slot so nothing holds a reference to a mark about to be
 						// destroyed.
 						this.globalMarks [i] = null;
