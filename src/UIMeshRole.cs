@@ -109,6 +109,10 @@ public class UIMeshRole : MonoBehaviour {
             // Records this panel's type name as the last order handled by meshSeco.
             Data.meshManage.meshSeco.LastOrder = this.GetType().Name;
         }
+        else if (roleCtrl)
+        {
+            TargetRoleCamera(info);
+        }
     }
 
     public void MeshOnClick(string info)
@@ -127,7 +131,7 @@ public class UIMeshRole : MonoBehaviour {
     /// </summary>
     public void SkillOnClick(int index)
     {
-        if (state.skillOnGrid && state.skillOnGrid.skillInfos.Length > index)
+        if (state.skillOnGrid && state.skillOnGrid.skillInfos.Length > index && state.skillOnGrid.skillInfos[index])
         {
             this.info.Show(state.skillOnGrid.skillInfos[index].SkillDescribe());
         }
@@ -177,16 +181,15 @@ public class UIMeshRole : MonoBehaviour {
 
     /// <summary>
     /// Shows one icon per skillInfos entry. An empty entry, or a unit with no skill grid, shows
-    /// Data.nullInfo instead. skillImages must hold at least as many images as skillInfos has
-    /// entries.
+    /// Data.nullInfo instead, and so do the images past skillInfos' end.
     /// </summary>
     private void UpdateSkillImage(State state)
     {
         if (state.skillOnGrid)
         {
-            for (int i = 0; i < state.skillOnGrid.skillInfos.Length; i++)
+            for (int i = 0; i < skillImages.Length; i++)
             {
-                if (state.skillOnGrid.skillInfos[i])
+                if (i < state.skillOnGrid.skillInfos.Length && state.skillOnGrid.skillInfos[i])
                 {
                     skillImages[i].sprite = state.skillOnGrid.skillInfos[i].sprite;
                 }
@@ -354,8 +357,8 @@ public class UIMeshRole : MonoBehaviour {
 
     /// <summary>
     /// The preview rig is instantiated once and parented under Data.levelBase. Later openings reuse
-    /// it and only rebuild the model inside it. The first creation activates the rig before
-    /// building the model, while a reopen rebuilds the model first and then activates the rig.
+    /// it and only rebuild the model inside it. Both activate the rig before building the model,
+    /// and closing the panel deactivates it.
     /// </summary>
     private void TargetRoleCamera(bool info)
     {
@@ -372,8 +375,8 @@ public class UIMeshRole : MonoBehaviour {
             }
             else
             {
-                TargetRoleUpdate();
                 roleCtrl.SetActive(info);
+                TargetRoleUpdate();
             }
         }
         else roleCtrl.SetActive(info);
