@@ -451,7 +451,16 @@ public class UIMeshShop : MonoBehaviour
             State state = Data.ctrlTarget.GetComponent<State>();
             Skill.SKILL_REMOVE(state.gameObject, oracleSkill);
             Skill.SKILL_REMOVE(state.gameObject, normalSkill);
-            state.itemOnGrid.skillInfos[oracleIndex] = null;
+            if (oracleSkill.skillType == SkillType.weapon)
+            {
+                state.weaponOnGrid.skillInfos[oracleIndex] = null;
+                Data.meshManage.weaponSlot.WeaponUIUpdate();
+                Skill.WEAPON_SAVE_DATA(state);
+            }
+            else
+            {
+                state.itemOnGrid.skillInfos[oracleIndex] = null;
+            }
             // Both branches set mergeGrid to null before MeshMergeReset runs. That keeps the reset
             // from destroying the piece that was just placed on the grid.
             switch (mergeGrid.GetComponent<SkillInfo>().skillType)
