@@ -104,14 +104,17 @@ public class UIMeshSpell : MonoBehaviour {
             case SpellType.point:
                 TipsText(Data.LoadUIText("spellUI", "point"));
                 SearchPoint(SearchDistance());
+                SearchPoint(point.position);
                 break;
             case SpellType.point_line:
                 TipsText(Data.LoadUIText("spellUI", "point"));
                 SearchPoint(SearchLine());
+                SearchPoint(point.position);
                 break;
             case SpellType.point_range:
                 TipsText(Data.LoadUIText("spellUI", "point"));
                 SearchRange(SearchDistance());
+                SearchPoint(range.position);
                 break;
             // Unknown spell types open the UI with no markers or tips.
             default:
@@ -393,7 +396,8 @@ public class UIMeshSpell : MonoBehaviour {
         }
     }
     private void SpellEffectToPoint() {
-        // The cast point is the last ground hit, or zero if the pointer never touched the ground.
+        // The cast point is the last ground hit, or the marker's starting position if the pointer
+        // never touched the ground.
         skillInfo.spellPoint = targetPoint;
         skillInfo.isReadySpell = true;
         state.monoCtrl.SpellEffect(skillInfo);
