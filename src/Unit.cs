@@ -1549,10 +1549,13 @@ public class Unit : UnitRange
                     }
                 }
                 ResetHumanoidWeaponClip(state.monoCtrl, info);
+                WeaponBone[] storedWeaponBone = state.weaponBone;
+                state.weaponBone = data;
                 for (int i = 0; i < data.Length; i++)
                 {
                     CreateWeaponModel(state, i, true);
                 }
+                state.weaponBone = storedWeaponBone;
                 break;
             case UnitSpace.GenerType.puppet:
                 if (state.isRemote)
@@ -1905,13 +1908,14 @@ public class Unit : UnitRange
     {
         float range = maxRange - minRange;
         float minMeter = Data.YardToRange(minRange);        
-        // The spread uses half the band width on each side of the shifted centre.
+        // The spread uses half the band width on each side of the band's middle radius.
         float meter = Data.YardToRange(range / 2);
         
-        // minMeter is added to both x and z, so the result lies around a point shifted diagonally
-        // by minRange, not in a ring. Example: min 2, max 6 gives an offset of minMeter(2) plus or
-        // minus YardToRange(2) on each axis.
-        Vector3 defaultPoint = new Vector3(point.x + minMeter + UnityEngine.Random.Range(-meter, meter), point.y, point.z + minMeter + UnityEngine.Random.Range(-meter, meter));
+        // The offset takes a random direction and a random distance between minRange and maxRange,
+        // so the result lies in a ring around the input point.
+        float angle = UnityEngine.Random.Range(0f, 2f * Mathf.PI);
+        float dist = minMeter + meter + UnityEngine.Random.Range(-meter, meter);
+        Vector3 defaultPoint = new Vector3(point.x + Mathf.Cos(angle) * dist, point.y, point.z + Mathf.Sin(angle) * dist);
         // The height is sampled at the original point, not the offset point, so on sloped ground
         // the returned y can differ from the ground at the returned x/z.
         float yAxle = Data.TerrainHeight(point);
