@@ -335,14 +335,15 @@ public class UnitCloakingMono : MonoBehaviour {
 			
 			// Replaces each material with a new transparent one keeping the colour and main
 			// texture.
-			render.materials = new Material[renMaterialColor.Length];
+			Material[] newMaterials = new Material[renMaterialColor.Length];
 			
-			for(int j = 0; j < render.materials.Length; j++){
-				render.materials[j] = new Material(shader);
-				render.materials[j].shader = shader;
-				render.materials[j].color = new Color(renMaterialColor[j].r, renMaterialColor[j].g, renMaterialColor[j].b, renMaterialColor[j].a);
-				render.materials[j].mainTexture = renTexture[j];
+			for(int j = 0; j < newMaterials.Length; j++){
+				newMaterials[j] = new Material(shader);
+				newMaterials[j].shader = shader;
+				newMaterials[j].color = new Color(renMaterialColor[j].r, renMaterialColor[j].g, renMaterialColor[j].b, renMaterialColor[j].a);
+				newMaterials[j].mainTexture = renTexture[j];
 			}
+			render.materials = newMaterials;
 		}
 	}
 }
