@@ -10,7 +10,7 @@ public class UnitNoAPRestoreBuff : MonoBehaviour {
 		BuffInfo buffInfo = GetComponent<BuffInfo>();	
 		
 		BuffStartTargetTrigger(buffInfo);		
-		buffInfo.AddRemoveTargetEvent("RemoveNoAPRestore");		
+		buffInfo.AddRemoveTargetEvent("RemoveNoAPRestoreUnit");		
 	}
 	
 	private void BuffStartTargetTrigger(BuffInfo buffInfo){
