@@ -10,7 +10,7 @@ public class UnitNoHPRestoreBuff : MonoBehaviour {
 		BuffInfo buffInfo = GetComponent<BuffInfo>();		
 		
 		BuffStartTargetTrigger(buffInfo);		
-		buffInfo.AddRemoveTargetEvent("RemoveNoHPRestore");		
+		buffInfo.AddRemoveTargetEvent("RemoveNoHPRestoreUnit");		
 	}
 	
 	private void BuffStartTargetTrigger(BuffInfo buffInfo){
