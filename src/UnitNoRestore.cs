@@ -8,7 +8,7 @@ public class UnitNoRestoreBuff : MonoBehaviour{
 	private void Start () {
 		BuffInfo buffInfo = GetComponent<BuffInfo>();
 		BuffStartTargetTrigger(buffInfo);
-		buffInfo.AddRemoveTargetEvent("RemoveNoRestore");
+		buffInfo.AddRemoveTargetEvent("RemoveNoRestoreUnit");
 	}
 	
 	#region - Buff Unit Dun Restore -
