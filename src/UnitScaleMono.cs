@@ -87,9 +87,9 @@ public class UnitScaleMono : MonoBehaviour
 	public void ScaleChangeTime(float scaleData, float lastData, float delayData)
 	{
 		
-		// staScale is captured only when isForm is false; with isForm set, the size to return to
-		// stays whatever was stored before.
-		if(!isForm)
+		// staScale is captured only when isForm is false and no scale effect is running; otherwise
+		// the size to return to stays whatever was stored before.
+		if(!isForm && !isOnScale && !isToForm)
 		{
 			staScale = transform.parent.localScale.x;
 		}
