@@ -137,7 +137,11 @@ public class UnitStuneMono : MonoBehaviour
 		// The old effect is left to an AutoDestroyTime component instead of being destroyed at
 		// once.
 		magic.AddComponent<AutoDestroyTime>();
-		magic.GetComponent<SkillMagic>().DestroyAllMagic();
+		SkillMagic oldMagic = magic.GetComponent<SkillMagic>();
+		if(oldMagic)
+		{
+			oldMagic.DestroyAllMagic();
+		}
 	}
 	
 	public void RemoveBuff()
