@@ -32,6 +32,7 @@ public class WorkTogetherMono : MonoBehaviour
     private GameObject[] skillSource = new GameObject[0];
     private GameObject curSource;
     private int curParms;
+    private bool sourceChanged;
 
 
     void Start()
@@ -70,10 +71,11 @@ public class WorkTogetherMono : MonoBehaviour
             {
                 curCount = time;
             }
-            // Buffs are recalculated only when the count changes, so a steady count costs no buff
-            // resets.
-            if (count != curCount)
+            // Buffs are recalculated only when the count or the active source changes, so a steady
+            // count costs no buff resets.
+            if (count != curCount || sourceChanged)
             {
+                sourceChanged = false;
                 count = curCount;
 
                 var atkSpdInfo = atkSpdBuff.GetComponent<BuffInfo>();
@@ -139,6 +141,7 @@ public class WorkTogetherMono : MonoBehaviour
         atkSpd = mono.AtkSpd;
         def = mono.Def();
         time = mono.Time;
+        sourceChanged = true;
 
         var fitMono = fitUnits.GetComponent<FittingUnits>();
         fitMono.BaseData(state, range);
