@@ -523,13 +523,19 @@ public class UITargetSlot : MonoBehaviour
 
 	public void TargetReliveBase()
 	{
-		// The revive row is built once per reliveGroup and reused. It is destroyed when the target
-		// lacks Action_Relive or is not friendly.
+		// The revive row is built once per reliveGroup and reused while its icon count matches
+		// maxTime. It is destroyed when the target lacks Action_Relive or is not friendly.
 		Action_Relive actionRelive = Data.meshManage.meshState.GetComponent<Action_Relive>();
 
 		if(actionRelive)
 		{
 			actionRelive.infoShow = this;
+
+			if(reliveGroup != null && images.Length != actionRelive.maxTime)
+			{
+				Destroy(reliveGroup);
+				reliveGroup = null;
+			}
 
 			if(reliveGroup == null)
 			{
