@@ -401,6 +401,8 @@ public class ActionNormMono : MonoBehaviour
                 {
                     curSource = iteration;
                     curParms = mono.curParms;
+                    skillInfo = iteration.transform.parent.GetComponent<SkillInfo>();
+                    border = skillInfo.BorderIndex(iteration);
                 }
             }
         }

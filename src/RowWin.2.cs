@@ -217,6 +217,8 @@ public class RowWinMono : MonoBehaviour
 					{
 						curSource = unit;
 						curParms = mono.curParms;
+						skillInfo = unit.transform.parent.GetComponent<SkillInfo>();
+						border = skillInfo.BorderIndex(unit);
 					}
 				}
 			}

@@ -101,6 +101,8 @@ public class SkillSpeedMono : MonoBehaviour {
 				if (mono.curParms > curParms) {
 					curSource  = skill;
 					curParms = mono.curParms;
+					skillInfo = skill.transform.parent.GetComponent<SkillInfo>();
+					border = skillInfo.BorderIndex(skill);
 				}
 			}
 		}

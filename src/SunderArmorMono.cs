@@ -162,6 +162,8 @@ public class SunderArmorMono : MonoBehaviour
 					{
 						curSource = unit;
 						curParms = mono.curParms;
+						skillInfo = unit.transform.parent.GetComponent<SkillInfo>();
+						border = skillInfo.BorderIndex(unit);
 					}
 				}
 			}
