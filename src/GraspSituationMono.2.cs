@@ -179,6 +179,7 @@ public class GraspSituationMono : MonoBehaviour
         // Stack cap from the configured values, truncated: maxRate 20 and rate 6 give 3 stacks. A
         // rate of zero would make this division meaningless.
         maxCount = (int)(maxRate / rate);
+        newCount = -1;
     }
 
     /// <summary>
