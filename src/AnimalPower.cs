@@ -100,11 +100,11 @@ public class AnimalPower : MonoBehaviour
         count = countList[curParms];
         damage = damageList[curParms];
 
-        // Unlike WorkTogether, this dereferences skillInfo.owner without a check, so the owner
-        // must be set before the level changes.
-        if (lastParms != curParms)
+        SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
+        // Like WorkTogether, this checks skillInfo.owner first, so a level change before the
+        // owner is set does not throw.
+        if (skillInfo.owner && lastParms != curParms)
         {
-            SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
             AnimalPowerMono mono = skillInfo.owner.GetComponent<State>().triggerCtrl.GetComponent<AnimalPowerMono>();
             if (mono)
             {

@@ -120,9 +120,9 @@ public class BoomTrack : MonoBehaviour
         atk = atkList[curParms];
         delay = delayList[curParms];
 
-        if (lastParms != curParms)
+        SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
+        if (skillInfo.owner && lastParms != curParms)
         {
-            SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
             BoomTrackMono mono = skillInfo.owner.GetComponent<State>().triggerCtrl.GetComponent<BoomTrackMono>();
             if (mono)
             {

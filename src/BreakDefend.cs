@@ -116,12 +116,12 @@ public class BreakDefend : MonoBehaviour
         def = defList[curParms];
         delay = delayList[curParms];
 
+        SkillInfo info = transform.parent.GetComponent<SkillInfo>();
         // On a level change the new values are pushed to the shared mono so it can pick the
         // strongest source.
-        if (lastParms != curParms)
+        if (info.owner && lastParms != curParms)
         {
             //赋予单位数据
-            SkillInfo info = transform.parent.GetComponent<SkillInfo>();
             BreakDefendMono mono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<BreakDefendMono>();
             if (mono)
             {

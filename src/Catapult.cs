@@ -101,11 +101,11 @@ public class Catapult : MonoBehaviour
         // Percentage lost on each bounce. 30 means each hop deals 70% of the previous hop.
         rate = rateList[curParms];
 
+        SkillInfo info = transform.parent.GetComponent<SkillInfo>();
         // A level change is pushed to the shared mono so it can switch to the strongest source.
-        if (lastParms != curParms)
+        if (info.owner && lastParms != curParms)
         {
             //赋予单位数据
-            SkillInfo info = transform.parent.GetComponent<SkillInfo>();
             CatapultMono mono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<CatapultMono>();
             if (mono)
             {

@@ -112,11 +112,11 @@ public class DoomBirth : MonoBehaviour
         // An index into Data.screenUnit.unitType, so it must lie within that array.
         type = typeList[curParms];
 
+        SkillInfo info = transform.parent.GetComponent<SkillInfo>();
         // A level change is pushed to the shared mono so it can pick the strongest source.
-        if (lastParms != curParms)
+        if (info.owner && lastParms != curParms)
         {
             //赋予单位数据
-            SkillInfo info = transform.parent.GetComponent<SkillInfo>();
             DoomBirthMono mono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<DoomBirthMono>();
             if (mono)
             {

@@ -81,9 +81,9 @@ public class FightSupply : MonoBehaviour {
 
 		// With curParms 2, level becomes levelList[2] = 3.
 		level = levelList[curParms];
+		SkillInfo info = transform.parent.GetComponent<SkillInfo>();
 		// When the level changes, the aggregator is told again so the pool levels get recomputed.
-		if(parmsPre != curParms){
-			SkillInfo info = transform.parent.GetComponent<SkillInfo>();
+		if(info.owner && parmsPre != curParms){
 			FightSupplyMono supplyMono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<FightSupplyMono>();
 			if(supplyMono){
 				supplyMono.AddSource(gameObject, this);

@@ -77,10 +77,10 @@ public class MultipleArrow : MonoBehaviour {
 		}
 
 		count = countList[curParms];
+		SkillInfo info = transform.parent.GetComponent<SkillInfo>();
 		// When the level changes, the aggregator picks this source again, in case it now ranks
 		// highest.
-		if(parmsPre != curParms){
-			SkillInfo info = transform.parent.GetComponent<SkillInfo>();
+		if(info.owner && parmsPre != curParms){
 			MultipleArrowMono arrowMono = info.owner.GetComponent<State>().triggerCtrl.GetComponent<MultipleArrowMono>();
 			if(arrowMono){
 				arrowMono.AddSource(gameObject, this);

@@ -92,10 +92,10 @@ public class SkillSpeed : MonoBehaviour {
 		atkSpd = atkSpdList[curParms];
 		delay = delayList[curParms];
 		
+		SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
 		// When the level changes, the shared mono is re-offered this source so a higher level can
 		// take over.
-		if (tmp != curParms) {
-			SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
+		if (skillInfo.owner && tmp != curParms) {
 			SkillSpeedMono mono = skillInfo.owner.GetComponent<State>().triggerCtrl.GetComponent<SkillSpeedMono>();
 			if (mono) mono.AddSource(gameObject, this);
 		}

@@ -73,9 +73,9 @@ public class SpurtingAtk : MonoBehaviour {
 		rate = rateList[curParms];
 		range = rangeList[curParms];
 		
+		SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
 		// A changed level re-offers this source so the mono can adopt higher values.
-		if (tmp != curParms) {
-			SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
+		if (skillInfo.owner && tmp != curParms) {
 			SpurtingAtkMono mono = skillInfo.owner.GetComponent<State>().triggerCtrl.GetComponent<SpurtingAtkMono>();
 			if (mono) mono.AddSource(gameObject, this);
 		}

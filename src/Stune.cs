@@ -105,9 +105,9 @@ public class Stune : MonoBehaviour {
 		stuneTime = stuneTimeList[curParms];
 		interval = intervalList[curParms];
 
+		SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
 		// A changed level re-offers this source to the existing StuneMono.
-		if (tmp != curParms) {
-			SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
+		if (skillInfo.owner && tmp != curParms) {
 			StuneMono mono = skillInfo.owner.GetComponent<State>().triggerCtrl.GetComponent<StuneMono>();
 			if (mono) mono.AddSource(gameObject, this);
 		}
