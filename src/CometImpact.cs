@@ -9,10 +9,9 @@ public class CometImpact : MonoBehaviour
 
     public int curParms = 0;
     /// <summary>
-    /// Zero here, and AssignSpeSkillParms never clamps against it, so the level must stay within
-    /// the five-entry lists.
+    /// The last index of the five-entry lists; AssignSpeSkillParms clamps the level against it.
     /// </summary>
-    public int maxParms = 0;
+    public int maxParms = 4;
     public bool isSubjoin = false;
     public int subjoinParms = 0;
 
@@ -118,6 +117,10 @@ public class CometImpact : MonoBehaviour
         else
         {
             curParms = transform.parent.GetComponent<SkillInfo>().parms;
+        }
+        if (curParms > maxParms)
+        {
+            curParms = maxParms;
         }
 
         range = rangeList[curParms];

@@ -30,7 +30,7 @@ public class FireDash : MonoBehaviour {
 	private int distance;
 
 	public int curParms;
-	public int maxParms;
+	public int maxParms = 4;
 	public bool isSubjoin = false;
 	public int subjoinParms;
 
@@ -121,12 +121,12 @@ public class FireDash : MonoBehaviour {
 	/// </summary>
 	private void AssignSpeSkillParms()
 	{
-		// Unlike FireBall, there is no cap at maxParms here, so a level beyond the end of any list
-		// throws an index error.
+		// Like FireBall, the level is capped at maxParms, so it stays within the lists.
 		if(isSubjoin)
 			curParms = subjoinParms;
 		else
 			curParms = transform.parent.GetComponent<SkillInfo>().parms;
+		if(curParms > maxParms) curParms = maxParms;
 
 		data = dataList[curParms];
 		range = rangeList[curParms];

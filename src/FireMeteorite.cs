@@ -158,12 +158,12 @@ public class FireMeteorite : MonoBehaviour {
 	/// </summary>
 	private void AssignSpeSkillParms()
 	{
-		// There is no cap at maxParms and each list has only one entry, so any level other than 0
-		// throws.
+		// The level is capped at maxParms, left at 0 since each list has only one entry.
 		if(isSubjoin)
 			curParms = subjoinParms;
 		else
 			curParms = transform.parent.GetComponent<SkillInfo>().parms;
+		if(curParms > maxParms) curParms = maxParms;
 
 		data = dataList[curParms];
 		range = rangeList[curParms];

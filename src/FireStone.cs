@@ -11,7 +11,7 @@ public class FireStone: MonoBehaviour
   public int addKey; // 加成技能中用到的value标签
   public int curParms; // 技能当前升级等级
 
-  public int maxParms; // 技能升级的最大等级
+  public int maxParms = 4; // 技能升级的最大等级
   public bool isSubjoin;
   public int subjoinParms;
   public string fileName = "UnitActive";
@@ -133,7 +133,8 @@ public class FireStone: MonoBehaviour
     // keeps its own fixed level.
     if (this.isSubjoin) this.curParms = this.subjoinParms;
     else this.curParms = this.transform.parent.GetComponent<SkillInfo>().parms;
-    // curParms indexes dataList, rangeList, distanceList and levelParms with no clamp here, so
+    if (this.curParms > this.maxParms) this.curParms = this.maxParms;
+    // curParms indexes dataList, rangeList, distanceList and levelParms after the clamp, so
     // each needs an entry for every level up to maxParms.
     this.data = this.dataList[curParms];
     this.range = this.rangeList[curParms];

@@ -104,6 +104,8 @@ public class ForceIdea : MonoBehaviour
             curParms = subjoinParms;
 		else
             curParms = transform.parent.GetComponent<SkillInfo>().parms;
+		if (curParms > maxParms)
+			curParms = maxParms;
 
 		range = rangeList[curParms];
 		rate = rateList[curParms];

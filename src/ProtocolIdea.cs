@@ -100,7 +100,7 @@ public class ProtocolIdea : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the other abilities this level is not clamped to maxParms, so it must be within the
+    /// Like the other abilities this level is clamped to maxParms, so it stays within the
     /// tables.
     /// </summary>
     private void AssignSpeSkillParms()
@@ -109,6 +109,9 @@ public class ProtocolIdea : MonoBehaviour
             curParms = subjoinParms;
         }else{
             curParms = transform.parent.GetComponent<SkillInfo>().parms;
+        }
+        if (curParms > maxParms){
+            curParms = maxParms;
         }
         range = rangeList[curParms];
         rate = rateList[curParms];

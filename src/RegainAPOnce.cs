@@ -66,10 +66,10 @@ public class RegainAPOnce: MonoBehaviour
   // 分配特别技能参数：设置技能参数
   void AssignSpeSkillParms()
   {
-    // No clamp against maxParms, so apList must hold an entry for every level SkillInfo or a
-    // subjoin can supply.
+    // The level is clamped to maxParms, so apList must hold an entry for every level up to it.
     if (this.isSubjoin) this.curParms = this.subjoinParms;
     else this.curParms = this.transform.parent.GetComponent<SkillInfo>().parms;
+    if (this.curParms > this.maxParms) this.curParms = this.maxParms;
     this.ap = this.apList[curParms];
   }
 

@@ -75,8 +75,9 @@ public class RegainAllOnce: MonoBehaviour
   {
     if (this.isSubjoin) this.curParms = this.subjoinParms;
     else this.curParms = this.transform.parent.GetComponent<SkillInfo>().parms;
-    // hpList, apList and mpList are indexed without a clamp and must be the same length, covering
-    // each reachable level.
+    if (this.curParms > this.maxParms) this.curParms = this.maxParms;
+    // hpList, apList and mpList are indexed after the clamp and must be the same length, covering
+    // each level up to maxParms.
     this.hp = this.hpList[curParms];
     this.ap = this.apList[curParms];
     this.mp = this.mpList[curParms];

@@ -65,9 +65,10 @@ public class RegainHPOnce: MonoBehaviour
   // 分配特别技能参数：设置技能参数
   void AssignSpeSkillParms()
   {
-    // With no clamp to maxParms, a level of 5 or more reads past the five-entry hpList.
+    // The clamp to maxParms keeps a level of 5 or more on the last entry of the five-entry hpList.
     if (this.isSubjoin) this.curParms = this.subjoinParms;
     else this.curParms = this.transform.parent.GetComponent<SkillInfo>().parms;
+    if (this.curParms > this.maxParms) this.curParms = this.maxParms;
     this.hp = this.hpList[curParms];
   }
 

@@ -65,9 +65,10 @@ public class RegainMPOnce: MonoBehaviour
   // 分配特别技能参数：设置技能参数
   void AssignSpeSkillParms()
   {
-    // mpList is read without a clamp, so each reachable level needs an entry in it.
+    // mpList is read after the clamp to maxParms, so each level up to it needs an entry in it.
     if (this.isSubjoin) this.curParms = this.subjoinParms;
     else this.curParms = this.transform.parent.GetComponent<SkillInfo>().parms;
+    if (this.curParms > this.maxParms) this.curParms = this.maxParms;
     this.mp = this.mpList[curParms];
   }
 

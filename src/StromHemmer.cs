@@ -8,7 +8,7 @@ public class StromHemmer : MonoBehaviour {
 	public int desIndex = 3;
 	public int addKey = 1;
 
-	public int maxParms;
+	public int maxParms = 4;
     public int curParms = 0;
 	public bool isSubjoin = false;
 	public int subjoinParms = 0;
@@ -146,6 +146,9 @@ public class StromHemmer : MonoBehaviour {
 			curParms = subjoinParms;
 		} else {
 			curParms = transform.parent.GetComponent<SkillInfo>().parms;
+		}
+		if (curParms > maxParms) {
+			curParms = maxParms;
 		}
         data = dataList[curParms];
         distance = distanceList[curParms];
