@@ -334,7 +334,9 @@ public class UIMeshHold : MonoBehaviour
 				GameObject gObj = new GameObject ("delete");
 				gObj.transform.parent = Data.levelBase;
 				for (int i = 0; i < this.globalMarks.Length; i++) {
-						this.globalMarks [i].transform.parent = gObj.transform;
+						if (this.globalMarks [i] != null) {
+								this.globalMarks [i].transform.parent = gObj.transform;
+						}
 						this.globalMarks [i] = null;
 				}
 				gObj.AddComponent<AutoDestroyTime> ().deleteTime = 1f;
