@@ -73,14 +73,14 @@ public class MonoCtrl : MonoBehaviour
         }
     }
     /// <summary>
-    /// Restores a slot by matching the GameObject name, so it only finds a behaviour when that name
+    /// Restores a slot by matching the behaviour's type name, so it finds the behaviour whose type
     /// equals the order string.
     /// </summary>
     public void AddMonoOrder(string order)
     {
         for (int i = 0; i < mono.Length; i++)
         {
-            if (mono[i].name == order)
+            if (mono[i].GetType().Name == order)
             {
                 monoOrder[i] = order;
                 return;
