@@ -79,7 +79,7 @@ public class ProjectorMesh : MonoBehaviour {
 		
 		for(int i = 0; i < count; i ++)
 		{
-			Vector3 refP = Vector3.Cross(tS, vertices[i]);
+			Vector3 refP = Vector3.Scale(tS, vertices[i]);
 			refP = new Vector3(refP.x, 1, refP.z);
 			ray[i].localPosition = refP;
 		}
