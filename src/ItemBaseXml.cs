@@ -2,6 +2,7 @@ using UnityEngine;
 using UnitSpace;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 /// <summary>
 /// Builds one child object per XML entry under this object; each entry carries a BuffInfo with its
 /// stat values.
@@ -40,7 +41,7 @@ public class ItemBaseXml : MonoBehaviour {
 			
 			int i = 0;
 			foreach (XmlElement childItemxe1 in xe1.ChildNodes) {
-                buffInfo.dataList[i] = float.Parse(childItemxe1.InnerText);
+                buffInfo.dataList[i] = float.Parse(childItemxe1.InnerText, CultureInfo.InvariantCulture);
                 i++;
             }
             // Only the eight base attributes get SkillEffect.basis; other property types keep the

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using UnitSpace;
 using System.Collections.Generic;
 
@@ -78,9 +79,9 @@ public class RaceFight : MonoBehaviour {
 						break;
 				case "state":
 					mono[propId].HP = int.Parse(xmlElement2.GetAttribute("Hp"));
-					mono[propId].HPRestore = float.Parse (xmlElement2.GetAttribute("HpRestore"));
+					mono[propId].HPRestore = float.Parse (xmlElement2.GetAttribute("HpRestore"), CultureInfo.InvariantCulture);
 					mono[propId].MP = int.Parse(xmlElement2.GetAttribute("Mp"));
-					mono[propId].MPRestore = float.Parse (xmlElement2.GetAttribute ("MpRestore"));
+					mono[propId].MPRestore = float.Parse (xmlElement2.GetAttribute ("MpRestore"), CultureInfo.InvariantCulture);
 					break;
 				case "fight":
 					mono[propId].atk = int.Parse(xmlElement2.GetAttribute("atk"));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
@@ -421,55 +422,55 @@ public class SaveHero : SaveKey {
                             soulCore.soulsName = descNode.InnerText.Split('|');
                             break;
                         case "minSoulEnergy":
-                            // float.Parse uses the current culture, so the XML values must match
-                            // that culture's decimal separator.
-                            soulCore.minSoulEnergy = float.Parse(descNode.InnerText);
+                            // float.Parse uses the invariant culture, so the XML values use a dot
+                            // as the decimal separator.
+                            soulCore.minSoulEnergy = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxSoulEnergy":
-                            soulCore.maxSoulEnergy = float.Parse(descNode.InnerText);
+                            soulCore.maxSoulEnergy = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minForce":
-                            soulCore.minForce = float.Parse(descNode.InnerText);
+                            soulCore.minForce = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxForce":
-                            soulCore.maxForce = float.Parse(descNode.InnerText);
+                            soulCore.maxForce = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minAgility":
-                            soulCore.minAgility = float.Parse(descNode.InnerText);
+                            soulCore.minAgility = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxAgility":
-                            soulCore.maxAgility = float.Parse(descNode.InnerText);
+                            soulCore.maxAgility = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minAnger":
-                            soulCore.minAnger = float.Parse(descNode.InnerText);
+                            soulCore.minAnger = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxAnger":
-                            soulCore.maxAnger = float.Parse(descNode.InnerText);
+                            soulCore.maxAnger = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minCommand":
-                            soulCore.minCommand = float.Parse(descNode.InnerText);
+                            soulCore.minCommand = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxCommand":
-                            soulCore.maxCommand = float.Parse(descNode.InnerText);
+                            soulCore.maxCommand = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minIntellect":
-                            soulCore.minIntellect = float.Parse(descNode.InnerText);
+                            soulCore.minIntellect = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxIntellect":
-                            soulCore.maxIntellect = float.Parse(descNode.InnerText);
+                            soulCore.maxIntellect = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "minPolitics":
-                            soulCore.minPolitics = float.Parse(descNode.InnerText);
+                            soulCore.minPolitics = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxPolitics":
-                            soulCore.maxPolitics = float.Parse(descNode.InnerText);
+                            soulCore.maxPolitics = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         // The ActiveMind elements fill the Strategy fields.
                         case "minActiveMind":
-                            soulCore.minStrategy = float.Parse(descNode.InnerText);
+                            soulCore.minStrategy = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxActiveMind":
-                            soulCore.maxStrategy = float.Parse(descNode.InnerText);
+                            soulCore.maxStrategy = float.Parse(descNode.InnerText, CultureInfo.InvariantCulture);
                             break;
                         default:
                             break;
@@ -504,7 +505,7 @@ public class SaveHero : SaveKey {
         float[] grows = new float[strs.Length];
         int i = 0;
         foreach (string item in strs) {
-            grows[i] = float.Parse(item);
+            grows[i] = float.Parse(item, CultureInfo.InvariantCulture);
             i++;
         }
         return grows;
@@ -553,7 +554,7 @@ public class SaveHero : SaveKey {
 
                 case "model":                                               //模型
                     // modelSize is scaled by 0.1, so a value of 10 gives a uniform scale of 1.
-                    state.transform.localScale = Vector3.one* float.Parse(descNode.GetAttribute("modelSize")) *0.1f;
+                    state.transform.localScale = Vector3.one* float.Parse(descNode.GetAttribute("modelSize"), CultureInfo.InvariantCulture) *0.1f;
                     state.modelType = (ModelType)Enum.Parse(typeof(ModelType), descNode.GetAttribute("modelType"));
 
                     switch (state.modelType) {
@@ -586,8 +587,8 @@ public class SaveHero : SaveKey {
                         state.missileDefault = new GameObject("missileDefault", typeof(Missile));
                         Missile misT = state.missileDefault.GetComponent<Missile>();
                         misT.misName = descNode.GetAttribute("missile");
-                        state.misSpd = float.Parse(descNode.GetAttribute("misSpd"));
-                        state.misRate = float.Parse(descNode.GetAttribute("misRate"));
+                        state.misSpd = float.Parse(descNode.GetAttribute("misSpd"), CultureInfo.InvariantCulture);
+                        state.misRate = float.Parse(descNode.GetAttribute("misRate"), CultureInfo.InvariantCulture);
                         misT.misSpd = state.misSpd;
                         misT.misRate = state.misRate;
                         state.missileDefault.transform.parent = state.transform;
@@ -595,10 +596,10 @@ public class SaveHero : SaveKey {
                     break;
 
                 case "attack":                                              //攻击范围类型
-                    state.atkRange = float.Parse(descNode.GetAttribute("atkRange"));
-                    UnitBase.DamageRangeBase(state, float.Parse(descNode.GetAttribute("damRange")));
-                    state.buffer = float.Parse(descNode.GetAttribute("buffer"));
-                    state.damPoint = float.Parse(descNode.GetAttribute("damPoint"));
+                    state.atkRange = float.Parse(descNode.GetAttribute("atkRange"), CultureInfo.InvariantCulture);
+                    UnitBase.DamageRangeBase(state, float.Parse(descNode.GetAttribute("damRange"), CultureInfo.InvariantCulture));
+                    state.buffer = float.Parse(descNode.GetAttribute("buffer"), CultureInfo.InvariantCulture);
+                    state.damPoint = float.Parse(descNode.GetAttribute("damPoint"), CultureInfo.InvariantCulture);
                     state.diceNum = int.Parse(descNode.GetAttribute("diceNum"));
                     state.diceSides = int.Parse(descNode.GetAttribute("diceSide"));
                     break;
@@ -637,7 +638,7 @@ public class SaveHero : SaveKey {
                     break;
 
                 case "model":                                               //模型
-                    state.transform.localScale = Vector3.one * float.Parse(descNode.GetAttribute("modelSize")) * 0.1f;
+                    state.transform.localScale = Vector3.one * float.Parse(descNode.GetAttribute("modelSize"), CultureInfo.InvariantCulture) * 0.1f;
                     state.modelType = (ModelType)Enum.Parse(typeof(ModelType), descNode.GetAttribute("modelType"));
 
                     switch (state.modelType) {
@@ -668,8 +669,8 @@ public class SaveHero : SaveKey {
                         state.missileDefault = new GameObject("missileDefault", typeof(Missile));
                         Missile misT = state.missileDefault.GetComponent<Missile>();
                         misT.misName = descNode.GetAttribute("missile");
-                        state.misSpd = float.Parse(descNode.GetAttribute("misSpd"));
-                        state.misRate = float.Parse(descNode.GetAttribute("misRate"));
+                        state.misSpd = float.Parse(descNode.GetAttribute("misSpd"), CultureInfo.InvariantCulture);
+                        state.misRate = float.Parse(descNode.GetAttribute("misRate"), CultureInfo.InvariantCulture);
                         misT.misSpd = state.misSpd;
                         misT.misRate = state.misRate;
                         state.missileDefault.transform.parent = state.transform;
@@ -677,10 +678,10 @@ public class SaveHero : SaveKey {
                     break;
 
                 case "attack":                                              //攻击范围类型
-                    state.atkRange = float.Parse(descNode.GetAttribute("atkRange"));
-                    UnitBase.DamageRangeBase(state, float.Parse(descNode.GetAttribute("damRange")));
-                    state.buffer = float.Parse(descNode.GetAttribute("buffer"));
-                    state.damPoint = float.Parse(descNode.GetAttribute("damPoint"));
+                    state.atkRange = float.Parse(descNode.GetAttribute("atkRange"), CultureInfo.InvariantCulture);
+                    UnitBase.DamageRangeBase(state, float.Parse(descNode.GetAttribute("damRange"), CultureInfo.InvariantCulture));
+                    state.buffer = float.Parse(descNode.GetAttribute("buffer"), CultureInfo.InvariantCulture);
+                    state.damPoint = float.Parse(descNode.GetAttribute("damPoint"), CultureInfo.InvariantCulture);
                     state.diceNum = int.Parse(descNode.GetAttribute("diceNum"));
                     state.diceSides = int.Parse(descNode.GetAttribute("diceSide"));
                     break;
@@ -700,26 +701,26 @@ public class SaveHero : SaveKey {
                     state.weaponBone[2].model = descNode.GetAttribute("model3");
                     break;
                 case "state":                                              //角色生命状态
-                    UnitBase.HPMaxBase(state, float.Parse(descNode.GetAttribute("Hp")));
-                    UnitBase.HPRestoreBase(state, float.Parse(descNode.GetAttribute("HpRestore")));
-                    UnitBase.APMaxBase(state, float.Parse(descNode.GetAttribute("Ap")));
-                    UnitBase.APRestoreBase(state, float.Parse(descNode.GetAttribute("ApRestore")));
-                    UnitBase.MPMaxBase(state, float.Parse(descNode.GetAttribute("Mp")));
-                    UnitBase.MPRestoreBase(state, float.Parse(descNode.GetAttribute("MpRestore")));
+                    UnitBase.HPMaxBase(state, float.Parse(descNode.GetAttribute("Hp"), CultureInfo.InvariantCulture));
+                    UnitBase.HPRestoreBase(state, float.Parse(descNode.GetAttribute("HpRestore"), CultureInfo.InvariantCulture));
+                    UnitBase.APMaxBase(state, float.Parse(descNode.GetAttribute("Ap"), CultureInfo.InvariantCulture));
+                    UnitBase.APRestoreBase(state, float.Parse(descNode.GetAttribute("ApRestore"), CultureInfo.InvariantCulture));
+                    UnitBase.MPMaxBase(state, float.Parse(descNode.GetAttribute("Mp"), CultureInfo.InvariantCulture));
+                    UnitBase.MPRestoreBase(state, float.Parse(descNode.GetAttribute("MpRestore"), CultureInfo.InvariantCulture));
                     break;
                 case "fight":                                               //角色战斗状态
                     state.attackType = (DamageType)Enum.Parse(typeof(DamageType), descNode.GetAttribute("atkType"));
-                    UnitBase.AttackBase(state, float.Parse(descNode.GetAttribute("atk")));
-                    UnitBase.AttackSpeedBase(state, float.Parse(descNode.GetAttribute("atkSpd")));
-                    UnitBase.DefenseBase(state, float.Parse(descNode.GetAttribute("def")));
-                    UnitBase.MoveSpeedBase(state, float.Parse(descNode.GetAttribute("movSpd")));
-                    UnitBase.MagicDefenseBase(state, float.Parse(descNode.GetAttribute("magicDef")));
+                    UnitBase.AttackBase(state, float.Parse(descNode.GetAttribute("atk"), CultureInfo.InvariantCulture));
+                    UnitBase.AttackSpeedBase(state, float.Parse(descNode.GetAttribute("atkSpd"), CultureInfo.InvariantCulture));
+                    UnitBase.DefenseBase(state, float.Parse(descNode.GetAttribute("def"), CultureInfo.InvariantCulture));
+                    UnitBase.MoveSpeedBase(state, float.Parse(descNode.GetAttribute("movSpd"), CultureInfo.InvariantCulture));
+                    UnitBase.MagicDefenseBase(state, float.Parse(descNode.GetAttribute("magicDef"), CultureInfo.InvariantCulture));
                     break;
                 case "special":                                             //角色特殊状态
-                    UnitBase.KnockBase(state, float.Parse(descNode.GetAttribute("knock")));
-                    UnitBase.KnockPowerBase(state, float.Parse(descNode.GetAttribute("knockPower")));
-                    UnitBase.MissBase(state, float.Parse(descNode.GetAttribute("miss")));
-                    UnitBase.SuckBloodBase(state, float.Parse(descNode.GetAttribute("suckBlood")));
+                    UnitBase.KnockBase(state, float.Parse(descNode.GetAttribute("knock"), CultureInfo.InvariantCulture));
+                    UnitBase.KnockPowerBase(state, float.Parse(descNode.GetAttribute("knockPower"), CultureInfo.InvariantCulture));
+                    UnitBase.MissBase(state, float.Parse(descNode.GetAttribute("miss"), CultureInfo.InvariantCulture));
+                    UnitBase.SuckBloodBase(state, float.Parse(descNode.GetAttribute("suckBlood"), CultureInfo.InvariantCulture));
                     break;
             }
         }

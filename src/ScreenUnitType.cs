@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using UnitSpace;
 
 
@@ -138,18 +139,18 @@ public class ScreenUnitType : MonoBehaviour {
 					state.missileDefault = new GameObject("missileDefault",typeof(Missile));
 					Missile mis = state.missileDefault.GetComponent<Missile>();
 					mis.misName=element.GetAttribute("missile");
-					state.misSpd= float.Parse(element.GetAttribute("misSpd"));
-					state.misRate= float.Parse(element.GetAttribute("misRate"));
+					state.misSpd= float.Parse(element.GetAttribute("misSpd"), CultureInfo.InvariantCulture);
+					state.misRate= float.Parse(element.GetAttribute("misRate"), CultureInfo.InvariantCulture);
 					mis.misSpd = state.misSpd;
 					mis.misRate = state.misRate;
 					state.missileDefault.transform.parent = state.transform;
 				}
 				break;
 			case "attack":
-				state.atkRange = float.Parse(element.GetAttribute("atkRange"));
-				UnitBase.DamageRangeBase (state,float.Parse(element.GetAttribute("damRange")));
-				state.buffer = float.Parse(element.GetAttribute("buffer"));
-				state.damPoint = float.Parse(element.GetAttribute("damPoint"));
+				state.atkRange = float.Parse(element.GetAttribute("atkRange"), CultureInfo.InvariantCulture);
+				UnitBase.DamageRangeBase (state,float.Parse(element.GetAttribute("damRange"), CultureInfo.InvariantCulture));
+				state.buffer = float.Parse(element.GetAttribute("buffer"), CultureInfo.InvariantCulture);
+				state.damPoint = float.Parse(element.GetAttribute("damPoint"), CultureInfo.InvariantCulture);
 				state.diceNum = int.Parse(element.GetAttribute("diceNum"));
 				state.diceSides = int.Parse(element.GetAttribute("diceSide"));
 				break;
@@ -167,26 +168,26 @@ public class ScreenUnitType : MonoBehaviour {
 				state.weaponBone[2].model = element.GetAttribute("model3");
 				break;
 			case "state":
-				UnitBase.HPMaxBase(state,float.Parse(element.GetAttribute("Hp")));
-				UnitBase.HPRestoreBase(state,float.Parse(element.GetAttribute("HpRestore")));
-				UnitBase.APMaxAdd(state,float.Parse(element.GetAttribute("Ap")));
-				UnitBase.APRestoreBase(state,float.Parse(element.GetAttribute("ApRestore")));
-				UnitBase.MPMaxBase(state,float.Parse(element.GetAttribute("Mp")));
-				UnitBase.MPRateRestoreBase(state,float.Parse(element.GetAttribute("MpRestore")));
+				UnitBase.HPMaxBase(state,float.Parse(element.GetAttribute("Hp"), CultureInfo.InvariantCulture));
+				UnitBase.HPRestoreBase(state,float.Parse(element.GetAttribute("HpRestore"), CultureInfo.InvariantCulture));
+				UnitBase.APMaxAdd(state,float.Parse(element.GetAttribute("Ap"), CultureInfo.InvariantCulture));
+				UnitBase.APRestoreBase(state,float.Parse(element.GetAttribute("ApRestore"), CultureInfo.InvariantCulture));
+				UnitBase.MPMaxBase(state,float.Parse(element.GetAttribute("Mp"), CultureInfo.InvariantCulture));
+				UnitBase.MPRateRestoreBase(state,float.Parse(element.GetAttribute("MpRestore"), CultureInfo.InvariantCulture));
 				break;
 			case "fight":
 				state.attackType = (DamageType) System.Enum.Parse(typeof(DamageType),element.GetAttribute("atkType"));
-				UnitBase.AttackBase(state,float.Parse(element.GetAttribute("atk")));//攻击力
-				UnitBase.AttackSpeedBase(state, float.Parse(element.GetAttribute("atkSpd")));
-				UnitBase.DefenseBase(state,float.Parse(element.GetAttribute("def")));//防御力
-				UnitBase.MoveSpeedBase(state,float.Parse(element.GetAttribute("movSpd")));
-				UnitBase.MagicDefenseBase(state,float.Parse(element.GetAttribute("magicDef")));
+				UnitBase.AttackBase(state,float.Parse(element.GetAttribute("atk"), CultureInfo.InvariantCulture));//攻击力
+				UnitBase.AttackSpeedBase(state, float.Parse(element.GetAttribute("atkSpd"), CultureInfo.InvariantCulture));
+				UnitBase.DefenseBase(state,float.Parse(element.GetAttribute("def"), CultureInfo.InvariantCulture));//防御力
+				UnitBase.MoveSpeedBase(state,float.Parse(element.GetAttribute("movSpd"), CultureInfo.InvariantCulture));
+				UnitBase.MagicDefenseBase(state,float.Parse(element.GetAttribute("magicDef"), CultureInfo.InvariantCulture));
 				break;
 			case "special":
-				UnitBase.KnockBase(state,float.Parse(element.GetAttribute("knock")));
-				UnitBase.KnockPowerBase(state,float.Parse(element.GetAttribute("knockPower")));
-				UnitBase.MissBase(state,float.Parse(element.GetAttribute("miss")));
-				UnitBase.SuckBloodBase(state,float.Parse(element.GetAttribute("suckBlood")));//吸血
+				UnitBase.KnockBase(state,float.Parse(element.GetAttribute("knock"), CultureInfo.InvariantCulture));
+				UnitBase.KnockPowerBase(state,float.Parse(element.GetAttribute("knockPower"), CultureInfo.InvariantCulture));
+				UnitBase.MissBase(state,float.Parse(element.GetAttribute("miss"), CultureInfo.InvariantCulture));
+				UnitBase.SuckBloodBase(state,float.Parse(element.GetAttribute("suckBlood"), CultureInfo.InvariantCulture));//吸血
 				break;
 			}
 		}
