@@ -1,156 +1,257 @@
 using UnityEngine;
 using System.Linq;
-using System.Collections.Generic;
 
 /// <summary>
-/// Tracks up to inRangeEnemy.Length enemies in a ring with one rate meter each; a shared cursor,
-/// count, walks both.
+/// Aggregates every GraspSituation source on the hero; only the source with the highest curParms
+/// drives the numbers, and the component destroys itself once the last source is removed.
 /// </summary>
-public class GraspSituationMono : MonoBehaviour {
-    public float range;
-    public float interval;
-    public float rate;
-    public float maxRate;
-    public float stune;
-    public float cd;
-    public float time = 0;
-    public bool isStarted = false;
+public class GraspSituationMono : MonoBehaviour
+{
+    private float range;
+    private float interval;
+    private float rate;
+    private float maxRate;
+    private float stune;
+    private float cd;
+    private int maxCount;
+    private int count;
+    private int newCount;
+    private bool isCoolDelay;
+    private float runTime;
+    private State state;
+    private GameObject fitUnits;
+    private GameObject missBuff;
+    private GameObject magicBuff;
+    private string borderStr = "0";
+    public GameObject[] skillSource = new GameObject[0];
+    public GameObject curSource;
+    private int curParms;
+    private CoolDelay coolDelay;
+    public SkillInfo skillInfo;
+    private int border;
+    private bool onCD;
 
     /// <summary>
-    /// The length starts at 0 but is sized the same as startTimes (20) before use; slots and timers
-    /// line up by index.
+    /// Registration on soulSkillDamage happens before the mirror check, so a mirror image still
+    /// adds the event string and then loses the component.
     /// </summary>
-    public GameObject[] inRangeEnemy = new GameObject[ 0 ];
-    public float[] startTimes = Utility.InitArray ( 20 , 0.0f );
-    public int count = 0;
-    
-    private GameObject[] skillSource = new GameObject[ 0 ];
-    public GameObject curSource;
-    private int curParms = 0;
-
-	void Update () {
-        if( !isStarted )    return;
-        // New enemies are added every frame, while meters only advance every interval.
-        CheakEnemy ();
-
-        if ( Time.time > ( interval + time ) ) {
-            for ( int i = 0; i < inRangeEnemy.Length; i++ ) {
-                GameObject unit = inRangeEnemy[ i ];
-                if ( unit ) {
-                    // The meter is indexed by the slot of the unit being checked.
-                    if ( unit.GetComponent< State >().IsDead ||
-                        Vector3.Distance( transform.position , unit.transform.position ) > range  ) {
-                        inRangeEnemy[ i ] = null;
-                        startTimes[i] = 0.0f;
-                    } else {
-                        startTimes[i] += rate;
-                        if ( startTimes[i] > maxRate ) {
-                            GraspSituationEffect( unit );
-                            inRangeEnemy[ i ] = null;
-                            startTimes[i] = 0.0f;
-                        }
-                    }
-                } else {
-                    startTimes[i] = 0.0f;
-                }
-                // Wraps the cursor to keep it inside the ring.
-                if ( ++count > inRangeEnemy.Length - 1 ) {
-                    count = 0;
-                }
-                time = Time.time;
-            }
+    private void Start() 
+    {
+        TriggerCtrl trigger = GetComponent<TriggerCtrl>();
+        trigger.AddEventString(ref trigger.soulSkillDamage, "GraspSituation");
+        if (transform.parent.GetComponent<MirrorImage>())
+        {
+            Destroy(this);
         }
-	}
-    void CheakEnemy(){
-        // Unfiltered by unit or relation type; whatever GetRangeUnits returns is tracked.
-        GameObject[] enemies = Unit.GetRangeUnits( gameObject , range );
+    }
 
-        foreach ( GameObject unit in enemies ) {
-            bool exist = false;
-            if ( unit ) {
-                foreach ( GameObject temp in inRangeEnemy ) {
-                    if ( unit == temp ) {
-                        exist = true;
+    /// <summary>
+    /// Stuns the unit this TriggerCtrl has spelled, only once the stack count is full and the
+    /// cooldown is idle; the cooldown itself is started from Update through isCoolDelay.
+    /// </summary>
+    private void GraspSituationTrigger()
+    {
+        // coolDelay is assigned in Update only when count first reaches maxCount, so this early
+        // return also keeps the next line from seeing an unassigned cooldown.
+        if (count != maxCount)
+            return;
+        if (coolDelay.OnCoolDelay)
+            return;
+        UnitBuff.StuneUnit(state.gameObject, GetComponent<TriggerCtrl>().spelled, stune);
+        isCoolDelay = true;
+    }
+
+    private void Update()
+    {
+        // Stacks neither grow nor decay while the hero is not aiding.
+        if (!state.IsAidoing)
+            return;
+        if (curSource)
+        {
+            // One stack step per interval: a live unit in range adds one stack up to maxCount, no
+            // live unit removes one down to zero.
+            if (Time.time > runTime + interval)
+            {
+                runTime = Time.time;
+                bool isValid = false;
+                FittingUnits fitting = fitUnits.GetComponent<FittingUnits>();
+                foreach (var i in fitting.FitUnits)
+                {
+                    // Destroyed units can stay in FitUnits as null entries, so only a live
+                    // reference counts.
+                    if (i)
+                    {
+                        isValid = true;
                         break;
                     }
                 }
-                if ( !exist ) {
-                    // A new enemy overwrites the slot at the cursor, resetting whatever was there.
-                    inRangeEnemy[ count ] = unit;
-                    startTimes[count] = 0.0f;
-                    if ( ++count > inRangeEnemy.Length - 1 ) {
-                        count = 0;
-                    }
+                if (isValid && count < maxCount)
+                {
+                    ++count;
                 }
+                else
+                if (!isValid && count > 0)
+                {
+                    --count;
+                }
+                // Buffs are rewritten only when the count changed. Example: rate 5 and three
+                // stacks push 15 into both the dodge and magic defence buffs and onto the icon.
+                if (count != newCount && count <= maxCount)
+                {
+                    newCount = count;
+                    BuffInfo buff = missBuff.GetComponent<BuffInfo>();
+                    buff.data = rate * count;
+                    state.ResetBuffEffect(buff);
+                    buff = magicBuff.GetComponent<BuffInfo>();
+                    buff.data = rate * count;
+                    state.ResetBuffEffect(buff);
+                    skillInfo.BorderUISet(border, (rate * count).ToString());
+                }
+            }
+            // At full stacks the icon shows the cooldown text while cooling down and the stacked
+            // value otherwise.
+            if (count == maxCount)
+            {
+                if (!coolDelay)
+                    coolDelay = state.AssignCoolDelay("GraspSituation");
+                if (coolDelay.OnCoolDelay)
+                {
+                    onCD = true;
+                    borderStr = coolDelay.CoolTimeUI;
+                    skillInfo.BorderUISet(border, borderStr);
+                }
+                else
+                {
+                    skillInfo.BorderUISet(border, (rate * count).ToString());
+                }                
+            }
+            // Deferred start of the cooldown requested by GraspSituationTrigger.
+            if (isCoolDelay)
+            {
+                coolDelay.StartCoolDelay(cd);
+                isCoolDelay = false;
             }
         }
     }
 
-    void GraspSituationEffect( GameObject unit ){
-        SkillInfo skillInfo = curSource.transform.parent.GetComponent<SkillInfo>();
-        UnitBuff.StuneUnit( unit , stune );
-    }
-
     /// <summary>
-    /// cd is copied to keep values in step with the source, though the Mono does not read it.
+    /// Rebinds UI and numbers to a new current source; the halo and the two buffs are created once
+    /// and reused across source changes.
     /// </summary>
-    void ResetCurSourceData( GameObject source , GraspSituation mono ){
+    private void ResetCurSourceData(GameObject source, GraspSituation mono)
+    {
+        state = transform.parent.GetComponent<State>();
+        skillInfo = source.transform.parent.GetComponent<SkillInfo>();
+        border = skillInfo.BorderIndex(source);
+        if (border != -1)
+            skillInfo.BorderUISet(border, borderStr);
+        if (!fitUnits)
+        {
+            fitUnits = (GameObject)Instantiate(Resources.Load("BuffMagic/graspSituation"));            
+            fitUnits.name = "graspSituation";
+            fitUnits.transform.parent = state.haloGroup;
+            fitUnits.transform.localPosition = Vector3.zero;
+            missBuff = (GameObject)Instantiate(Resources.Load("BuffMagic/graspSituation_miss"));
+            missBuff.name = "graspSituation_miss";
+            SkillMagic skillMagic = missBuff.GetComponent<SkillMagic>();
+            if (skillMagic)
+            {
+                skillMagic.AddTargetMagic(state.gameObject);
+            }
+            missBuff.transform.parent = transform;
+            missBuff.transform.localPosition = Vector3.zero;
+            state.AddUnitBuff(missBuff);
+            magicBuff = (GameObject)Instantiate(Resources.Load("BuffMagic/graspSituation_magicDef"));
+            magicBuff.name = "graspSituation_magic";
+            magicBuff.transform.parent = transform;
+            magicBuff.transform.localPosition = Vector3.zero;
+            state.AddUnitBuff(magicBuff);
+        }
         range = mono.Range;
         interval = mono.Interval;
         rate = mono.Rate;
         maxRate = mono.MaxRate;
         stune = mono.Stune;
         cd = mono.CD;
+
+        FittingUnits fitting = fitUnits.GetComponent<FittingUnits>();
+        fitting.BaseData(state, range);
+        // Stack cap from the configured values, truncated: maxRate 20 and rate 6 give 3 stacks. A
+        // rate of zero would make this division meaningless.
+        maxCount = (int)(maxRate / rate);
+        newCount = -1;
     }
 
-    public void AddSource( GameObject source , GraspSituation mono ) {
-        // Starts Update; RemoveSource turns it off only when the last source goes.
-        isStarted = true;
-
-        if ( !curSource || mono.curParms > curParms ) {
+    /// <summary>
+    /// A new source replaces the current one only if there is none or its curParms is higher;
+    /// duplicates never enter skillSource twice.
+    /// </summary>
+    public void AddSource(GameObject source, GraspSituation mono)
+    {
+        if (!curSource || mono.curParms > curParms)
+        {
+            // Clears the old source's icon text before switching.
+            if (curSource)
+                skillInfo.BorderUISet(border, string.Empty);
             curSource = source;
             curParms = mono.curParms;
-            ResetCurSourceData( curSource , mono );
-        }
-        foreach ( GameObject skill in skillSource ) {
-            // A destroyed entry compares equal to null, not to a live source, so the duplicate
-            // check still works.
-            if ( skill == source ) {
+            ResetCurSourceData(curSource, mono);
+        } 
+        foreach (var _source in skillSource)
+        {
+            if (_source && _source == source)
+            {
                 return;
             }
         }
-        List<GameObject> newSource = new List<GameObject> ();
-        newSource = skillSource.ToList ();
-        newSource.Add ( source );
-        skillSource = new GameObject[ newSource.Count ];
-        newSource.CopyTo( skillSource );
+        System.Collections.Generic.List<GameObject> sources = new System.Collections.Generic.List<GameObject>();
+        sources = skillSource.ToList();
+        sources.Add(source);
+        skillSource = new GameObject[sources.Count];
+        sources.CopyTo(skillSource);
     }
 
-    public void RemoveSource( GameObject source ) {
-        List<GameObject> newSource = new List<GameObject> ();
-        // curParms is set to -1 so any remaining source wins the scan.
-        if ( source == curSource ) {
+    /// <summary>
+    /// Picks the highest remaining source as current; with none left it unhooks the trigger,
+    /// removes both buffs and the halo, and destroys itself.
+    /// </summary>
+    public void RemoveSource(GameObject source)
+    {
+        System.Collections.Generic.List<GameObject> sources = new System.Collections.Generic.List<GameObject>();
+        if (source == curSource)
+        {
+            skillInfo.BorderUISet(border, string.Empty);
             curSource = null;
+            // -1 lets any remaining source with curParms of zero or more win the search below.
             curParms = -1;
         }
-        GraspSituation mono;
-        foreach ( GameObject skill in skillSource ) {
-            if( skill && skill != source ){
-                newSource.Add( skill );
-                mono = skill.GetComponent< GraspSituation > ();
-                if( mono.curParms > curParms ){
-                    curSource = skill;
-                    curParms = mono.curParms;
+        foreach (var _source in skillSource)
+        {
+            if (_source && _source != source)
+            {
+                sources.Add(_source);
+                GraspSituation skill = _source.GetComponent<GraspSituation>();
+                if (skill.curParms > curParms)
+                {
+                    curSource = _source;
+                    curParms = skill.curParms;
                 }
             }
         }
-        if ( newSource.Count>0 ) {
-            skillSource = new GameObject[ newSource.Count ];
-            newSource.CopyTo( skillSource );
-            ResetCurSourceData( curSource , curSource.GetComponent<GraspSituation>() );
-        } else {
-            isStarted = false;
-            Destroy ( this );
+        if (sources.Count>0)
+        {
+            skillSource = new GameObject[sources.Count];
+            sources.CopyTo(skillSource);
+            ResetCurSourceData(curSource, curSource.GetComponent<GraspSituation>());
+        }
+        else
+        {
+            TriggerCtrl trigger = GetComponent<TriggerCtrl>();
+            trigger.RemoveEventString(ref trigger.soulSkillDamage, "GraspSituation");
+            state.DeleteSelectBuff(missBuff);
+            state.DeleteSelectBuff(magicBuff);
+            Destroy(fitUnits);
+            Destroy(this);
         }
     }
 }
