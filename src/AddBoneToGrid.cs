@@ -6,12 +6,12 @@ public class AddBoneToGrid : MonoBehaviour
 
 	public void AddBone()
 	{
-		State component = unit.GetComponent<State>();
-		SkillInfo component2 = GetComponent<SkillInfo>();
+		State state = unit.GetComponent<State>();
+		SkillInfo skillInfo = GetComponent<SkillInfo>();
 		// Below the required level the bone is not applied, but this component is still removed.
-		if (component2.useLevel <= component.level)
+		if (skillInfo.useLevel <= state.level)
 		{
-			component2.AddPropertyEffect(unit);
+			skillInfo.AddPropertyEffect(unit);
 		}
 		Object.Destroy(this);
 	}

@@ -23,39 +23,39 @@ public class AddItemToGrid : MonoBehaviour
 	public void AddItem(GameObject item)
 	{
 		GameObject gameObject = itemOnGrid.transform.parent.gameObject;
-		State component = gameObject.GetComponent<State>();
+		State state = gameObject.GetComponent<State>();
 		// An occupied slot is left unchanged, but saving, the UI refresh and self-removal still
 		// run.
 		if (!(itemOnGrid.skillInfos[gridId] != null))
 		{
 			item.transform.parent = itemOnGrid.transform;
 			item.transform.localPosition = Vector3.zero;
-			SkillInfo component2 = item.GetComponent<SkillInfo>();
-			component2.gridId = gridId;
-			if ((bool)component2 && (bool)component2.modelFit)
+			SkillInfo skillInfo = item.GetComponent<SkillInfo>();
+			skillInfo.gridId = gridId;
+			if ((bool)skillInfo && (bool)skillInfo.modelFit)
 			{
-				component2.modelFit.SetActive(false);
+				skillInfo.modelFit.SetActive(false);
 			}
-			Skill.SKILL_ADD(gameObject, component2);
+			Skill.SKILL_ADD(gameObject, skillInfo);
 			// Only items with a use count take the stored time. A stored time of zero turns off a
 			// held item's active object.
-			if (component2.useTime > 0)
+			if (skillInfo.useTime > 0)
 			{
-				component2.useTime = useTime;
-				if (component2.useTime == 0 && component2.isHoldItem)
+				skillInfo.useTime = useTime;
+				if (skillInfo.useTime == 0 && skillInfo.isHoldItem)
 				{
-					component2.skillActive.SetActive(false);
+					skillInfo.skillActive.SetActive(false);
 				}
-				component2.BorderUISet(2, useTime.ToString());
+				skillInfo.BorderUISet(2, useTime.ToString());
 			}
-			itemOnGrid.skillInfos[gridId] = component2;
+			itemOnGrid.skillInfos[gridId] = skillInfo;
 		}
 		if (isAutoSave)
 		{
-			SaveHero.SaveUnitItems(component, component.saveListId.ToString());
+			SaveHero.SaveUnitItems(state, state.saveListId.ToString());
 		}
 		// Refreshes the item UI only when this unit is the one currently shown.
-		if (component == Data.meshManage.meshState)
+		if (state == Data.meshManage.meshState)
 		{
 			Data.meshManage.itemSlot.ItemUIUpdate();
 		}

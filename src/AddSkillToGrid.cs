@@ -15,14 +15,14 @@ public class AddSkillToGrid : MonoBehaviour
 		skill.transform.parent = skillOnGrid.transform;
 		skill.transform.localPosition = Vector3.zero;
 		GameObject gameObject = skillOnGrid.transform.parent.gameObject;
-		SkillInfo component = skill.GetComponent<SkillInfo>();
-		component.gridId = gridId;
-		if ((bool)component && (bool)component.modelFit)
+		SkillInfo skillInfo = skill.GetComponent<SkillInfo>();
+		skillInfo.gridId = gridId;
+		if ((bool)skillInfo && (bool)skillInfo.modelFit)
 		{
-			component.modelFit.SetActive(false);
+			skillInfo.modelFit.SetActive(false);
 		}
-		Skill.SKILL_ADD(gameObject, component);
-		skillOnGrid.skillInfos[gridId] = component;
+		Skill.SKILL_ADD(gameObject, skillInfo);
+		skillOnGrid.skillInfos[gridId] = skillInfo;
 		// One-shot helper, removed after placing a single skill.
 		Object.Destroy(this);
 	}

@@ -21,34 +21,34 @@ public class AddWeaponToGrid : MonoBehaviour
 	public void AddWeapon(GameObject weapon)
 	{
 		GameObject gameObject = weaponOnGrid.transform.parent.gameObject;
-		State component = gameObject.GetComponent<State>();
+		State state = gameObject.GetComponent<State>();
 		// An occupied slot is left unchanged.
 		if (!(weaponOnGrid.skillInfos[gridId] != null))
 		{
 			weapon.transform.parent = weaponOnGrid.transform;
 			weapon.transform.localPosition = Vector3.zero;
-			SkillInfo component2 = weapon.GetComponent<SkillInfo>();
-			component2.gridId = gridId;
-			if ((bool)component2 && (bool)component2.modelFit)
+			SkillInfo skillInfo = weapon.GetComponent<SkillInfo>();
+			skillInfo.gridId = gridId;
+			if ((bool)skillInfo && (bool)skillInfo.modelFit)
 			{
-				component2.modelFit.SetActive(false);
+				skillInfo.modelFit.SetActive(false);
 			}
-			Skill.WEAPON_ONGRID(component, component2);
+			Skill.WEAPON_ONGRID(state, skillInfo);
 			// The stored time replaces the use count only for weapons that already have one.
-			if (component2.useTime > 0)
+			if (skillInfo.useTime > 0)
 			{
-				component2.useTime = useTime;
+				skillInfo.useTime = useTime;
 			}
-			weaponOnGrid.skillInfos[gridId] = component2;
+			weaponOnGrid.skillInfos[gridId] = skillInfo;
 		}
 		// Unlike items, the weapon UI is refreshed only when autosave is on.
 		if (isAutoSave)
 		{
-			if (component == Data.meshManage.meshState)
+			if (state == Data.meshManage.meshState)
 			{
 				Data.meshManage.weaponSlot.WeaponUIUpdate();
 			}
-			SaveHero.SaveUnitWeapon(component, component.saveListId.ToString());
+			SaveHero.SaveUnitWeapon(state, state.saveListId.ToString());
 		}
 		Object.Destroy(this);
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 public class MoveThenTurn : MonoBehaviour
 {
     State state;
-    bool boo;
+    bool setNoAtk;
     void Start()
     {
         state = GetComponent<State>();
@@ -15,7 +15,7 @@ public class MoveThenTurn : MonoBehaviour
         {
             // Remembers whether attacking was blocked here, so an IsNoAtk set elsewhere is not
             // cleared when this component is removed.
-            boo = true;
+            setNoAtk = true;
             state.IsNoAtk = true;
         }
     }
@@ -35,7 +35,7 @@ public class MoveThenTurn : MonoBehaviour
         }
         else if (state.IsTurn)
         {
-            if (boo)
+            if (setNoAtk)
             {
                 state.IsNoAtk = false;
             }

@@ -59,8 +59,8 @@ public class ThunderSwordMono : MonoBehaviour
 			FittingUnits fitting = line.GetComponent<FittingUnits>();
 			// Chain search radius for the jumping line is fixed at 225 whatever the level.
 			fitting.BaseData(speller, 225.0f);
-			FittingUnitsJump jj = line.GetComponent<FittingUnitsJump>();
-			jj.JumpTime = jump;
+			FittingUnitsJump fittingJump = line.GetComponent<FittingUnitsJump>();
+			fittingJump.JumpTime = jump;
 
 			ThunderSwordLine ts = line.GetComponent<ThunderSwordLine>();
 			ts.ThunderSword(speller, data, stune);

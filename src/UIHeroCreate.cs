@@ -107,14 +107,14 @@ public class UIHeroCreate : MonoBehaviour {
 			// Page 1 means the intro talk is playing; TalkFinish moves from 1 to 2 when it ends.
 			page = 1;
 			Data.meshManage.meshMovie.MovieBegin("create");
-			TalkInfo[] aa = new TalkInfo[2];
-			aa[0] = new TalkInfo();
-			aa[0].id = 0;
-			aa[0].delay = 1f;
-			aa[1] = new TalkInfo();
-			aa[1].id = 1;
-			aa[1].delay = 1f;
-			Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, aa);
+			TalkInfo[] talks = new TalkInfo[2];
+			talks[0] = new TalkInfo();
+			talks[0].id = 0;
+			talks[0].delay = 1f;
+			talks[1] = new TalkInfo();
+			talks[1].id = 1;
+			talks[1].delay = 1f;
+			Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, talks);
 		}
 	}
 
@@ -288,11 +288,11 @@ public class UIHeroCreate : MonoBehaviour {
 		}
 		TitleEnable(true);
 		titleT.text = Data.LoadUIText("heroCreate", "protectSoul");
-		TalkInfo[] aa = new TalkInfo[1];
-		aa[0] = new TalkInfo();
-		aa[0].id = 2;
-		aa[0].delay = 1f;
-		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, aa);
+		TalkInfo[] talks = new TalkInfo[1];
+		talks[0] = new TalkInfo();
+		talks[0].id = 2;
+		talks[0].delay = 1f;
+		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, talks);
 	}
 	
 	/// <summary>
@@ -304,22 +304,22 @@ public class UIHeroCreate : MonoBehaviour {
 		uicc.enabled = true;
 		TitleEnable(true);
 		titleT.text = Data.LoadUIText("heroCreate", "soulCore");
-		TalkInfo[] aa = new TalkInfo[1];
-		aa[0] = new TalkInfo();
-		aa[0].id = 3;
-		aa[0].delay = 1f;
-		Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, aa);
+		TalkInfo[] talks = new TalkInfo[1];
+		talks[0] = new TalkInfo();
+		talks[0].id = 3;
+		talks[0].delay = 1f;
+		Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, talks);
 	}
 
 	/// <summary>
 	/// 准备进入战场
 	/// </summary>
 	private void ReadyToScreen(){
-		TalkInfo[] aa = new TalkInfo[1];
-		aa[0] = new TalkInfo();
-		aa[0].id = 4;
-		aa[0].delay = 1f;
-		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, aa);
+		TalkInfo[] talks = new TalkInfo[1];
+		talks[0] = new TalkInfo();
+		talks[0].id = 4;
+		talks[0].delay = 1f;
+		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, talks);
 	}
 	
 	/// <summary>
@@ -338,11 +338,11 @@ public class UIHeroCreate : MonoBehaviour {
 	}
 	
 	private void EnterBlackExit(){
-		TalkInfo[] aa = new TalkInfo[1];
-		aa[0] = new TalkInfo();
-		aa[0].id = 5;
-		aa[0].delay = 1f;
-		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, aa);
+		TalkInfo[] talks = new TalkInfo[1];
+		talks[0] = new TalkInfo();
+		talks[0].id = 5;
+		talks[0].delay = 1f;
+		Data.meshManage.meshMovie.MovieTalker(Data.unitType[1], gameObject, talks);
 		page = 9;
 	}
 	
@@ -356,23 +356,23 @@ public class UIHeroCreate : MonoBehaviour {
 		// Disabling and re-enabling the bone object makes the reset model parts take effect.
 		sw.SetActive(false);
 		sw.SetActive(true);
-		TalkInfo[] aa = new TalkInfo[0];
+		TalkInfo[] talks = new TalkInfo[0];
 		// When saving is not yet done, an extra talk line is queued with a 10 second delay.
 		if(SaveGame.SavingDone()){
-			aa = new TalkInfo[1];
-			aa[0] = new TalkInfo();
-			aa[0].id = 6;
-			aa[0].delay = 1f;
+			talks = new TalkInfo[1];
+			talks[0] = new TalkInfo();
+			talks[0].id = 6;
+			talks[0].delay = 1f;
 		}else{
-			aa = new TalkInfo[2];
-			aa[0] = new TalkInfo();
-			aa[0].id = 6;
-			aa[0].delay = 1f;
-			aa[1] = new TalkInfo();
-			aa[1].id = 7;
-			aa[1].delay = 10f;
+			talks = new TalkInfo[2];
+			talks[0] = new TalkInfo();
+			talks[0].id = 6;
+			talks[0].delay = 1f;
+			talks[1] = new TalkInfo();
+			talks[1].id = 7;
+			talks[1].delay = 10f;
 		}
-		Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, aa);
+		Data.meshManage.meshMovie.MovieTalker(Data.unitType[0], gameObject, talks);
 		// Page 10 makes the next TalkFinish save the hero and end the sequence.
 		page = 10;
 	}

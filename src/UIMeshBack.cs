@@ -8,34 +8,34 @@ public class UIMeshBack : MonoBehaviour, IEventSystemHandler, IPointerUpHandler,
 		if(Data.stopCtrl){return;}
 		// Set when the release only closed or updated an open panel; only a release that touched
 		// nothing reaches the world tap below.
-		bool boo = false;
+		bool handled = false;
 		if(Data.meshManage.meshPoint.IsOpen){
 			Data.meshManage.meshPoint.MeshPointClose();
-			boo = true;
+			handled = true;
 		}
 		if(Data.meshManage.isLevelUp){
 			Data.meshManage.skillSlot.LevelupUIUpdate(0);
-			boo = true;
+			handled = true;
 		}
 		if(Data.meshManage.meshGlobal.IsOpen){
 			Data.meshManage.meshGlobal.MeshGlobalClose();
-			boo = true;
+			handled = true;
 		}
 		if(Data.meshManage.meshHold.IsOpen){
 			Data.meshManage.meshHold.MeshHoldClose();
-			boo = true;
+			handled = true;
 		}
 		// While the spell panel is open, the release is passed to it with the raycast instead of
 		// simply closing it.
 		if(Data.meshManage.meshSpell.IsOpen){
 			Data.meshManage.meshSpell.PointerUp(eventData.pointerCurrentRaycast);
-			boo = true;
+			handled = true;
 		}
 		if(Data.meshManage.meshShop.IsOpne){
 			Data.meshManage.meshShop.MeshShopOpen(false);
-			boo = true;
+			handled = true;
 		}
-		if(!boo){
+		if(!handled){
 			Vector3 mark = (Vector3)eventData.pointerCurrentRaycast.screenPosition;
 			Data.touchMark.ResetShade(mark);
 			Data.playerCtrl.HitScreenObject(mark);
