@@ -50,23 +50,23 @@ public class CamDistance : MonoBehaviour
             fingerCount = 0;
             init = false;
         }
-        for (int vub = 0; vub < Input.touches.Length; vub++)
+        for (int touchIndex = 0; touchIndex < Input.touches.Length; touchIndex++)
         {
-            Touch fingerSwip = Input.GetTouch(vub);
-            if (fingerSwip.phase == TouchPhase.Began)
+            Touch touch = Input.GetTouch(touchIndex);
+            if (touch.phase == TouchPhase.Began)
             {
-                if (fingerSwip.fingerId == 0 && fingerId[0] == -1)
+                if (touch.fingerId == 0 && fingerId[0] == -1)
                 {
                     fingerId[0] = 0;
-                    loc[0] = fingerSwip.position;
-                    newLoc = fingerSwip.position;
-                    oldLoc = fingerSwip.position;
+                    loc[0] = touch.position;
+                    newLoc = touch.position;
+                    oldLoc = touch.position;
                     fingerCount++;
                 }
-                if (fingerSwip.fingerId == 1 && fingerId[1] == -1)
+                if (touch.fingerId == 1 && fingerId[1] == -1)
                 {
                     fingerId[1] = 1;
-                    loc[1] = fingerSwip.position;
+                    loc[1] = touch.position;
                     fingerCount++;
                 }
                 if (fingerCount == 2)
@@ -74,31 +74,31 @@ public class CamDistance : MonoBehaviour
                     staDis = Vector2.Distance(loc[0], loc[1]);
                 }
             }
-            if (fingerSwip.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
-                if (fingerSwip.fingerId == 0 && fingerId[0] == 0)
+                if (touch.fingerId == 0 && fingerId[0] == 0)
                 {
                     fingerCount--;
                     fingerId[0] = -1;
-                    newLoc = fingerSwip.position;
+                    newLoc = touch.position;
                     oldLoc = newLoc;
                 }
-                if (fingerSwip.fingerId == 1 && fingerId[1] == 1)
+                if (touch.fingerId == 1 && fingerId[1] == 1)
                 {
                     fingerCount--;
                     fingerId[1] = -1;
                 }
             }
-            if (fingerSwip.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved)
             {
-                if (fingerSwip.fingerId == 0 && fingerId[0] == 0)
+                if (touch.fingerId == 0 && fingerId[0] == 0)
                 {
-                    loc[0] = fingerSwip.position;
-                    newLoc = fingerSwip.position;
+                    loc[0] = touch.position;
+                    newLoc = touch.position;
                 }
-                if (fingerSwip.fingerId == 1 && fingerId[1] == 1)
+                if (touch.fingerId == 1 && fingerId[1] == 1)
                 {
-                    loc[1] = fingerSwip.position;
+                    loc[1] = touch.position;
                 }
             }
         }

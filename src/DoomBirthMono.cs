@@ -73,12 +73,12 @@ public class DoomBirthMono : MonoBehaviour {
 			curParms = -1;
 		}
 		DoomBirth unit = null;
-		foreach(GameObject unit2 in skillSource){
-			if(unit2 && unit2 != source){
-				sourceList.Add(unit2);
-				unit = unit2.GetComponent<DoomBirth>();
+		foreach(GameObject sourceUnit in skillSource){
+			if(sourceUnit && sourceUnit != source){
+				sourceList.Add(sourceUnit);
+				unit = sourceUnit.GetComponent<DoomBirth>();
 				if(unit.curParms > curParms){
-					curSource = unit2;
+					curSource = sourceUnit;
 					curParms = unit.curParms;
 				}
 			}

@@ -60,18 +60,18 @@ public class EquipCustom : MonoBehaviour
 		{
 		case EquipType.active:
 		{
-			string text3 = ((EquipActive)equipDesign.index).ToString();
-			EquipOracle equipOracle3 = Data.equipOracle.EquipOracleIndex(text3, equipDesign.level);
+			string activeName = ((EquipActive)equipDesign.index).ToString();
+			EquipOracle activeOracle = Data.equipOracle.EquipOracleIndex(activeName, equipDesign.level);
 			// iconIndex is indexed by level, so it needs more than level entries.
-			skillInfo.sprite = (Sprite)Resources.Load("itemIcon/" + equipOracle3.iconIndex[equipDesign.level] + equipOracle3.imageName, typeof(Sprite));
+			skillInfo.sprite = (Sprite)Resources.Load("itemIcon/" + activeOracle.iconIndex[equipDesign.level] + activeOracle.imageName, typeof(Sprite));
 			EquipModel(skillInfo);
 			break;
 		}
 		case EquipType.passive:
 		{
-			string text2 = ((EquipPassive)equipDesign.index).ToString();
-			EquipOracle equipOracle2 = Data.equipOracle.EquipOracleIndex(text2, equipDesign.level);
-			skillInfo.sprite = (Sprite)Resources.Load("itemIcon/" + equipOracle2.iconIndex[equipDesign.level] + equipOracle2.imageName, typeof(Sprite));
+			string passiveName = ((EquipPassive)equipDesign.index).ToString();
+			EquipOracle passiveOracle = Data.equipOracle.EquipOracleIndex(passiveName, equipDesign.level);
+			skillInfo.sprite = (Sprite)Resources.Load("itemIcon/" + passiveOracle.iconIndex[equipDesign.level] + passiveOracle.imageName, typeof(Sprite));
 			EquipModel(skillInfo);
 			break;
 		}

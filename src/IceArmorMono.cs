@@ -94,12 +94,12 @@ public class IceArmorMono : MonoBehaviour {
 			curParms = -1;
 		}
 		IceArmor unit = null;
-		foreach(GameObject unit2 in skillSource){
-			if(unit2 && unit2 != source){
-				sourceList.Add(unit2);
-				unit = unit2.GetComponent<IceArmor>();
+		foreach(GameObject sourceUnit in skillSource){
+			if(sourceUnit && sourceUnit != source){
+				sourceList.Add(sourceUnit);
+				unit = sourceUnit.GetComponent<IceArmor>();
 				if(unit.curParms > curParms){
-					curSource = unit2;
+					curSource = sourceUnit;
 					curParms = unit.curParms;
 				}
 			}

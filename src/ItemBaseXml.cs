@@ -22,26 +22,26 @@ public class ItemBaseXml : MonoBehaviour {
 		XmlNodeList nodeList = XmlDoc.DocumentElement.ChildNodes;   
 		// The cast requires every child node to be an element; a comment node in the file throws
 		// InvalidCastException.
-		foreach (XmlElement xe1 in nodeList)  {
-			string id = xe1.GetAttribute("id");
+		foreach (XmlElement itemNode in nodeList)  {
+			string id = itemNode.GetAttribute("id");
             GameObject item = (GameObject)Instantiate(Resources.Load("itemType/0000"));
 			item.transform.parent = this.transform; 
             item.name = id;
 			// The child's name is the "property" attribute, which must match a PropertyType name
 			// exactly or Enum.Parse throws.
-			GameObject childItem = new GameObject(xe1.GetAttribute("property"));
+			GameObject childItem = new GameObject(itemNode.GetAttribute("property"));
 			childItem.transform.parent = item.transform;
 
             BuffInfo buffInfo = childItem.AddComponent<BuffInfo>();
             buffInfo.propertyType = (PropertyType)System.Enum.Parse(typeof(PropertyType), childItem.name);
-            buffInfo.dataType = (DataType)System.Enum.Parse(typeof(DataType), xe1.GetAttribute("dataType"));
+            buffInfo.dataType = (DataType)System.Enum.Parse(typeof(DataType), itemNode.GetAttribute("dataType"));
             // One float per child node of the entry, kept in document order; a non-numeric value
             // makes float.Parse throw.
-            buffInfo.dataList = new float[xe1.ChildNodes.Count];
+            buffInfo.dataList = new float[itemNode.ChildNodes.Count];
 			
 			int i = 0;
-			foreach (XmlElement childItemxe1 in xe1.ChildNodes) {
-                buffInfo.dataList[i] = float.Parse(childItemxe1.InnerText, CultureInfo.InvariantCulture);
+			foreach (XmlElement valueNode in itemNode.ChildNodes) {
+                buffInfo.dataList[i] = float.Parse(valueNode.InnerText, CultureInfo.InvariantCulture);
                 i++;
             }
             // Only the eight base attributes get SkillEffect.basis; other property types keep the

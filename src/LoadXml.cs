@@ -14,25 +14,25 @@ public class LoadXml:MonoBehaviour
     public string LoadXmlSingleIndex(string fileName, string id, string node)
     {
         string value = "info miss";
-        XmlDocument tempXD = new XmlDocument();
-        tempXD = LoadXmlTextAsset(fileName);
+        XmlDocument doc = new XmlDocument();
+        doc = LoadXmlTextAsset(fileName);
         //nodeList对应着一个个独立的原型
-        XmlNodeList xnl = tempXD.DocumentElement.ChildNodes;
+        XmlNodeList nodes = doc.DocumentElement.ChildNodes;
         // The loop casts each child to XmlElement, so a comment or text node directly under the
         // root throws.
-        foreach (XmlElement xe in xnl)
+        foreach (XmlElement xe in nodes)
         {
             //获取节点名
-            string tmp1 = xe.GetAttribute("id");
-            if (tmp1 == id)
+            string entryId = xe.GetAttribute("id");
+            if (entryId == id)
             {
                 //获取单个表单的nodelist
-                XmlNodeList xnl1 = xe.ChildNodes;
-                foreach (XmlElement xe1 in xnl1)
+                XmlNodeList childNodes = xe.ChildNodes;
+                foreach (XmlElement child in childNodes)
                 {
-                    if (xe1.Name == node)
+                    if (child.Name == node)
                     {
-                        return xe1.InnerText;
+                        return child.InnerText;
                     }
                 }
             }

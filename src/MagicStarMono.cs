@@ -98,12 +98,12 @@ public class MagicStarMono : MonoBehaviour {
 			curParms = -1;
 		}
 		MagicStar unit = null;
-		foreach(GameObject unit2 in skillSource){
-			if(unit2 && unit2 != source){
-				sourceList.Add(unit2);
-				unit = unit2.GetComponent<MagicStar>();
+		foreach(GameObject sourceUnit in skillSource){
+			if(sourceUnit && sourceUnit != source){
+				sourceList.Add(sourceUnit);
+				unit = sourceUnit.GetComponent<MagicStar>();
 				if(unit.curParms > curParms){
-					curSource = unit2;
+					curSource = sourceUnit;
 					curParms = unit.curParms;
 				}
 			}

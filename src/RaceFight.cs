@@ -67,35 +67,35 @@ public class RaceFight : MonoBehaviour {
 		xml = LoadXmlPathAsset(fileName);
 		XmlNodeList stateDataList = xml.DocumentElement.ChildNodes;
 		mono = new RaceData[stateDataList.Count];
-		foreach (XmlElement xmlElement1 in stateDataList) {
+		foreach (XmlElement raceNode in stateDataList) {
 			// Only the attribute of the same name is read for atkType. The other groups read
 			// several attributes, and a missing attribute makes Parse throw.
-			int propId = int.Parse(xmlElement1.GetAttribute("id"));
+			int propId = int.Parse(raceNode.GetAttribute("id"));
 			
-			foreach (XmlElement xmlElement2 in xmlElement1.ChildNodes) {
-				switch(xmlElement2.Name) {
+			foreach (XmlElement valueNode in raceNode.ChildNodes) {
+				switch(valueNode.Name) {
 					case "atkType":
-						mono[propId].atkType = (DamageType)System.Enum.Parse(typeof(DamageType), xmlElement2.GetAttribute ("atkType"));
+						mono[propId].atkType = (DamageType)System.Enum.Parse(typeof(DamageType), valueNode.GetAttribute ("atkType"));
 						break;
 				case "state":
-					mono[propId].HP = int.Parse(xmlElement2.GetAttribute("Hp"));
-					mono[propId].HPRestore = float.Parse (xmlElement2.GetAttribute("HpRestore"), CultureInfo.InvariantCulture);
-					mono[propId].MP = int.Parse(xmlElement2.GetAttribute("Mp"));
-					mono[propId].MPRestore = float.Parse (xmlElement2.GetAttribute ("MpRestore"), CultureInfo.InvariantCulture);
+					mono[propId].HP = int.Parse(valueNode.GetAttribute("Hp"));
+					mono[propId].HPRestore = float.Parse (valueNode.GetAttribute("HpRestore"), CultureInfo.InvariantCulture);
+					mono[propId].MP = int.Parse(valueNode.GetAttribute("Mp"));
+					mono[propId].MPRestore = float.Parse (valueNode.GetAttribute ("MpRestore"), CultureInfo.InvariantCulture);
 					break;
 				case "fight":
-					mono[propId].atk = int.Parse(xmlElement2.GetAttribute("atk"));
-					mono[propId].atkSpd = int.Parse(xmlElement2.GetAttribute("atkSpd"));
-					mono[propId].movSpd = int.Parse(xmlElement2.GetAttribute("movSpd"));
-					mono[propId].def = int.Parse(xmlElement2.GetAttribute("def"));
-					mono[propId].magicDef = int.Parse(xmlElement2.GetAttribute("magicDef"));
+					mono[propId].atk = int.Parse(valueNode.GetAttribute("atk"));
+					mono[propId].atkSpd = int.Parse(valueNode.GetAttribute("atkSpd"));
+					mono[propId].movSpd = int.Parse(valueNode.GetAttribute("movSpd"));
+					mono[propId].def = int.Parse(valueNode.GetAttribute("def"));
+					mono[propId].magicDef = int.Parse(valueNode.GetAttribute("magicDef"));
 					break;
 				case "special":
-					mono[propId].miss = int.Parse(xmlElement2.GetAttribute("miss"));
-					mono[propId].knock = int.Parse(xmlElement2.GetAttribute("knock"));
-					mono[propId].knockPower = int.Parse(xmlElement2.GetAttribute("knockPower"));
-					mono[propId].suckBlood = int.Parse(xmlElement2.GetAttribute("suckBlood"));
-					mono[propId].immune = int.Parse(xmlElement2.GetAttribute("immuneDam"));
+					mono[propId].miss = int.Parse(valueNode.GetAttribute("miss"));
+					mono[propId].knock = int.Parse(valueNode.GetAttribute("knock"));
+					mono[propId].knockPower = int.Parse(valueNode.GetAttribute("knockPower"));
+					mono[propId].suckBlood = int.Parse(valueNode.GetAttribute("suckBlood"));
+					mono[propId].immune = int.Parse(valueNode.GetAttribute("immuneDam"));
 					break;
 				}
 			}

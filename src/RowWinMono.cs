@@ -83,14 +83,14 @@ public class RowWinMono : MonoBehaviour
 	/// </summary>
 	void RowWinTime(int index)
 	{
-		var buffInfo = atkBuff.GetComponent<BuffInfo>();
-		buffInfo.data = atk * index;
-		var buffInfo1 = atkSpdBuff.GetComponent<BuffInfo>();
-		buffInfo1.data = atkSpd * index;
+		var atkInfo = atkBuff.GetComponent<BuffInfo>();
+		atkInfo.data = atk * index;
+		var atkSpdInfo = atkSpdBuff.GetComponent<BuffInfo>();
+		atkSpdInfo.data = atkSpd * index;
 		skillInfo.BorderUISet(border, index.ToString());
 		// The new data only takes effect once the state re-applies the buff.
-		state.ResetBuffEffect(buffInfo);
-		state.ResetBuffEffect(buffInfo1);
+		state.ResetBuffEffect(atkInfo);
+		state.ResetBuffEffect(atkSpdInfo);
 	}
 	/// <summary>
 	/// Creates the icon buff on the first kill and reuses it afterwards; each call restarts its

@@ -190,11 +190,11 @@ public class UnitBase : MonoBehaviour {
 	public static void HPMaxAdd(State state, float data){
 		// Current HP keeps its ratio to the maximum. With max 100 and HP 50, adding 50 gives max
 		// 150 and HP 50 × 1.5 = 75.
-		float temp = state.HPBase + state.HPMagic;
+		float oldMax = state.HPBase + state.HPMagic;
 		state.HPBase += data;
 		HPMaxMagic(state);
-		float change = state.HPBase + state.HPMagic;
-		state.HP *= 1 + (change - temp) / temp;
+		float newMax = state.HPBase + state.HPMagic;
+		state.HP *= 1 + (newMax - oldMax) / oldMax;
 		state.UpdateFullState();
 
 	}
@@ -202,11 +202,11 @@ public class UnitBase : MonoBehaviour {
 	public static void HPMaxReduce(State state, float data){
 		// The same rule applies when the maximum shrinks. With max 100 and HP 80, reducing by 50
 		// gives HP 80 × 0.5 = 40.
-		float temp = state.HPBase + state.HPMagic;
+		float oldMax = state.HPBase + state.HPMagic;
 		state.HPBase -=data;
 		HPMaxMagic(state);
-		float change = state.HPBase + state.HPMagic;
-		state.HP *= 1 + (change - temp) / temp;
+		float newMax = state.HPBase + state.HPMagic;
+		state.HP *= 1 + (newMax - oldMax) / oldMax;
 		state.UpdateFullState();
 	}
 
@@ -322,21 +322,21 @@ public class UnitBase : MonoBehaviour {
 	}
 	//MP上限设置基数增加
 	public static void MPMaxAdd(State state, float data){
-		float temp = state.MPBase + state.MPMagic;
+		float oldMax = state.MPBase + state.MPMagic;
 		// Current MP scales with the maximum in the same way as HP in HPMaxAdd.
 		state.MPBase += data;
 		MPMaxMagic(state);
-		float change = state.MPBase + state.MPMagic;
-		state.MP *= 1 + (change - temp) / temp;
+		float newMax = state.MPBase + state.MPMagic;
+		state.MP *= 1 + (newMax - oldMax) / oldMax;
 		state.UpdateFullState();
 	}
 	//MP上限设置基数减少
 	public static void MPMaxReduce(State state, float data){
-		float temp = state.MPBase + state.MPMagic;
+		float oldMax = state.MPBase + state.MPMagic;
 		state.MPBase -=data;
 		MPMaxMagic(state);
-		float change = state.MPBase + state.MPMagic;
-		state.MP *= 1 + (change - temp) / temp;
+		float newMax = state.MPBase + state.MPMagic;
+		state.MP *= 1 + (newMax - oldMax) / oldMax;
 		state.UpdateFullState();
 	}
 	
