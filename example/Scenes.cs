@@ -471,7 +471,7 @@ public static class Scenes
             GroupSkills(group, i);
             meshUnit.MeshVertsToWorld();
         }
-        xml.UnitFightFormXml(xml.xmlData);
+        xml.UnitFightFromXml(xml.xmlData);
         index.SaveKey();
     }
 
@@ -508,7 +508,7 @@ public static class Scenes
         hole.AddComponent<ScreenBlackHoleShow>();
         zone.MeshVertsToWorld();
         HoleSkills(hole);
-        xml.UnitFightFormXml(xml.xmlData);
+        xml.UnitFightFromXml(xml.xmlData);
         holes.AddComponent<ScreenBlackHoleStart>();
     }
 

@@ -196,10 +196,10 @@ public class BuffHalo : MonoBehaviour
             return;
         }
         // Leaving needs no target check; units that never got the buff are ignored.
-        RemoveBuffFormUnit(other.gameObject);
+        RemoveBuffFromUnit(other.gameObject);
     }
 
-    private void RemoveBuffFormUnit(GameObject unit)
+    private void RemoveBuffFromUnit(GameObject unit)
     {
         foreach (GameObject buff in buffs)
         {
@@ -208,7 +208,7 @@ public class BuffHalo : MonoBehaviour
                 continue;
             }
             BuffHaloUnit bhu = buff.GetComponent<BuffHaloUnit>();
-            bhu.RemoveFormUnit(unit);
+            bhu.RemoveFromUnit(unit);
         }
     }
 }

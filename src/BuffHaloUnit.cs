@@ -155,7 +155,7 @@ public class BuffHaloUnit : MonoBehaviour
         bhm.AddHaloBuff(gameObject);
     }
 
-    public void RemoveFormUnit(GameObject target)
+    public void RemoveFromUnit(GameObject target)
     {
         foreach (UnitSpace.HaloUnits halos in haloUnits)
         {

@@ -592,7 +592,7 @@ public static class Data
     /// <summary>
     /// The NavMesh walkable mask of the named NavMesh layers.
     /// </summary>
-    public static int WalkableMaskFormNames(string[] names)
+    public static int WalkableMaskFromNames(string[] names)
     {
         int mask = 0;
         foreach (string name in names)

@@ -77,7 +77,7 @@ public class ScreenBlackHole : MonoBehaviour
     public void BlackHoleBaseData()
     {
         // Must run before Update, because units, datasIndex and walkMask are only made here.
-        walkMask = Data.WalkableMaskFormNames(layers);
+        walkMask = Data.WalkableMaskFromNames(layers);
         soulHole = transform.Find("soulHole");
         // Slot array; a slot that still holds a live unit is skipped on refill.
         units = new GameObject[count];

@@ -12,7 +12,7 @@ public class ScreenBlackHoleXml : MonoBehaviour
     public string fliePath = "levelData/level2/BlackHole";
 
     //读取XML数据[BlackHole.xml]
-    public void UnitFightFormXml(Transform data)
+    public void UnitFightFromXml(Transform data)
     {
         XmlDocument doc = new XmlDocument();
         // A missing asset gives an empty document, and DocumentElement is then null.

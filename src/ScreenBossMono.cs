@@ -121,7 +121,7 @@ public class ScreenBossMono : MonoBehaviour
         {
             if (!attacker) continue;
             NavMeshAgent nav = attacker.GetComponent<NavMeshAgent>();
-            nav.walkableMask = Data.WalkableMaskFormNames(walkable);
+            nav.walkableMask = Data.WalkableMaskFromNames(walkable);
         }
     }
 

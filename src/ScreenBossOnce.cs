@@ -102,7 +102,7 @@ public class ScreenBossOnce : MonoBehaviour
             NavMeshAgent nav = gb.GetComponent<NavMeshAgent>();
             // Swapping the walkable mask is what confines the attackers to the boss layers, and it
             // later restores them to Data.walkable.
-            nav.walkableMask = Data.WalkableMaskFormNames(walkable);
+            nav.walkableMask = Data.WalkableMaskFromNames(walkable);
         }
     }//***
 }

@@ -119,7 +119,7 @@ public class ScreenMeshUnit : MonoBehaviour {
     saveData = PickUpSaveData();
     units = new GameObject[number];
     if (saveData == 0) {
-      walkMask = Data.WalkableMaskFormNames(layers);
+      walkMask = Data.WalkableMaskFromNames(layers);
     } else {
       // Only the data ids are cached, so DataIndex can tell reloaded normal units from the boss.
       datasIndex = new int[unitFight.Length];

@@ -19,7 +19,7 @@ public class ScreenMeshUnitXml : MonoBehaviour {
 	/// Each child of data must be named "&lt;id&gt;_&lt;suffix&gt;"; a name without '_' makes
 	/// IndexOf return -1 and Substring throws.
 	/// </summary>
-	public void UnitFightFormXml (Transform data) {	
+	public void UnitFightFromXml (Transform data) {	
 		XmlDocument xmlDoc = new XmlDocument ();
 		// If the resource is missing an empty document comes back, so DocumentElement is null and
 		// the next line throws.
