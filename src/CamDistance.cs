@@ -17,7 +17,7 @@ public class CamDistance : MonoBehaviour
     private Vector3 oldLoc;
     private Transform thisT;
     private float limitDis;
-    private float formDis;
+    private float fromDis;
     private float toDista;
     private float staDis;
     private float endDis;
@@ -33,7 +33,7 @@ public class CamDistance : MonoBehaviour
         // The start distance is always minDistance, whatever the current placement.
         limitDis = Vector3.Distance(thisT.position, target.position);
         limitDis = minDistance;
-        formDis = minDistance;
+        fromDis = minDistance;
         toDista = minDistance;
     }
 
@@ -129,8 +129,8 @@ public class CamDistance : MonoBehaviour
             toDista = minDistance;
         }
         // Each step moves 2*deltaTime of the way to the goal; a 0.02 s step moves 4%.
-        limitDis = Mathf.Lerp(formDis, toDista, 2 * Time.deltaTime);
-        formDis = limitDis;
+        limitDis = Mathf.Lerp(fromDis, toDista, 2 * Time.deltaTime);
+        fromDis = limitDis;
         float wantAngelY = transform.eulerAngles.y;
         wantAngelY = Mathf.LerpAngle(thisT.eulerAngles.y, wantAngel, 3f * Time.deltaTime);
         Quaternion quaternion = Quaternion.Euler(0, wantAngelY, 0);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A chain that jumps from unit to unit: starting on the unit it is parented to, it moves every
 /// quarter second to the nearest unit held by the FittingUnits beside it that it has not reached
-/// yet, and sends JumpOnTweUnit with Form (the unit left) and To (the unit reached). After JumpTime
+/// yet, and sends JumpOnTweUnit with From (the unit left) and To (the unit reached). After JumpTime
 /// jumps, or with no unit left to reach, the object is destroyed.
 /// </summary>
 [RequireComponent(typeof(FittingUnits))]
@@ -12,16 +12,16 @@ public class FittingUnitsJump : MonoBehaviour
 {
     public int JumpTime;
 
-    private Transform form;
+    private Transform from;
     private Transform to;
     private float runTime;
     private List<GameObject> jumped = new List<GameObject>();
 
-    public Transform Form
+    public Transform From
     {
         get
         {
-            return form;
+            return from;
         }
     }
 
@@ -73,14 +73,14 @@ public class FittingUnitsJump : MonoBehaviour
 
         JumpTime--;
         jumped.Add(next);
-        form = to;
+        from = to;
         to = next.transform;
         transform.parent = to;
         transform.localPosition = Vector3.zero;
         // The unit left may have died meanwhile; the jump then starts from where the chain was.
-        if (!form)
+        if (!from)
         {
-            form = to;
+            from = to;
         }
         gameObject.SendMessage("JumpOnTweUnit", SendMessageOptions.DontRequireReceiver);
     }

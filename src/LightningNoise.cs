@@ -14,33 +14,33 @@ public class LightningNoise : MonoBehaviour
     //抖动幅度
     private float scale = 0.3f;
 
-    private Transform form;
-    private Vector3 formPoint;
+    private Transform from;
+    private Vector3 fromPoint;
     private Transform to;
     private float delayTime;
     private LineRenderer line;
 
-    public void BaseData(Transform formData, Transform toData)
+    public void BaseData(Transform fromData, Transform toData)
     {
-        BaseData(formData, toData, 0);
+        BaseData(fromData, toData, 0);
     }
 
-    public void BaseData(Transform formData, Transform toData, float delay)
+    public void BaseData(Transform fromData, Transform toData, float delay)
     {
-        form = formData;
-        formPoint = formData.position;
+        from = fromData;
+        fromPoint = fromData.position;
         BoltBase(toData, delay);
     }
 
-    public void BaseData(Vector3 formData, Transform toData)
+    public void BaseData(Vector3 fromData, Transform toData)
     {
-        BaseData(formData, toData, 0);
+        BaseData(fromData, toData, 0);
     }
 
-    public void BaseData(Vector3 formData, Transform toData, float delay)
+    public void BaseData(Vector3 fromData, Transform toData, float delay)
     {
-        form = null;
-        formPoint = formData;
+        from = null;
+        fromPoint = fromData;
         BoltBase(toData, delay);
     }
 
@@ -78,9 +78,9 @@ public class LightningNoise : MonoBehaviour
     /// </summary>
     void BoltUpdate()
     {
-        if (form)
+        if (from)
         {
-            formPoint = form.position;
+            fromPoint = from.position;
         }
         if (!to)
         {
@@ -89,7 +89,7 @@ public class LightningNoise : MonoBehaviour
         Vector3 toPoint = to.position;
         for (int i = 0; i <= zigs; i++)
         {
-            Vector3 point = Vector3.Lerp(formPoint, toPoint, (float)i / zigs);
+            Vector3 point = Vector3.Lerp(fromPoint, toPoint, (float)i / zigs);
             if (i > 0 && i < zigs)
             {
                 point += new Vector3(Random.Range(-scale, scale), Random.Range(-scale, scale), Random.Range(-scale, scale));

@@ -7,14 +7,14 @@ using UnityEngine;
 [RequireComponent(typeof(LineRenderer))]
 public class LineFollowTarget : MonoBehaviour
 {
-    private Transform form;
+    private Transform from;
     private Transform to;
     private float lastTime;
     private LineRenderer line;
 
-    public void TwoUnitLine(Transform formData, Transform toData, float time)
+    public void TwoUnitLine(Transform fromData, Transform toData, float time)
     {
-        form = formData;
+        from = fromData;
         to = toData;
         lastTime = time;
         line = GetComponent<LineRenderer>();
@@ -26,7 +26,7 @@ public class LineFollowTarget : MonoBehaviour
     {
         lastTime -= Time.deltaTime;
         // Ends early when either end is gone.
-        if (lastTime < 0 || !form || !to)
+        if (lastTime < 0 || !from || !to)
         {
             Destroy(gameObject);
             return;
@@ -36,9 +36,9 @@ public class LineFollowTarget : MonoBehaviour
 
     void LineUpdate()
     {
-        if (form && to)
+        if (from && to)
         {
-            line.SetPosition(0, form.position);
+            line.SetPosition(0, from.position);
             line.SetPosition(1, to.position);
         }
     }

@@ -376,9 +376,9 @@ public class Skill : MonoBehaviour {
 	//Skill_Lightning__//雷电效果区//_______________________________________________________//
 	//_______________________________________________________________________________________
 	public static GameObject LightiningUnits (string type, GameObject unit, GameObject target, float delayTime) {
-		Transform form = unit.GetComponent <State> ().damagePoint;
+		Transform from = unit.GetComponent <State> ().damagePoint;
 		Transform to = target.GetComponent <State> ().damagePoint;
-		return LightiningTransforms (type, form, to, delayTime);
+		return LightiningTransforms (type, from, to, delayTime);
 	}
 
 	public static GameObject LightiningTransforms (string type, Transform form, Transform to) {

@@ -32,7 +32,7 @@ public class ThunderSwordLine : MonoBehaviour
 		GameObject line = (GameObject)Instantiate(lineBuff);
 		LineFollowTarget follow = line.GetComponent<LineFollowTarget>();
 		// Draws the line from the previous unit to the current jump target.
-		follow.TwoUnitLine(jump.Form, jump.To, 0.5f);
+		follow.TwoUnitLine(jump.From, jump.To, 0.5f);
 		State state = jump.To.GetComponent<State>();
 		state.DamageTarget(speller, data, damageType);
 		UnitBuff.StuneUnit(speller, jump.To.gameObject, "unitStunePalsy", stune);

@@ -94,12 +94,12 @@ public class TigerCannonFire : MonoBehaviour
 		// The landing point is jittered in a square of half the rect converted to world range.
 		float offset = Data.YardToRange(rect) / 2.0f;
 		Vector3 point = new Vector3(transform.position.x + Random.Range(-offset, offset), transform.position.y + 0.2f, transform.position.z + Random.Range(-offset, offset));
-		Vector3 form = Unit.TransformForwardDistance(this.gameObject, -600.0f) + new Vector3(0, 10, 0);
+		Vector3 from = Unit.TransformForwardDistance(this.gameObject, -600.0f) + new Vector3(0, 10, 0);
 		GameObject channon = Unit.CreateMissile("cannon", 10.0f, 0.5f);
 		TigerCannonFly cannonFly = channon.AddComponent<TigerCannonFly>();
 		cannonFly.Mono = mono;
 		cannonFly.BaseData(speller, data, Data.YardToRange(range), def, faceTime, skillType, damageType);
-		Unit.MissileFlyToPoint(speller, point, channon, channon, form, "TigerCannonBomb");
+		Unit.MissileFlyToPoint(speller, point, channon, channon, from, "TigerCannonBomb");
 	}
 
 }

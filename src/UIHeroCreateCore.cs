@@ -5,7 +5,7 @@ public class UIHeroCreateCore : MonoBehaviour {
 	public float delayTime = 3;			
 	private Transform thisT;
 	private Vector3 toLoc;
-	private Vector3[] formLoc;
+	private Vector3[] fromLoc;
 	private float storeTime;		//临时运行时间明暗
 	private float runTime;
 	private float speed = 60;
@@ -21,10 +21,10 @@ public class UIHeroCreateCore : MonoBehaviour {
 	private void Start(){
 		thisT = transform;
 		toLoc = thisT.position;
-		formLoc = new Vector3[thisT.childCount];
+		fromLoc = new Vector3[thisT.childCount];
 		int A = 0;
 		foreach(Transform t in thisT){
-			formLoc[A] = t.position;
+			fromLoc[A] = t.position;
 			A++;
 		}
 	}

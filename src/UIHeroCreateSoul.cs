@@ -9,7 +9,7 @@ public class UIHeroCreateSoul : MonoBehaviour {
 	public ParticleSystem firePS;			//火粒子元素
 	private bool begin;						
 	private ParticleSystem.Particle[] particles;
-	private Vector3[] formLoc;
+	private Vector3[] fromLoc;
 	public float runTime;
 	
 	private void Start(){
@@ -30,7 +30,7 @@ public class UIHeroCreateSoul : MonoBehaviour {
 		int p = particleSystem.GetParticles(particles);
 		for (int i=0; i < p; i++){
 			//每个粒子都流入点中
-			Vector3 toLoc = Vector3.Lerp(formLoc[i], transform.position, time); 
+			Vector3 toLoc = Vector3.Lerp(fromLoc[i], transform.position, time); 
 			particles[i].position = toLoc;
 			//越靠近结束，粒子越小
 			float size = (1 - time) / 1;
@@ -59,9 +59,9 @@ public class UIHeroCreateSoul : MonoBehaviour {
 		// then moves particle i from start position i toward this object.
 		particleSystem.Emit(count);
 		int p = particleSystem.GetParticles(particles);
-		formLoc = new Vector3[p];
+		fromLoc = new Vector3[p];
 		for(int i = 0; i < p; i ++){
-			formLoc[i] = particles[i].position;
+			fromLoc[i] = particles[i].position;
 		}
 		// With start speed 0 the particles stay where placed, and Stop keeps new ones from
 		// spawning.
