@@ -32,7 +32,7 @@ public class AddItemToGrid : MonoBehaviour
 			item.transform.localPosition = Vector3.zero;
 			SkillInfo skillInfo = item.GetComponent<SkillInfo>();
 			skillInfo.gridId = gridId;
-			if ((bool)skillInfo && (bool)skillInfo.modelFit)
+			if (skillInfo && skillInfo.modelFit)
 			{
 				skillInfo.modelFit.SetActive(false);
 			}

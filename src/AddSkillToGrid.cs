@@ -17,7 +17,7 @@ public class AddSkillToGrid : MonoBehaviour
 		GameObject gameObject = skillOnGrid.transform.parent.gameObject;
 		SkillInfo skillInfo = skill.GetComponent<SkillInfo>();
 		skillInfo.gridId = gridId;
-		if ((bool)skillInfo && (bool)skillInfo.modelFit)
+		if (skillInfo && skillInfo.modelFit)
 		{
 			skillInfo.modelFit.SetActive(false);
 		}

@@ -29,7 +29,7 @@ public class AddWeaponToGrid : MonoBehaviour
 			weapon.transform.localPosition = Vector3.zero;
 			SkillInfo skillInfo = weapon.GetComponent<SkillInfo>();
 			skillInfo.gridId = gridId;
-			if ((bool)skillInfo && (bool)skillInfo.modelFit)
+			if (skillInfo && skillInfo.modelFit)
 			{
 				skillInfo.modelFit.SetActive(false);
 			}

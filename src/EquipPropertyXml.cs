@@ -74,7 +74,7 @@ public class EquipPropertyXml : MonoBehaviour
 		XmlDocument xmlDocument = new XmlDocument();
 		TextAsset textAsset = Resources.Load("xmlFile/" + fileName) as TextAsset;
 		// A missing asset returns an empty document with no root element.
-		if ((bool)textAsset)
+		if (textAsset)
 		{
 			MemoryStream stream = new MemoryStream(textAsset.bytes);
 			XmlReader reader = XmlReader.Create(stream);
