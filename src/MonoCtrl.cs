@@ -34,7 +34,7 @@ public class MonoCtrl : MonoBehaviour
         {
             if (item != GetComponent<MonoCtrl>())
             {
-                mono[i] = (MonoBehaviour)item;
+                mono[i] = item;
                 // Type names are stored here, and the order methods look behaviours up by these
                 // names, so renaming an AI class breaks lookup by its string.
                 monoOrder[i] = mono[i].GetType().Name;

@@ -28,7 +28,7 @@ public class PartsOnGrid : MonoBehaviour{
         // must be at least that long.
         for (int i = 0; i < partCount; i++) {
             // A value outside the PropertyType range, such as -1, leaves the slot empty.
-            if ((int)partType[i] > -1 && ((int)partType[i]) < partCount) {
+            if (partType[i] > -1 && partType[i] < partCount) {
                 partsList[i] = (GameObject)Instantiate(Resources.Load("part/partItem"), this.transform.position, Quaternion.identity);
                 partsList[i].name = "part" + i;
                 partsList[i].transform.parent = this.transform;

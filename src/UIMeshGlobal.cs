@@ -217,7 +217,7 @@ public class UIMeshGlobal : MonoBehaviour
 				this.globalMarks [index].transform.parent = this.globalUnits [index].transform;
 				// Each mark sits 0.1 lower than the one before it, e.g. index 3 is at
 				// MAP_GLOBAL_HIGH - 0.3, so overlapping marks draw in a fixed order.
-				this.globalMarks [index].transform.localPosition = Vector3.up * (float)(Data.MAP_GLOBAL_HIGH - 0.1f * index);
+				this.globalMarks [index].transform.localPosition = Vector3.up * (Data.MAP_GLOBAL_HIGH - 0.1f * index);
 				this.globalMarks [index].transform.localRotation = Quaternion.identity;
 				// HoldArrow finds marks by this name, so it must stay "mark_global".
 				this.globalMarks [index].name = "mark_global";

@@ -15,7 +15,7 @@ public class UIMeshGlobalOrder : MonoBehaviour,IPointerClickHandler
 				// terrain under it.
 				Vector3 point = Data.miniCam.ScreenToWorldPoint (eventData.pointerCurrentRaycast.screenPosition) + Vector3.up * 100.0f;		
 				// Only hits on pathLayer count; a click that misses leaves movePoint unchanged.
-				if (Physics.Raycast (point, -Vector3.up, out hit, float.PositiveInfinity, (int)Data.pathLayer)) {
+				if (Physics.Raycast (point, -Vector3.up, out hit, float.PositiveInfinity, Data.pathLayer)) {
 						// The point becomes the unit's post, as a tap on the ground makes it, so the
 						// unit stays there rather than being drawn back to its old post.
 						Data.ctrlTarget.GetComponent<State> ().returnLoc = hit.point;

@@ -350,7 +350,7 @@ public class UIMeshHold : MonoBehaviour
 				this.globalMarks [index].transform.parent = this.globalUnits [index].transform;
 				// Each mark sits 0.1 lower than the one before it, e.g. index 2 is at
 				// MAP_GLOBAL_HIGH - 0.2.
-				this.globalMarks [index].transform.localPosition = Vector3.up * (float)(Data.MAP_GLOBAL_HIGH - 0.1f * index);
+				this.globalMarks [index].transform.localPosition = Vector3.up * (Data.MAP_GLOBAL_HIGH - 0.1f * index);
 				this.globalMarks [index].transform.localRotation = Quaternion.identity;
 				this.globalMarks [index].name = "mark_global";
 				this.globalMarks [index].SetActive (true);

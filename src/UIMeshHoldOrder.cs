@@ -14,7 +14,7 @@ public class UIMeshHoldOrder : MonoBehaviour, IPointerClickHandler
 						// Starts 100 units above the point and casts down onto pathLayer to find
 						// the ground under the click.
 						Vector3 point = Data.miniCam.ScreenToWorldPoint (eventData.pointerCurrentRaycast.screenPosition) + Vector3.up * 100.0f;		
-						if (Physics.Raycast (point, -Vector3.up, out hit, float.PositiveInfinity, (int)Data.pathLayer)) {
+						if (Physics.Raycast (point, -Vector3.up, out hit, float.PositiveInfinity, Data.pathLayer)) {
 								Data.meshManage.meshHold.StationTarget (hit.point);
 						}
 						break;

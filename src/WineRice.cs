@@ -41,7 +41,7 @@ public class WineRice : MonoBehaviour {
 		// 1 energy per second.
 		play.BaseData(gameObject, delayTime, 
 		              (float)hp * 0.01f * (state.HPBase + state.HPMagic) / 10.0f,
-		              (float)(ap_data) * 0.1f);
+		              ap_data * 0.1f);
 	}
 	
 	void	AddSpecialInitiative(GameObject unit){
