@@ -152,8 +152,7 @@ public class AppointTalentsMono : MonoBehaviour {
         // Only one aura exists at a time, so the previous aura is destroyed before the next one is
         // made.
         if (skillHalo) {
-            GameObject tempSkillHalo = skillHalo;
-            Destroy(tempSkillHalo);
+            Destroy(skillHalo);
         }
         useTime++;
         if (useTime > 3) {

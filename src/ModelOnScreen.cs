@@ -24,8 +24,7 @@ public class ModelOnScreen : MonoBehaviour
     {
         if (model)
         {
-            GameObject waitDestroy = model;
-            Destroy(waitDestroy);
+            Destroy(model);
             model = null;
         }
     }

@@ -37,8 +37,7 @@ public class OnScreen : MonoBehaviour {
 		State state = transform.parent.GetComponent<State> ();
 		state.IsOnScren = false;
 		if(state.meshBloor) {
-			GameObject bloor = state.meshBloor.gameObject;
-			Destroy(bloor);
+			Destroy(state.meshBloor.gameObject);
 		}	
 		StopCameraJudge ();
 	}

@@ -83,16 +83,14 @@ public class SkillHitUse : MonoBehaviour {
 
     void DeleteModel() {
         if (model) {
-            GameObject temp = model;
-            Destroy(temp);
+            Destroy(model);
             model = null;
         }
     }
 
     void DeleteEffect() {
         if (effect) {
-            GameObject temp = effect;
-            Destroy(temp);
+            Destroy(effect);
             effect = null;
         }
     }

@@ -411,8 +411,7 @@ public class UIMeshShop : MonoBehaviour
         {            
             if (mergeGrid)
             {
-                GameObject obj = mergeGrid;
-                Destroy(obj);
+                Destroy(mergeGrid);
             }
             // MergeCondition is called even when one side is still null. Any result other than
             // "success" is used as a key for the error text.
@@ -620,8 +619,7 @@ public class UIMeshShop : MonoBehaviour
         pickup.text = Data.LoadUIText("mergeUI", "pickup");
         if (mergeGrid)
         {
-            GameObject obj = mergeGrid;
-            Destroy(obj);
+            Destroy(mergeGrid);
         }
         mergeGrid = null;
     }
@@ -711,8 +709,7 @@ public class UIMeshShop : MonoBehaviour
             price.text = Data.LoadUIText("shopUI", "pickError");
             // With too little gold the merged preview is destroyed. mergeGrid becomes null, so
             // SelectToPick does nothing until a new pair is chosen.
-            GameObject obj = mergeGrid;
-            Destroy(obj);
+            Destroy(mergeGrid);
             mergeGrid = null;
         }
     }
@@ -957,8 +954,7 @@ public class UIMeshShop : MonoBehaviour
     {
         if (skillDel)
         {
-            GameObject obj = skillDel;
-            Destroy(obj);            
+            Destroy(skillDel);            
         }
         skillDel = new GameObject("delete");
         skillDel.transform.SetParent(Data.levelBase);

@@ -320,8 +320,7 @@ public class UISkillShow : MonoBehaviour , IPointerUpHandler, IDropHandler, IPoi
 				
 					lastLevel = skillInfo.maxParms + 1;
 					if (group) {
-						GameObject destory = group;
-						Destroy (destory);
+						Destroy (group);
 					}
 					group = new GameObject ("levelGroup");
 					group.transform.parent = transform;

@@ -145,8 +145,7 @@ public class UITargetSlot : MonoBehaviour
 	/// </summary>
 	void OpenHeadCamera()
 	{
-		GameObject temp = headCam;
-		Destroy(temp);
+		Destroy(headCam);
 
 		headCam = (GameObject)Instantiate(prefab);
 		headCam.name = "head";

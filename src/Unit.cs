@@ -1319,8 +1319,7 @@ public class Unit : UnitRange
     {
         if (state.missileCustom)
         {
-            GameObject destroy = state.missileCustom;
-            Destroy(destroy);
+            Destroy(state.missileCustom);
         }
         // prime weapon, not to do.
         if (state.weaponBone.Length == 0)
@@ -1435,8 +1434,7 @@ public class Unit : UnitRange
 
         if (state.missileCustom)
         {
-            GameObject destroy = state.missileCustom;
-            Destroy(destroy);
+            Destroy(state.missileCustom);
         }
         // prime weapon, not to do.
         if (state.weaponBone.Length == 0)
