@@ -667,8 +667,7 @@ public class MajorAgility : MonoBehaviour
         if (UnityEngine.Random.Range(0, 99) < 25)
         {
             State state = transform.parent.GetComponent<State>();
-            float vaule = state.soulCore.agilitySum;
-            state.AddHP(vaule);
+            state.AddHP(state.soulCore.agilitySum);
         }
     }
 }
@@ -687,8 +686,7 @@ public class MajorAgilityMissile : MonoBehaviour
         {
             Missile missile = GetComponent<Missile>();
             State state = missile.speller.GetComponent<State>();
-            float vaule = state.soulCore.agilitySum;
-            state.AddHP(vaule);
+            state.AddHP(state.soulCore.agilitySum);
         }
     }
 }

@@ -334,8 +334,7 @@ public class UIMeshRole : MonoBehaviour {
     private float RetainDecimal(float f, int i)
     {
         int j = Mathf.FloorToInt(f * i);
-        float s = j * 1.0f / i;
-        return s;
+        return j * 1.0f / i;
     }
     /// <summary>
     /// Joins the localized weapon names with single spaces and no leading space. An empty weapon
