@@ -96,8 +96,7 @@ public class Unit : UnitRange
 
         // Candidates come only from the unit's cached search list, so units that search has not
         // yet picked up are never returned, whatever their distance.
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one && IsCanLocking(one))
             {
@@ -130,8 +129,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one && IsCanLocking(one))
             {
@@ -161,8 +159,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one && IsCanLocking(one))
             {
@@ -192,8 +189,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
                 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             // Unlike GetRangeUnits, this does not check IsCanLocking, so units that cannot be
             // locked are still counted around the point.
@@ -224,8 +220,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             // AllowTarget is checked before the distance and again inside it. The result is the
             // same filter, so removing the inner check changes nothing but the cost.
@@ -258,8 +253,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
                 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one && UnitBuff.AllowTarget(source, one, unitType, relaType) && IsCanBeAttack(one))
             {
@@ -289,9 +283,8 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         GameObject[] targets;
 
-        GameObject[] old = state.search.rangeUnits;
         Vector3 point = target.transform.position;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one && UnitBuff.AllowTarget(speller, one, unitType, relaType) && IsCanBeAttack(one))
             {
@@ -319,8 +312,7 @@ public class Unit : UnitRange
         State state = target.GetComponent<State>();
         int found = 0;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one)
             {
@@ -346,8 +338,7 @@ public class Unit : UnitRange
         List<GameObject> units = new List<GameObject>();
         int found = 0;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one)
             {
@@ -490,8 +481,7 @@ public class Unit : UnitRange
         GameObject closest = null;
         float minDist = float.PositiveInfinity;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one)
             {
@@ -522,8 +512,7 @@ public class Unit : UnitRange
         GameObject closest = null;
         float minDist = float.PositiveInfinity;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one)
             {
@@ -549,8 +538,7 @@ public class Unit : UnitRange
         GameObject closest = null;
         float minDist = float.PositiveInfinity;
 
-        GameObject[] old = state.search.rangeUnits;
-        foreach (GameObject one in old)
+        foreach (GameObject one in state.search.rangeUnits)
         {
             if (one)
             {
