@@ -533,10 +533,9 @@ public class UIMeshCore : MonoBehaviour
         for (int i = 0; i < skillSize; i++)
         {
             keyPoints[i] = space * i;
-            // 0.017453292 converts degrees to radians; points sit at radius 40 from round in the
-            // XZ plane.
-            float cx = Mathf.Cos(0.017453292f * space * i) * radius;
-            float cz = Mathf.Sin(0.017453292f * space * i) * radius;
+            // Points sit at radius 40 from round in the XZ plane.
+            float cx = Mathf.Cos(Mathf.Deg2Rad * space * i) * radius;
+            float cz = Mathf.Sin(Mathf.Deg2Rad * space * i) * radius;
             //建立节点
             pointCores[i] = Instantiate(soulPoints, round.position + new Vector3(cx, 0, cz), Quaternion.identity) as GameObject;
             pointCores[i].SetActive(true);
