@@ -73,7 +73,7 @@ public class FractalNoise
     {
         uint h = (uint)(ix * 73856093 ^ iy * 19349663);
         h = (h ^ (h >> 13)) * 1274126177u;
-        float angle = (h & 1023) * (2 * (float)System.Math.PI / 1024);
+        float angle = (h & 1023) * (2 * Mathf.PI / 1024);
         return Mathf.Cos(angle) * dx + Mathf.Sin(angle) * dy;
     }
 }

@@ -30,7 +30,7 @@ namespace UnityEngine
             get
             {
                 float z = Range(-1f, 1f);
-                float angle = Range(0f, 2f * (float)Math.PI);
+                float angle = Range(0f, 2f * Mathf.PI);
                 float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
                 return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
             }

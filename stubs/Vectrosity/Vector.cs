@@ -53,7 +53,7 @@ public static class Vector
         Vector3 across = Vector3.Cross(up.normalized, side);
         for (int i = 0; i < points.Length; i++)
         {
-            float angle = i * 2 * (float)System.Math.PI / segments;
+            float angle = i * 2 * Mathf.PI / segments;
             points[i] = origin + side * Mathf.Cos(angle) + across * Mathf.Sin(angle);
         }
     }
