@@ -6,10 +6,9 @@ public class Smash : MonoBehaviour {
 
 	public string fileName = "UnitActive";
 	/// <summary>
-	/// No default; unlike SellBlood, maxParms is never used to clamp, so skillInfo.parms must
-	/// already be within the list bounds.
+	/// The last index of the five-entry lists; AssignSpeSkillParms clamps the level against it.
 	/// </summary>
-	public int maxParms;
+	public int maxParms = 4;
     public int curParms = 0;
 	public bool isSubjoin = false;
 	public int subjoinParms = 0;
@@ -110,7 +109,8 @@ public class Smash : MonoBehaviour {
 		} else {
 			curParms = skillInfo.parms;
 		}
-        // curParms is not clamped here; a level above the list length throws.
+        if (curParms > maxParms)
+            curParms = maxParms;
         damage = damageList[curParms];
 		range = rangeList[curParms];
 		delayTime = delayTimeList[curParms];
