@@ -96,7 +96,8 @@ public class CameraCtrl : MonoBehaviour
                 }
                 if (fingerCount == 2)
                 {
-                    // Set while two fingers are down; staDis is taken here at touch start and then updated each frame.
+                    // Set while two fingers are down; staDis is taken here at touch start and then
+                    // updated each frame.
                     Data.ON_STRETCH = true;
                     staDis = Vector2.Distance(loc[0], loc[1]);
                 }

@@ -146,7 +146,8 @@ public class OutwitWayUnit : MonoBehaviour
             OutwitWayMono outwitWay = outwitState.triggerCtrl.GetComponent<OutwitWayMono>();
             outwitWay.RemoveOutwit(atkCount, atkSpdCount);
         } else if (speller) {
-            // Same caster again: its old speed share is taken back and only the attack change is returned.
+            // Same caster again: its old speed share is taken back and only the attack change is
+            // returned.
             oldAtkCount = atkCount;
             speller.GetComponent<State>().triggerCtrl.GetComponent<OutwitWayMono>().RemoveOutwit(0, atkSpdCount);
         }
@@ -187,7 +188,8 @@ public class OutwitWayUnit : MonoBehaviour
         atkCount = Mathf.CeilToInt(state.atkBase*atkData*0.01f);
         atkSpdCount = atkSpdData;
 
-        // Returns what the caster gains on this cast; its total from this target equals atkCount later passed to RemoveOutwit.
+        // Returns what the caster gains on this cast; its total from this target equals atkCount
+        // later passed to RemoveOutwit.
         return atkCount - oldAtkCount;
     }
 
