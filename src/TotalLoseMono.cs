@@ -78,9 +78,6 @@ public class TotalLoseMono : MonoBehaviour {
 		}
 		targetBuff = new GameObject[units.Length];
 		for(int i=0; i<units.Length; i++){
-			if(targetBuff[i]){
-				targetBuff[i].AddComponent<AutoDestroyTime>();
-			}
 			State target = units[i].GetComponent<State>();
 			targetBuff[i] = Instantiate(Resources.Load("BuffMagic/totalLose_target")) as GameObject;
 			targetBuff[i].transform.parent = transform;
