@@ -117,9 +117,7 @@ public class CamDistance : MonoBehaviour
             toDista += space * 0.04f;
         }
         oldLoc = newLoc;
-        // space is also added here, so each pixel of pinch changes the distance by 1.04; fingers 1
-        // px closer add 1.04, then the result is clamped to minDistance..maxDistance.
-        toDista += space;
+        // Each pixel of pinch changes the distance by 0.04, clamped to minDistance..maxDistance.
         if (toDista > maxDistance)
         {
             toDista = maxDistance;
