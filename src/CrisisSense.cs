@@ -61,10 +61,10 @@ public class CrisisSense : MonoBehaviour
         SkillInfo skillInfo = transform.parent.GetComponent<SkillInfo>();
         skillInfo.skillStage = (int)SkillStage.Initiativing;
 		
-        GameObject soulCore = unit.GetComponent<State>().triggerCtrl.gameObject;
-		MentalityForceMono soulMagic = soulCore.GetComponent<MentalityForceMono>();
+        GameObject soulCore = unit.GetComponent<State>().stateGroup;
+		CrisisSenseMono soulMagic = soulCore.GetComponent<CrisisSenseMono>();
 		if (soulMagic) {
-			soulMagic.RemoveMentalityForce(gameObject);
+			soulMagic.RemoveCrisisSense();
 		}	
 	}
 

@@ -31,4 +31,9 @@ public class CrisisSenseMono : MonoBehaviour {
         // The timer restarts on every call, with the target itself passed in place of the owner.
         buffInfo.DelayBuffTiming(targetState.gameObject, delay);
 	}
+
+	// Deleting the buff takes its attack speed off the unit; the next cast makes a new one.
+	public void RemoveCrisisSense() {
+		transform.parent.GetComponent<State>().DeleteSelectBuff(atkSpdBuff);
+	}
 }

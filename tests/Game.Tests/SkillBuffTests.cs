@@ -89,6 +89,23 @@ public class SkillBuffTests : GameRun
     }
 
     [Fact]
+    public void CrisisSensesAttackSpeedGoesWithTheSkill()
+    {
+        State caster = SkillsTests.NewUnit(0, 100, 0, 0, "CrisisSense");
+        SkillsTests.Settle();
+        SkillInfo skill = caster.skillOnGrid.skillInfos[0];
+        float atkSpd = caster.atkSpd;
+
+        Cast(caster, skill, caster);
+        Host.Run(45);
+        Assert.True(caster.atkSpd > atkSpd);
+        Skill.SKILL_SELL(caster.gameObject, skill);
+        Host.Step();
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal(atkSpd, caster.atkSpd);
+    }
+
+    [Fact]
     public void WhipsLiftTheFriendsAttackAsItStrikes()
     {
         State caster = SkillsTests.NewUnit(0, 100, 0, 0, "BrutalWhips");
