@@ -154,11 +154,11 @@ public class UIMeshSet : MonoBehaviour {
                 break;
             case "showfps":
                 PlayerPrefs.SetInt(info, BoolToInt(showfpsT.isOn));
-                Data.isSpellAtk = showfpsT.isOn;
+                Data.meshManage.GetComponentInChildren<UIMeshFPS>().frameT.gameObject.SetActive(showfpsT.isOn);
                 break;
             case "leveltime":
                 PlayerPrefs.SetInt(info, BoolToInt(leveltimeT.isOn));
-                Data.isSpellAtk = leveltimeT.isOn;
+                Data.meshManage.GetComponentInChildren<UIMeshFPS>().timeT.gameObject.SetActive(leveltimeT.isOn);
                 break;
             case "main":
                 // Set before the pause line below, which reads this flag rather than the toggle.
@@ -218,11 +218,11 @@ public class UIMeshSet : MonoBehaviour {
                 break;
             case "showfps":
                 showfpsT.isOn = IntToBool(PlayerPrefs.GetInt(info));
-                Data.isSpellAtk = showfpsT.isOn;
+                Data.meshManage.GetComponentInChildren<UIMeshFPS>().frameT.gameObject.SetActive(showfpsT.isOn);
                 break;
             case "leveltime":
                 leveltimeT.isOn = IntToBool(PlayerPrefs.GetInt(info));
-                Data.isSpellAtk = leveltimeT.isOn;
+                Data.meshManage.GetComponentInChildren<UIMeshFPS>().timeT.gameObject.SetActive(leveltimeT.isOn);
                 break;
             case "main":
                 if (PlayerPrefs.HasKey(info)) {

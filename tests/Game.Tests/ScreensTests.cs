@@ -67,6 +67,11 @@ public class ScreensTests : GameRun
         Click("seco/setUI/ctrl/spellatk");
         Assert.Equal(1, PlayerPrefs.GetInt("spellatk"));
         Assert.True(Data.isSpellAtk);
+        // The fps switch hides the frame rate and leaves spell attack on.
+        Click("seco/setUI/ctrl/showfps");
+        Assert.Equal(0, PlayerPrefs.GetInt("showfps"));
+        Assert.False(manage.GetComponentInChildren<UIMeshFPS>().frameT.gameObject.activeSelf);
+        Assert.True(Data.isSpellAtk);
         Click("seco/setUI/ctrl/spellatk");
         Assert.Equal(0, PlayerPrefs.GetInt("spellatk"));
         Assert.False(Data.isSpellAtk);
