@@ -45,7 +45,11 @@ public class SameEnemy : MonoBehaviour
 	{
 		var state = unit.GetComponent<State>();
 		var magic = state.triggerCtrl.GetComponent<SameEnemyMono>();
-		magic.RemoveSource(gameObject);
+		// A mirror image's component removed itself at its start.
+		if (magic)
+		{
+			magic.RemoveSource(gameObject);
+		}
 	}
 	/// <summary>
 	/// The regeneration value plus any SkillAddition bonus taken from the owner's state at call

@@ -72,13 +72,17 @@ public class SameEnemyMono : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Mirror images do not get this effect, so the component and its fitting object are removed.
+	/// Mirror images do not get this effect, so the component, its fitting object and the buffs that
+	/// AddSource put on the unit are removed.
 	/// </summary>
 	void MirrorImageManage()
 	{
 		var mirror = transform.parent.GetComponent<MirrorImage>();
 		if (mirror)
 		{
+			state = transform.parent.GetComponent<State>();
+			state.DeleteSelectBuff(atkBuff);
+			state.DeleteSelectBuff(restoreBuff);
 			Destroy(fitUnits);
 			Destroy(this);
 		}

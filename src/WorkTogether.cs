@@ -71,10 +71,12 @@ public class WorkTogether : MonoBehaviour
 
     private void RemoveSpecialPassivity(GameObject unit)
     {
-        // Assumes AddSpecialPassivity ran for this unit first, since the mono is looked up without
-        // a null check.
+        // A mirror image's component removed itself at its start.
         WorkTogetherMono mono = unit.GetComponent<State>().triggerCtrl.GetComponent<WorkTogetherMono>();
-        mono.RemoveSource(gameObject);
+        if (mono)
+        {
+            mono.RemoveSource(gameObject);
+        }
     }
 
     /// <summary>

@@ -93,13 +93,17 @@ public class WorkTogetherMono : MonoBehaviour
     }
 
     /// <summary>
-    /// Mirror images do not get this effect, so the halo and this component are destroyed on start.
+    /// Mirror images do not get this effect, so the halo, the buffs that AddSource put on the unit
+    /// and this component are destroyed on start.
     /// </summary>
     void MirrorImageManage()
     {
         MirrorImage mirror = transform.parent.GetComponent<MirrorImage>();
         if (mirror)
         {
+            state = transform.parent.GetComponent<State>();
+            state.DeleteSelectBuff(atkSpdBuff);
+            state.DeleteSelectBuff(defBuff);
             Destroy(fitUnits);
             Destroy(this);
         }

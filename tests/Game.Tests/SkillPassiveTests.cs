@@ -85,6 +85,22 @@ public class SkillPassiveTests : GameRun
         Assert.True(least > 0 ? change >= least : change <= least, skill + " changed " + stat + " by " + change);
     }
 
+    // A mirror image takes none of the passive's buffs, and losing the skill finds nothing to undo.
+    [Theory]
+    [InlineData("SameEnemy", "sameEnemy")]
+    [InlineData("WorkTogether", "workTogether")]
+    public void AMirrorImageTakesNoCountedPassive(string skill, string buff)
+    {
+        State mirror = SkillsTests.NewUnit(0, 100, 0, 0, skill);
+        mirror.gameObject.AddComponent<MirrorImage>();
+        SkillsTests.Settle();
+        Host.Step();
+        Assert.DoesNotContain(mirror.buffList, b => b && b.name.StartsWith(buff));
+        Skill.SKILL_SELL(mirror.gameObject, mirror.skillOnGrid.skillInfos[0]);
+        Host.Step();
+        Assert.Empty(Host.Exceptions);
+    }
+
     [Fact]
     public void NearDeathTheOwnerCallsMilitia()
     {
