@@ -133,8 +133,8 @@ public class UIMeshSet : MonoBehaviour {
 
     //存储Toggle开关的数值
     public void SaveToggle(string info) {
-        // Each case writes PlayerPrefs and the matching runtime flag together, so the choice takes
-        // effect at once and survives restarts.
+        // Each case writes PlayerPrefs and applies the choice together, so it takes effect at once
+        // and survives restarts.
         switch (info) {
             case "quit":
                 // Ends the application; in the editor this call has no effect.
